@@ -1,0 +1,41 @@
+using Assets.Scripts._Controllers.Signals;
+using Assets.Scripts._Models;
+using Assets.Scripts.Enums;
+using UnityEngine;
+
+namespace Assets.Scripts.GameStates
+{
+    public class BonusFinishedWithWinState : StateBase
+    {
+        // <inheritdoc />
+        public override void Initialize()
+        {
+            AllWinningsShownBehavior = PrepareBonusExitSignal;
+
+            GameStateType = Enums.GameStates.BonusFinishedWithWin;
+            IsWin = true;
+            DontLoopWinnings = true;
+            
+            if(GameModel.GameId == 23 || GameModel.GameId == 9 || GameModel.GameId == 12)
+                EndGameSignal.Dispatch();
+        }
+
+        // <summary>
+        // Injected
+        // </summary>
+        [Inject]
+        public PrepareBonusExitSignal PrepareBonusExitSignal { get; set; }
+
+        // <summary>
+        // Injected
+        // </summary>
+        [Inject]
+        public EndGameSignal EndGameSignal { get; set; }
+
+        // <summary>
+        // Injected
+        // </summary>
+        [Inject]
+        public GameModel GameModel { get; set; }
+    }
+}

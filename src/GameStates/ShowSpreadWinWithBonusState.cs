@@ -1,0 +1,29 @@
+using Assets.Scripts._Controllers.Signals;
+using Assets.Scripts._Models;
+using Assets.Scripts.Enums;
+
+namespace Assets.Scripts.GameStates
+{
+    public class ShowSpreadWinWithBonusState : StateBase
+    {
+        [Inject]
+        public SpeedUpSpreadSymbolsSignal SpeedUpSpreadSymbolsSignal { get; set; }
+        [Inject]
+        public SpreadSymbolsSignal SpreadSymbolsSignal { get; set; }
+        [Inject]
+        public ChangeStateToCanPlayAndCountFreeSpinsSignal ChangeStateToCanPlayAndCountFreeSpinsSignal { get; set; }
+        [Inject]
+        public GameModel GameModel { get; set; }
+
+        public override void Initialize()
+        {
+            SpreadSymbolsSignal.Dispatch();
+            GameModel.PreviousGameState = Enums.GameStates.ShowSpreadWin;
+            AllWinningsShownBehavior = ChangeStateToCanPlayAndCountFreeSpinsSignal;
+            DontLoopWinnings = true;
+            IsWin = false;
+            StartBehavior = SpeedUpSpreadSymbolsSignal;
+            GameStateType = Enums.GameStates.ShowSpreadWinWithBonus;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using Assets.Scripts._Controllers.Signals;
+using Assets.Scripts.Enums;
+
+namespace Assets.Scripts.GameStates.WildWest
+{
+    public class ShowBonusState:StateBase
+    {
+        #region Ctor
+
+        public ShowBonusState()
+        {
+        }
+
+        #endregion
+
+        #region Properties
+
+        [Inject]
+        public PrepareWildWestSignal PrepareWildWestSignal { get; set; }
+
+        #endregion
+
+        #region Public methods
+
+        public override void Initialize()
+        {
+            AllReelsStoppedBehavior = PrepareWildWestSignal;
+            GameStateType = Enums.GameStates.ShowBonus;
+            PlayBonusAnimation = true;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ShaderHolder : MonoBehaviour {
+
+	public Shader _maskedSpriteWorldCoordsShader;
+	public Shader _maskedUnlitWorldCoordsShader;
+}

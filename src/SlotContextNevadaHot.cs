@@ -1,0 +1,41 @@
+using Assets.Scripts.Enums;
+using Assets.Scripts.GameStates;
+using Assets.Scripts._Controllers.Commands;
+using Assets.Scripts._Controllers.Signals;
+using UnityEngine;
+
+namespace Assets.Scripts {
+	public class SlotContextNevadaHot : SlotContextBase {
+		public SlotContextNevadaHot() {
+		}
+
+		public SlotContextNevadaHot(MonoBehaviour view, bool autoStartup)
+			: base(view, autoStartup) {
+		}
+
+		protected override void mapBindings () {
+			injectionBinder.Bind<IState>().To<EmptyState>().ToSingleton().ToName(Enums.GameStates.FirstHandNoWin);
+			injectionBinder.Bind<IState>().To<EmptyState>().ToSingleton().ToName(Enums.GameStates.FirstHandAllWin);
+			injectionBinder.Bind<IState>().To<EmptyState>().ToSingleton().ToName(Enums.GameStates.FirstHandWin);
+			injectionBinder.Bind<IState>().To<EmptyState>().ToSingleton().ToName(Enums.GameStates.SecondHandWin);
+			injectionBinder.Bind<IState>().To<EmptyState>().ToSingleton().ToName(Enums.GameStates.SecondHandNoWin);
+			
+			injectionBinder.Bind<IState>().To<ShowBonusInBonusState>().ToSingleton().ToName(Enums.GameStates.ShowBonusInBonus);
+			injectionBinder.Bind<IState>().To<ShowBonusState>().ToSingleton().ToName(Enums.GameStates.ShowBonus);
+			injectionBinder.Bind<IState>().To<ShowWinWithBonusInBonusState>().ToSingleton().ToName(Enums.GameStates.ShowWinWithBonusInBonus);
+			injectionBinder.Bind<IState>().To<PlayingRegularGameState>().ToSingleton().ToName(Enums.GameStates.PlayingRegularGame);
+			injectionBinder.Bind<IState>().To<BonusFinishedWithWinState>().ToSingleton().ToName(Enums.GameStates.BonusFinishedWithWin);
+
+			injectionBinder.Bind<IState>().To<Assets.Scripts.GameStates.ShowWinWithScatterState>().ToSingleton().ToName(Enums.GameStates.ShowWinWithScatter);
+			injectionBinder.Bind<IState>().To<Assets.Scripts.GameStates.NevadaHot.ShowWinWithBonusState>().ToSingleton().ToName(Enums.GameStates.ShowWinWithBonus);
+			injectionBinder.Bind<IState>().To<Assets.Scripts.GameStates.ShowWinWithScatterAndBonusState>().ToSingleton().ToName(Enums.GameStates.ShowWinWithScatterAndBonus);
+			injectionBinder.Bind<IState>().To<Assets.Scripts.GameStates.BonusFinishedWithScatterWinState>().ToSingleton().ToName(Enums.GameStates.BonusFinishedWithScatterWin);
+			injectionBinder.Bind<IState>().To<Assets.Scripts.GameStates.ShowWinWithScatterInBonusState>().ToSingleton().ToName(Enums.GameStates.ShowWinWithScatterInBonus);
+			injectionBinder.Bind<IState>().To<Assets.Scripts.GameStates.ShowWinWithScatterAndBonusInBonusState>().ToSingleton().ToName(Enums.GameStates.ShowWinWithScatterAndBonusInBonus);
+
+			commandBinder.Bind<StartPlaySignal>().To<StartPlayCommand>();
+
+			base.mapBindings();
+		}
+	}
+}

@@ -1,0 +1,107 @@
+using Assets.Scripts._Controllers.Commands;
+using Assets.Scripts._Controllers.Signals;
+using Assets.Scripts._Models;
+using Assets.Scripts._Views;
+using Assets.Scripts._Views.Mediators.Core;
+using Assets.Scripts._Views.UIs.Core;
+using Assets.Scripts.GameStates;
+using Assets.Scripts.TCP;
+using Assets.Scripts.Utilities;
+using UnityEngine;
+using strange.extensions.context.impl;
+using Assets.Scripts._Controllers;
+using Assets.Scripts.Enums;
+
+
+
+
+namespace Assets.Scripts
+{
+	public class SlotContextTripple7Hot:SlotContextBase
+	{
+		public SlotContextTripple7Hot()
+		{
+		}
+		public SlotContextTripple7Hot(MonoBehaviour view, bool autoStartup) : base(view, autoStartup)
+		{
+		}
+
+		protected override void mapBindings()
+		{
+
+			
+			injectionBinder.Bind<IState>().To<EmptyState>()
+				.ToSingleton().ToName(
+					Enums.GameStates.FirstHandNoWin);
+
+
+			injectionBinder.Bind<IState>().To<EmptyState>()
+				.ToSingleton().ToName(
+					Enums.GameStates.FirstHandAllWin);
+
+			injectionBinder.Bind<IState>().To<EmptyState>()
+				.ToSingleton().ToName(
+					Enums.GameStates.FirstHandWin);
+
+			injectionBinder.Bind<IState>().To<EmptyState>()
+				.ToSingleton().ToName(
+					Enums.GameStates.SecondHandWin);
+
+			injectionBinder.Bind<IState>().To<EmptyState>()
+				.ToSingleton().ToName(
+					Enums.GameStates.SecondHandNoWin);
+
+			injectionBinder.Bind<IState>().To<ShowBonusInBonusState>()
+				.ToSingleton().ToName(
+					Enums.GameStates.ShowBonusInBonus);
+
+			injectionBinder.Bind<IState>().To<ShowBonusState>()
+				.ToSingleton().ToName(
+					Enums.GameStates.ShowBonus);
+
+			injectionBinder.Bind<IState>().To<ShowWinWithBonusState>()
+				.ToSingleton().ToName(
+					Enums.GameStates.ShowWinWithBonus);
+
+			injectionBinder.Bind<IState>().To<ShowWinWithBonusInBonusState>()
+				.ToSingleton().ToName(
+					Enums.GameStates.ShowWinWithBonusInBonus);
+
+			injectionBinder.Bind<IState>().To<PlayingRegularGameState>()
+				.ToSingleton().ToName(
+					Enums.GameStates.PlayingRegularGame);
+
+		
+			injectionBinder.Bind<IState>().To<BonusFinishedWithWinState>()
+				.ToSingleton().ToName(
+					Enums.GameStates.BonusFinishedWithWin);
+
+
+			injectionBinder.Bind<IState>().To<GameStates.Tripple7Hot.ShowWinWithScatterState>()
+				.ToSingleton().ToName(
+					Enums.GameStates.ShowWinWithScatter);
+
+			injectionBinder.Bind<IState>().To<GameStates.Tripple7Hot.ShowWinWithScatterAndBonusState>()
+				.ToSingleton().ToName(
+					Enums.GameStates.ShowWinWithScatterAndBonus);
+
+			injectionBinder.Bind<IState>().To<GameStates.Tripple7Hot.BonusFinishedWithScatterWinState>()
+				.ToSingleton().ToName(
+					Enums.GameStates.BonusFinishedWithScatterWin);
+
+			injectionBinder.Bind<IState>().To<GameStates.Tripple7Hot.ShowWinWithScatterInBonusState>()
+				.ToSingleton().ToName(
+					Enums.GameStates.ShowWinWithScatterInBonus);
+
+			injectionBinder.Bind<IState>().To<GameStates.Tripple7Hot.ShowWinWithScatterAndBonusInBonusState>()
+				.ToSingleton().ToName(
+					Enums.GameStates.ShowWinWithScatterAndBonusInBonus);
+
+			mediationBinder.Bind<Tripple7CoinsUI>().To<Tripple7CoinsUIMediator>();
+
+			commandBinder.Bind<StartPlaySignal>().To<StartPlayCommand>();
+			
+			base.mapBindings();
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class WinAnimRefYouWonBonus : MonoBehaviour
+{
+	public TextMesh Congrats;
+	public TextMesh FreeSpins;
+	public TextMesh FreeSpins2;
+	public TextMesh CoinsWon;
+	public Transform coins;
+}

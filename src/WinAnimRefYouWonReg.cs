@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WinAnimRefYouWonReg : MonoBehaviour
+{
+	public TextMesh CoinsWon;
+}

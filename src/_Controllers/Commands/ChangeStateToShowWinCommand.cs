@@ -1,0 +1,41 @@
+using System;
+using Assets.Scripts._Controllers.Signals;
+using Assets.Scripts.Enums;
+using Assets.Scripts.Utilities;
+using strange.extensions.command.impl;
+
+#region
+
+#endregion
+
+namespace Assets.Scripts._Controllers.Commands
+{
+    public class ChangeStateToShowWinCommand : Command
+    {
+        [Inject]
+        public ChangeGameStateSignal ChangeGameStateSignal { get; set; }
+
+        [Inject]
+        public ShowInfoLineSignal ShowInfoLineSignal { get; set; }
+
+        [Inject]
+        public ShowDoubleUpInfoMessageSignal ShowDoubleUpInfoMessageSignal { get; set; }
+
+        [Inject]
+        public IUnityLogger UnityLogger { get; set; }
+
+        public override void Execute()
+        {
+            try
+            {
+                ShowInfoLineSignal.Dispatch();
+                ShowDoubleUpInfoMessageSignal.Dispatch();
+                ChangeGameStateSignal.Dispatch(GameStates.ShowRegularWin);
+            }
+            catch (Exception ex)
+            {
+                UnityLogger.LogGameError(LoggingLevels.Command, ex.ToString());
+            }
+        }
+    }
+}

@@ -1,0 +1,78 @@
+using System;
+
+using Assets.Scripts._Controllers.Signals;
+using Assets.Scripts._Models;
+using Assets.Scripts._Views.Signals;
+using Assets.Scripts.Enums;
+using Assets.Scripts.TCP;
+using Assets.Scripts.Utilities;
+using strange.extensions.command.impl;
+
+namespace Assets.Scripts._Controllers.Commands
+{
+    // ReSharper disable once InconsistentNaming
+    public class ProposeResultAndStartRedBlackCommand : Command
+    {
+        [Inject]
+        public WebChannelAGameSide Channel { get; set; }
+
+        [Inject]
+        public IUnityLogger UnityLogger { get; set; }
+
+        [Inject]
+        public CreditAndWinModel CreditAndWinModel { get; set; }
+
+        [Inject]
+        public GameModel GameModel { get; set; }
+
+        [Inject]
+        public RedBlackStartSignal RedBlackStartSignal { get; set; }
+
+        [Inject]
+        public UpdateBetCounterSignal UpdateBetCounterSignal { get; set; }
+
+        [Inject]
+        public UpdateWinCounterSignal UpdateWinCounterSignal { get; set; }
+
+        [Inject]
+        public ShowJackpotAndStartRedBlackSignal ShowJackpotAndStartRedBlackSignal { get; set; }
+
+        [Inject]
+        public ButtonEnableSignal ButtonEnableSignal { get; set; }
+        
+        public override void Execute()
+        {
+            Channel.ClearApprovedReceivedEvents();
+            Channel.OnApprovedReceived += OnApprovedReceived;
+            Channel.SendProposeResult(GameType.Poker, new PlayStruct(CreditAndWinModel.PreviousTotalBet, 0, CreditAndWinModel.SumWin, 0), System.Convert.ToByte(GameModel.GameId));
+            UpdateBetCounterSignal.Dispatch(CreditAndWinModel.PreviousTotalBet);
+        }
+
+        void OnApprovedReceived(CreditStruct money, uint maximumwinbank, PercentageHintEnum percentagehint, long jackpotValue, int jackpotWin, byte[] bytes)
+        {
+            GameModel.ProposeResultSent = true;
+
+            if (GameModel.IsJackpotStarted) return;
+
+            var totalGameWin = money.TotalGameWin;
+            CreditAndWinModel.LocalJackpot = (int)jackpotValue;
+            GameModel.Jackpot = (JackpotTypeEnum) jackpotWin;
+
+            if (jackpotWin != 255)
+            {
+                GameModel.IsJackpotStarted = true;
+                CreditAndWinModel.ShownCredit = CreditAndWinModel.CurrentCredit;
+                CreditAndWinModel.ShownCredit += jackpotValue;
+                totalGameWin = totalGameWin + jackpotValue;
+                ButtonEnableSignal.Dispatch(false);
+                ShowJackpotAndStartRedBlackSignal.Dispatch();
+            }
+            else
+            {
+                RedBlackStartSignal.Dispatch(true);
+            }
+
+            UpdateWinCounterSignal.Dispatch(totalGameWin);
+        }
+    }
+}

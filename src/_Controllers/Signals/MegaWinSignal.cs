@@ -1,0 +1,6 @@
+namespace Assets.Scripts._Controllers.Signals {
+	using strange.extensions.signal.impl;
+
+	public class MegaWinSignal: Signal
+	{}
+}

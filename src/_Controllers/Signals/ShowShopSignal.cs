@@ -1,0 +1,8 @@
+namespace Assets.Scripts._Controllers.Signals  
+{
+    using strange.extensions.signal.impl;
+
+    public class ShowShopSignal : Signal
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using strange.extensions.signal.impl;
+
+namespace Assets.Scripts._Controllers.Signals
+{
+    public class StopWheelsSignal : Signal
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using strange.extensions.signal.impl;
+
+namespace Assets.Scripts._Controllers.Signals
+{
+    public class SwitchSpecialLinesSignal : Signal
+    {
+        
+    }
+}

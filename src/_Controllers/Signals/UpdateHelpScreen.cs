@@ -1,0 +1,9 @@
+using Assets.Scripts.Enums;
+using strange.extensions.signal.impl;
+
+namespace Assets.Scripts._Controllers.Signals
+{
+    public class UpdateHelpScreen : Signal<int, BetTypes, int>
+    {
+    }
+}

@@ -1,0 +1,154 @@
+using System;
+using Assets.Scripts._Controllers.Signals;
+using Assets.Scripts._Models;
+using Assets.Scripts._Views.UIs.Buttons;
+using Assets.Scripts.Dtos;
+using Assets.Scripts.Enums;
+using Assets.Scripts.GameStates;
+
+namespace Assets.Scripts._Views.Mediators.Buttons
+{
+    using GameStates = Assets.Scripts.Enums.GameStates;
+
+    public class MaxbetButtonUIMediator : ButtonUIMediator
+    {
+        #region Injection
+
+        [Inject]
+        public GameStateChangedSignal GameStateChangedSignal { get; set; }
+
+        [Inject]
+        public SetMaxLinesSignal SetMaxLinesSignal { get; set; }
+
+        [Inject]
+        public SetMaxBetSignal SetMaxBetSignal { get; set; }
+
+        [Inject]
+        public PlaySoundSignal PlaySoundSignal { get; set; }
+        [Inject]
+        public AutoPlaySignal AutoPlaySignal { get; set; }
+
+        [Inject]
+        public StartBonusSignal StartBonusSignal { get; set; }
+        [Inject]
+        public CreditAndWinModel CreditAndWinModel { get; set; }
+
+        [Inject] public MaxbetButtonUI View
+        {
+            set { _buttonView = value; }
+        }
+
+        #endregion
+
+        public override void OnRegister()
+        {
+            try
+            {
+                _buttonView.Initialize();
+                _buttonView.ButtonClickedSignal.AddListener(OnButtonClicked);
+
+                GameStateChangedSignal.AddListener(OnGameStateChanged);
+                StartBonusSignal.AddListener(OnStartBonus);
+                AutoPlaySignal.AddListener(OnAutoPlay);
+
+                base.OnRegister();
+            }
+            catch (Exception ex)
+            {
+                UnityLogger.LogGameError(LoggingLevels.Mediator, ex.ToString());
+            }
+        }
+
+        public override void OnRemove()
+        {
+            try
+            {
+                _buttonView.ButtonClickedSignal.RemoveListener(OnButtonClicked);
+                GameStateChangedSignal.RemoveListener(OnGameStateChanged);
+                StartBonusSignal.RemoveListener(OnStartBonus);
+                AutoPlaySignal.RemoveListener(OnAutoPlay);
+
+                base.OnRemove();
+            }
+            catch (Exception ex)
+            {
+                UnityLogger.LogGameError(LoggingLevels.Mediator, ex.ToString());
+            }
+        }
+
+        private void OnGameStateChanged(IState state)
+        {
+            try
+            {
+                if (GameModel.IsInAutoPlay)
+                {
+                    return;
+                }
+
+                if (GameModel.IsInBonus || CreditAndWinModel.IsBonus) {
+                    return;
+                }
+
+                _buttonView.Enable((state.GameStateType == GameStates.CanPlay ||
+                          state.GameStateType == GameStates.FirstHandNoWin ||
+                          state.GameStateType == GameStates.SecondHandNoWin));
+
+            }
+            catch (Exception ex)
+            {
+                UnityLogger.LogGameError(LoggingLevels.Mediator, ex.ToString());
+            }
+        }
+
+        private void OnAutoPlay(bool isAutoPlay)
+        {
+            try
+            {
+                if (isAutoPlay)
+                {
+                    _buttonView.Enable(false);
+                }
+
+                if (!isAutoPlay) {
+                    if (GameModel.CurrentGameState == GameStates.CanPlay
+                    || GameModel.CurrentGameState == GameStates.FirstHandNoWin
+                    || GameModel.CurrentGameState == GameStates.SecondHandNoWin) {
+                        if (!GameModel.IsInBonus && !CreditAndWinModel.IsBonus)
+                        {
+                            _buttonView.Enable(true);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                UnityLogger.LogGameError(LoggingLevels.Mediator, ex.ToString());
+            }
+        }
+
+        private void OnStartBonus()
+        {
+            try
+            {
+                _buttonView.Enable(false);
+            }
+            catch (Exception ex)
+            {
+                UnityLogger.LogGameError(LoggingLevels.Mediator, ex.ToString());
+            }
+        }
+
+        private void OnButtonClicked()
+        {
+            try
+            {
+                SetMaxLinesSignal.Dispatch();
+                SetMaxBetSignal.Dispatch();
+            }
+            catch (Exception ex)
+            {
+                UnityLogger.LogGameError(LoggingLevels.Mediator, ex.ToString());
+            }
+        }
+    }
+}

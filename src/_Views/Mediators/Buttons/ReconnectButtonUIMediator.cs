@@ -1,0 +1,64 @@
+using System;
+using Assets.Scripts._Controllers.Signals;
+using Assets.Scripts._Views.UIs.Buttons;
+using Assets.Scripts.Dtos;
+using Assets.Scripts.Enums;
+
+namespace Assets.Scripts._Views.Mediators.Buttons
+{
+    public class ReconnectButtonUIMediator : ButtonUIMediator
+    {
+        #region Inject
+
+        [Inject]
+        public ReconnectSignal ReconnectSignal { get; set; }
+
+        [Inject] public ReconnectButtonUI View
+        {
+            set { _buttonView = value; }
+        }
+
+        #endregion
+
+        public override void OnRegister()
+        {
+            try
+            {
+                _buttonView.Initialize();
+                _buttonView.ButtonClickedSignal.AddListener(OnButtonClicked);
+
+                base.OnRegister();
+            }
+            catch (Exception ex)
+            {
+                UnityLogger.LogGameError(LoggingLevels.Mediator, ex.ToString());
+            }
+        }
+
+        public override void OnRemove()
+        {
+            try
+            {
+                _buttonView.ButtonClickedSignal.RemoveListener(OnButtonClicked);
+
+                base.OnRemove();
+            }
+            catch (Exception ex)
+            {
+                UnityLogger.LogGameError(LoggingLevels.Mediator, ex.ToString());
+            }
+        }
+
+        public void OnButtonClicked()
+        {
+            try
+            {
+                ReconnectSignal.Dispatch();
+            }
+            catch (Exception ex)
+            {
+                UnityLogger.LogGameError(LoggingLevels.Mediator, ex.ToString());
+            }
+        }
+    }
+}

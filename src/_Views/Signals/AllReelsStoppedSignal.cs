@@ -1,0 +1,7 @@
+using strange.extensions.signal.impl;
+using UnityEngine;
+
+namespace Assets.Scripts._Views.Signals
+{
+  public class AllReelsStoppedSignal : Signal<GameObject[,]> { }
+}

@@ -1,0 +1,6 @@
+using strange.extensions.signal.impl;
+
+namespace Assets.Scripts._Views.Signals
+{
+  public class CardRotationFinishedSignal : Signal<int> {}
+}

@@ -1,0 +1,5 @@
+using strange.extensions.signal.impl;
+namespace Assets.Scripts._Views.Signals
+{
+  public class FlipCardSignal : Signal {}
+}

@@ -1,0 +1,6 @@
+namespace Assets.Scripts._Views.UIs.Buttons
+{
+    public class BetButtonUI : ButtonUI
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using Assets.Scripts._Views.Signals;
+using UnityEngine;
+
+namespace Assets.Scripts._Views.UIs.Buttons
+{
+    public class RedBlackButtonUI : ButtonUI
+    {
+        public int RedOrBlack;
+    }
+}

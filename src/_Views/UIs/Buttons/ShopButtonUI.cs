@@ -1,0 +1,28 @@
+using Assets.Scripts._Views.Signals;
+using UnityEngine;
+
+namespace Assets.Scripts._Views.UIs.Buttons
+{
+    public class ShopButtonUI : ButtonUI
+    {
+        public override void Initialize()
+        {
+            ButtonClickedSignal = new ButtonClickedSignal();
+            if (UIButton == null)
+            {
+                UIButton = GetComponent<UIButton>();
+            }
+            UIButton.isEnabled = IsEnabled = true;
+        }
+
+        protected override void Start()
+        {
+            UIButton = this.GetComponentInParent<UIButton>();
+            UISprite = this.GetComponentInParent<UISprite>();
+            UIButton.isEnabled = IsEnabled = true;
+            IsClicked = false;
+
+            base.Start();
+        }
+    }
+}

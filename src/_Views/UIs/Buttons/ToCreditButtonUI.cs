@@ -1,0 +1,9 @@
+using Assets.Scripts._Views.Signals;
+using UnityEngine;
+
+namespace Assets.Scripts._Views.UIs.Buttons
+{
+    public class ToCreditButtonUI : ButtonUI
+    {
+    }
+}

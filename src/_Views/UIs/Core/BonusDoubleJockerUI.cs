@@ -1,0 +1,9 @@
+using strange.extensions.mediation.impl;
+
+namespace Assets.Scripts._Views.UIs.Core
+{
+    public class BonusDoubleJockerUI : View
+    {
+
+    }
+}
