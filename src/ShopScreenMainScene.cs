@@ -2,9 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using TextManipulators;
 using UnityEngine;
-using Assets.Scripts.Managers.LanguageManager.Scripts;
-using Assets.Scripts.Managers.Main;
-using Assets.Scripts.Utils;
 
 public class ShopScreenMainScene : MonoBehaviour
 {

@@ -30,7 +30,7 @@ namespace Assets.Scripts._Controllers.Commands
             {
                 ShowInfoLineSignal.Dispatch();
                 ShowDoubleUpInfoMessageSignal.Dispatch();
-                ChangeGameStateSignal.Dispatch(GameStates.ShowRegularWin);
+                ChangeGameStateSignal.Dispatch(Enums.GameStates.ShowRegularWin);
             }
             catch (Exception ex)
             {

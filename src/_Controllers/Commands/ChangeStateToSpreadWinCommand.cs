@@ -31,19 +31,19 @@ namespace Assets.Scripts._Controllers.Commands
             {
                 if (CreditAndWinModel.IsBonus && CreditAndWinModel.GratisTurns > 1)
                 {
-                    ChangeGameStateSignal.Dispatch(GameStates.ShowSpreadWinWithBonus);
+                    ChangeGameStateSignal.Dispatch(Enums.GameStates.ShowSpreadWinWithBonus);
                 }
                 else if (CreditAndWinModel.IsBonus && CreditAndWinModel.GratisTurns == 1)
                 {
-                    ChangeGameStateSignal.Dispatch(GameStates.BonusFinishedWithSpreadWinAndBonus);
+                    ChangeGameStateSignal.Dispatch(Enums.GameStates.BonusFinishedWithSpreadWinAndBonus);
                 }
                 else if (CreditAndWinModel.GratisTurns == 1)
                 {
-                     ChangeGameStateSignal.Dispatch(GameStates.BonusFinishedWithSpreadWin);
+                     ChangeGameStateSignal.Dispatch(Enums.GameStates.BonusFinishedWithSpreadWin);
                 }
                 else 
                 {
-                    ChangeGameStateSignal.Dispatch(GameStates.ShowSpreadWin);
+                    ChangeGameStateSignal.Dispatch(Enums.GameStates.ShowSpreadWin);
                 }
             }
             catch (Exception ex)

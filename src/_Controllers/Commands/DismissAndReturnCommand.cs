@@ -28,7 +28,7 @@ namespace Assets.Scripts._Controllers.Commands
                 {
                     if (GameModel.ProposeResultSent) return;
                     GameModel.IsAborted = true;
-                    if (GameModel.CurrentGameState == GameStates.PlayingRegularGame || GameModel.IsInDoubleUp)
+                    if (GameModel.CurrentGameState == Enums.GameStates.PlayingRegularGame || GameModel.IsInDoubleUp)
                     {
                         if (GameObject.Find("_GameCore").GetComponent<GameCoreUIMediator>() != null)
                         {

@@ -38,7 +38,7 @@ namespace Assets.Scripts._Controllers.Commands
                 SwitchInterfaceSignal.Dispatch(false);
                 EndGameSignal.Dispatch();
                 WinUpdatedSignal.Dispatch(0);
-                ChangeGameStateSignal.Dispatch(GameStates.CanPlay);
+                ChangeGameStateSignal.Dispatch(Enums.GameStates.CanPlay);
                 GameModel.IsInDoubleUp = false;
             }
             catch (Exception ex)

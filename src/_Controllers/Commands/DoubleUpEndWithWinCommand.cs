@@ -71,7 +71,7 @@ namespace Assets.Scripts._Controllers.Commands
                 ShowDoubleUpScreenSignal.Dispatch(false);
                 SwitchInterfaceSignal.Dispatch(false);
                 GameModel.IsInDoubleUp = false;
-                ChangeGameStateSignal.Dispatch(GameStates.Cashing);
+                ChangeGameStateSignal.Dispatch(Enums.GameStates.Cashing);
                 ResetKeepAliveTimerSignal.Dispatch();
             }
             catch (Exception ex)

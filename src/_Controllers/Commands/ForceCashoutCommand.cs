@@ -22,7 +22,7 @@ namespace Assets.Scripts._Controllers.Commands
         {
             try
             {
-                ChangeGameStateSignal.Dispatch(GameStates.CanPlay);
+                ChangeGameStateSignal.Dispatch(Enums.GameStates.CanPlay);
             }
             catch (Exception ex)
             {

@@ -69,11 +69,11 @@ namespace Assets.Scripts._Controllers.Commands
                 if(!MobileSettings._MobileSpecificSettings.externalyAddedCoins)
                 {
                     TotalBetUpdatedSignal.Dispatch(CreditAndWinModel.TotalBet);
-                    GameModel.NextGameState = GameStates.CanPlay;
-                    if (GameModel.CurrentGameState == GameStates.NoPlay)
+                    GameModel.NextGameState = Enums.GameStates.CanPlay;
+                    if (GameModel.CurrentGameState == Enums.GameStates.NoPlay)
                     {
                         Debug.Log("--------------- Game Metrics Received : ChangeGameStateSignal.Dispatch(Enums.GameStates.CanPlay);");
-                        ChangeGameStateSignal.Dispatch(GameStates.CanPlay);
+                        ChangeGameStateSignal.Dispatch(Enums.GameStates.CanPlay);
                     }
                 } else {
                     MobileSettings._MobileSpecificSettings.externalyAddedCoins = false;

@@ -57,9 +57,9 @@ namespace Assets.Scripts._Controllers.Commands
                 Debug.Log("********prev state " + GameModel.PreviousGameState);
                 Debug.Log("********curr state " + GameModel.CurrentGameState);
                 Debug.Log("********next state " + GameModel.NextGameState);
-                if (GameModel.NextGameState == GameStates.BonusFinished && GameModel.CurrentGameState != GameStates.ShowRegularWin
-                                                                        && GameModel.CurrentGameState != GameStates.BonusFinished
-                                                                        && GameModel.CurrentGameState != GameStates.BonusFinishedWithScatterWin)
+                if (GameModel.NextGameState == Enums.GameStates.BonusFinished && GameModel.CurrentGameState != Enums.GameStates.ShowRegularWin
+                                                                        && GameModel.CurrentGameState != Enums.GameStates.BonusFinished
+                                                                        && GameModel.CurrentGameState != Enums.GameStates.BonusFinishedWithScatterWin)
                 {
                     EndGameSignal.Dispatch();
                 }

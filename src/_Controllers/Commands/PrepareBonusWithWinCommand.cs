@@ -42,7 +42,7 @@ namespace Assets.Scripts._Controllers.Commands
             {
                 StopAutoPlaySignal.Dispatch();
                 WinUpdatedSignal.Dispatch(CreditAndWinModel.SumWin);
-                ChangeGameStateSignal.Dispatch(GameStates.Cashing);
+                ChangeGameStateSignal.Dispatch(Enums.GameStates.Cashing);
                 EndGameSignal.Dispatch();
                 HideLineSignal.Dispatch();
                 StartBonusTransitionSignal.Dispatch();

@@ -57,7 +57,7 @@ namespace Assets.Scripts._Controllers.Commands
             try
             {
                 CreditAndWinModel.ShownCredit = money.CreditMeter;
-                ChangeGameStateSignal.Dispatch(GameStates.BonusWinCashing);
+                ChangeGameStateSignal.Dispatch(Enums.GameStates.BonusWinCashing);
                 HideLineSignal.Dispatch();
                 PrepareWildWestSignal.Dispatch();
             }

@@ -31,7 +31,7 @@ namespace Assets.Scripts._Controllers.Commands
             Channel.ClearGameMetricsEvents();
 
             Channel.OnApprovedReceived += OnApprovedReceived;
-            Channel.SendProposeResult(GameType.Poker, new PlayStruct(CreditAndWinModel.PreviousTotalBet), Convert.ToByte(GameModel.GameId));
+            Channel.SendProposeResult(GameType.Poker, new PlayStruct(CreditAndWinModel.PreviousTotalBet, 0, 0, 0), Convert.ToByte(GameModel.GameId));
 
             UpdateBetCounterSignal.Dispatch(CreditAndWinModel.PreviousTotalBet);
         }

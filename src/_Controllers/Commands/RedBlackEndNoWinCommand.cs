@@ -33,7 +33,7 @@ namespace Assets.Scripts._Controllers.Commands
 				WinUpdatedSignal.Dispatch(0);
 				CreditAndWinModel.FreeGameWin = 0;
 				CreditAndWinModel.RegularFreeGameWin = 0;
-				ChangeGameStateSignal.Dispatch(GameStates.CanPlay);
+				ChangeGameStateSignal.Dispatch(Enums.GameStates.CanPlay);
 				GameModel.IsInDoubleUp = false;
 				ShowDoubleUpScreenSignal.Dispatch(false);
 			}

@@ -58,9 +58,9 @@ namespace Assets.Scripts._Controllers.Commands
                 ShowDoubleUpScreenSignal.Dispatch(false);
                 SwitchInterfaceSignal.Dispatch(false);
                 GameModel.IsInDoubleUp = false;
-                GameModel.PreviousGameState = GameStates.BonusFinishedWithWin;
+                GameModel.PreviousGameState = Enums.GameStates.BonusFinishedWithWin;
                 CleanupSignal.Dispatch();
-                ChangeGameStateSignal.Dispatch(GameStates.Cashing);
+                ChangeGameStateSignal.Dispatch(Enums.GameStates.Cashing);
                 ResetKeepAliveTimerSignal.Dispatch();
                 return;
 

@@ -51,7 +51,7 @@ namespace Assets.Scripts._Controllers.Commands
                 {
                     GameModel.IsCashingStarted = true;
                     ShowDoubleUpButtonSignal.Dispatch(false);
-                    GameModel.NextGameState = GameStates.Cashing;
+                    GameModel.NextGameState = Enums.GameStates.Cashing;
                     if (!GameModel.IsEndGameSent)
                     {
                         Channel.ClearGameMetricsEvents();
@@ -62,7 +62,7 @@ namespace Assets.Scripts._Controllers.Commands
                     else
                     {
                         GameModel.IsEndGameSent = false;
-                        if (GameModel.CurrentGameState != GameStates.Cashing)
+                        if (GameModel.CurrentGameState != Enums.GameStates.Cashing)
                         {
                             GameModel.IsCashingStarted = false;
                             CreditAndWinModel.FreeGameWin = 0;
@@ -85,7 +85,7 @@ namespace Assets.Scripts._Controllers.Commands
         {
             try
             {
-                if (GameModel.CurrentGameState != GameStates.Cashing)
+                if (GameModel.CurrentGameState != Enums.GameStates.Cashing)
                 {
                     GameModel.IsCashingStarted = false;
                     CreditAndWinModel.ShownCredit = money.CreditMeter;

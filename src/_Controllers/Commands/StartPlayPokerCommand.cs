@@ -157,7 +157,7 @@ namespace Assets.Scripts._Controllers.Commands
 
                 ApprovedSignal.Dispatch(false);
 
-                PokerParser.ParseGameState(showHideCardDelay: false, playSound: false);
+                PokerParser.ParseGameState(false, false);
             }
             catch (Exception ex)
             {

@@ -62,7 +62,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
             try
             {
                 Debug.Log("-----------On help button clicked-----------");
-                MoveCameraSignal.Dispatch(isMove: true);
+                MoveCameraSignal.Dispatch(true);
             }
             catch (Exception ex)
             {

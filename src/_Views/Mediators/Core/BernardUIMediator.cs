@@ -120,7 +120,7 @@ namespace Assets.Scripts._Views.Mediators.Core
             {
                 WinUpdatedSignal.Dispatch(CreditAndWinModel.SumWin);
                 ChangeStateToShowWinSignal.Dispatch();
-                this.GameModel.PreviousGameState = GameStates.BonusFinishedWithWin;
+                this.GameModel.PreviousGameState = Enums.GameStates.BonusFinishedWithWin;
                 CleanupSignal.Dispatch();
             }
             catch (Exception e)

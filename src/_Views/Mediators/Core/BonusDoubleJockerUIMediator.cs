@@ -90,7 +90,7 @@ namespace Assets.Scripts._Views.Mediators.Core
             }
         }
 
-        private void OnContinueBonus(GameStates obj)
+        private void OnContinueBonus(Enums.GameStates obj)
         {
            
         }
@@ -101,7 +101,7 @@ namespace Assets.Scripts._Views.Mediators.Core
             {
                 if (CreditAndWinModel.RegularWin == 0)
                 {
-                    if (GameModel.CurrentGameState == GameStates.BonusFinishedWithScatterWin)
+                    if (GameModel.CurrentGameState == Enums.GameStates.BonusFinishedWithScatterWin)
                     {
                         PrepareBonusExitSignal.Dispatch();
                     }
@@ -137,7 +137,7 @@ namespace Assets.Scripts._Views.Mediators.Core
                         _bonusStartDelay = BonusStartDelay;
                         _delayedBonusStart = false;
 
-                        if (GameModel.CurrentGameState == GameStates.BonusFinishedWithScatterWin)
+                        if (GameModel.CurrentGameState == Enums.GameStates.BonusFinishedWithScatterWin)
                         {
                             PrepareBonusExitSignal.Dispatch();
                         }

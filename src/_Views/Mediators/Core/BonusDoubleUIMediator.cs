@@ -83,7 +83,7 @@ namespace Assets.Scripts._Views.Mediators.Core
                     {
                         _bonusStartDelay = BonusStartDelay;
                         _delayedBonusStart = false;
-                        ChangeGameStateSignal.Dispatch(GameStates.ShowRegularWin);
+                        ChangeGameStateSignal.Dispatch(Enums.GameStates.ShowRegularWin);
 
                         var multiplier = GameObject.Find("Multiplier(Clone)");
                         if (multiplier != null)
@@ -99,7 +99,7 @@ namespace Assets.Scripts._Views.Mediators.Core
             }
         }
 
-        private void OnContinueBonus(GameStates state)
+        private void OnContinueBonus(Enums.GameStates state)
         {
             SetupBonus();
         }

@@ -12,6 +12,8 @@ using UnityEngine;
 
 namespace Assets.Scripts._Views.Mediators.Core
 {
+    using GameStates = Assets.Scripts.Enums.GameStates;
+
     public class BonusRingsMagicUIMediator : Mediator
     {
         private BonusRingsMagicUI _view;

@@ -16,6 +16,8 @@ using strange.extensions.mediation.impl;
 
 namespace Assets.Scripts._Views.Mediators.Core
 {
+    using GameStates = Assets.Scripts.Enums.GameStates;
+
     public class BonusUIMediator : Mediator
     {
         //============================

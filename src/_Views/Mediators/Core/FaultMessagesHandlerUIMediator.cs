@@ -1,6 +1,5 @@
 using Assets.Scripts.TCP;
 using Assets.Scripts._Views.UIs.Core;
-using Assets.Scripts._Controllers.Utils;
 using Assets.Scripts.Utilities;
 using SmartLocalization;
 using strange.extensions.mediation.impl;

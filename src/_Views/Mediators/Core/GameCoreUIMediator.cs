@@ -2,11 +2,9 @@ using System;
 using System.Collections;
 using Assets.Scripts._Controllers.Signals;
 using Assets.Scripts._Models;
-using Assets.Scripts._Views.Mediators.AllScreens;
 using Assets.Scripts._Views.Signals;
 using Assets.Scripts._Views.UIs.Core;
 using Assets.Scripts.Dtos;
-using Assets.Scripts.Dtos.TCP;
 using Assets.Scripts.Enums;
 using Assets.Scripts.Enums.Mobile;
 using Assets.Scripts.TCP;
@@ -600,7 +598,7 @@ namespace Assets.Scripts._Views.Mediators.Core
                 PlayerPrefs.SetInt("updateCredits", -amount);
             }
 
-            var request = new HTTPRequest(new Uri("http://www.creditservice.example/mobileapi/mobcredit"), HTTPMethods.Post, onUpdateCredits);
+            var request = new HTTPRequest(new Uri(MobileSettings._MobileConnectionData.CreditServiceUrl + "mobileapi/mobcredit"), HTTPMethods.Post, onUpdateCredits);
             request.SetHeader("Content-Type", "application/json; charset=UTF-8");
             request.SetHeader("apikey", MobileSettings._MobileConnectionData.APIKey);
 

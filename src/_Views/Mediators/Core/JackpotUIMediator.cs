@@ -7,7 +7,6 @@ using Assets.Scripts._Views.UIs.Core;
 using Assets.Scripts.Dtos;
 using Assets.Scripts.Enums;
 using Assets.Scripts.TCP;
-using Assets.Scripts.TCP.TCPObjects.DTO;
 using Assets.Scripts.Utilities;
 using strange.extensions.mediation.impl;
 using UniExtensions;

@@ -7,7 +7,6 @@ using Assets.Scripts.Enums;
 using Assets.Scripts.GameStates;
 using Assets.Scripts.Helpers;
 using Assets.Scripts._Models;
-using Assets.Scripts._Services.Root;
 using Assets.Scripts._Views.UIs.Core;
 using Assets.Scripts.Utilities;
 using strange.extensions.signal.impl;
@@ -399,7 +398,7 @@ namespace Assets.Scripts._Views.Mediators.Core
             try
             {
                 _view.SetMatrix(MatrixModel.NoWinMatrices[GameModel.GameId]);
-                _view.StopReel();
+                _view.StopReel(null);
             }
             catch (Exception exception)
             {
@@ -492,9 +491,9 @@ namespace Assets.Scripts._Views.Mediators.Core
             try
             {
                 SoundDto soundDto;
-                soundDto = new SoundDto { SoundType = _reelStopSound[reelId], Pan = reelId.Remap(0f, 4f, -1f, 1f) };
+                soundDto = new SoundDto { SoundType = _reelStopSound[reelId], Pan = ((float)reelId).Remap(0f, 4f, -1f, 1f) };
                 PlaySoundSignal.Dispatch(soundDto);
-                soundDto = new SoundDto { SoundType = _reelStopWithSpecialSymbolsSound[reelId], Pan = reelId.Remap(0f, 4f, -1f, 1f) };
+                soundDto = new SoundDto { SoundType = _reelStopWithSpecialSymbolsSound[reelId], Pan = ((float)reelId).Remap(0f, 4f, -1f, 1f) };
                 PlaySoundSignal.Dispatch(soundDto);
                 if (GameModel.NextGameState == GameStates.ShowWinWithBonusInBonus || GameModel.NextGameState == GameStates.ShowBonusInBonus)
                 {
@@ -502,7 +501,7 @@ namespace Assets.Scripts._Views.Mediators.Core
                     {
                         if (reelId == 4)
                         {
-                            soundDto = new SoundDto { SoundType = SoundTypes.ScatterSymbolInReel, Pan = reelId.Remap(0f, 4f, -1f, 1f) };
+                            soundDto = new SoundDto { SoundType = SoundTypes.ScatterSymbolInReel, Pan = ((float)reelId).Remap(0f, 4f, -1f, 1f) };
                             PlaySoundSignal.Dispatch(soundDto);
                         }
                     }

@@ -1,5 +1,4 @@
 using Assets.Scripts.Enums;
-using Assets.Scripts.Extensions;
 using Assets.Scripts.GameStates;
 using Assets.Scripts.Utilities;
 using Assets.Scripts._Controllers.Signals;

@@ -10,7 +10,6 @@ using System.Linq;
 using UniExtensions;
 using System;
 using strange.extensions.mediation.impl;
-using Assets.Scripts._Shared.Models;
 
 namespace Assets.Scripts._Views.UIs.Core
 {

@@ -1,0 +1,6 @@
+namespace Assets.Slot_Assets.Scripts.Enums
+{
+    public enum MashineKey
+    {
+    }
+}

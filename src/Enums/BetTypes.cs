@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Enums
+{
+    public enum BetTypes
+    {
+        Money = 0,
+        Credit = 1
+    }
+}

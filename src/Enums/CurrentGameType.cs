@@ -1,0 +1,12 @@
+namespace Assets.Scripts.Enums
+{
+    public enum CurrentGameType
+    {
+        Regular,
+        Bonus,
+        FreeSpins,
+        CashOnReelsBonus,
+        PlayerShuffle,
+        Poker
+    }
+}

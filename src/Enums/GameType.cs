@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Enums
+{
+    public enum GameType
+    {
+        ReelSpin,
+        GratisSpin,
+        DoubleUp,
+        Poker
+    }
+}

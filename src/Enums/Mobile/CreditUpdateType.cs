@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Enums.Mobile
+{
+    public enum CreditUpdateType
+    {
+        PayIn = 1,
+        PayOut = 2
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Enums
+{
+    public enum ModeTypes
+    {
+        None,
+        Normal
+    }
+}

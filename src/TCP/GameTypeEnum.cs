@@ -1,0 +1,6 @@
+namespace Assets.Scripts.TCP
+{
+    public enum GameTypeEnum
+    {
+    }
+}

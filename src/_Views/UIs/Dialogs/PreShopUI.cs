@@ -1,0 +1,8 @@
+using strange.extensions.mediation.impl;
+
+namespace Assets.Scripts._Views.UIs.Dialogs
+{
+    public class PreShopUI : View
+    {
+    }
+}

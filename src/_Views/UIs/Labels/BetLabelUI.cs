@@ -1,0 +1,6 @@
+namespace Assets.Scripts._Views.UIs.Labels
+{
+    public class BetLabelUI : LabelUI
+    {
+    }
+}

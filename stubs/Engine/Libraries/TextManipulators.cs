@@ -1,0 +1,2 @@
+// Stand-in for TextManipulators: only the namespace is imported by the code.
+namespace TextManipulators { public static class Marker { } }
