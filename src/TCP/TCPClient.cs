@@ -170,7 +170,7 @@ namespace Assets.Scripts.TCP
         private bool NewMessage(byte[] message)
         {
             if (_lastReceivedMessage == null) return true;
-            if (_lastReceivedMessage[2] == message[2]) return false;
+            if (_lastReceivedMessage[2] == message[2] && _lastReceivedMessage[1] != (byte)GeneralResponseEnum.NAck) return false;
 
             return true;
         }

@@ -35,7 +35,11 @@ namespace UnityEngine
                 Time.Advance(seconds);
                 Input.NextFrame();
                 while (posted.TryDequeue(out var a)) { try { a(); } catch (Exception ex) { Output(ex.ToString()); } }
-                foreach (var m in Behaviours()) if (Live(m) && !m.started) { m.started = true; Send(m, "Start"); }
+                for (bool more = true; more; )
+                {
+                    more = false;
+                    foreach (var m in Behaviours()) if (Live(m) && !m.started) { m.started = more = true; Send(m, "Start"); }
+                }
                 var all = Behaviours();
                 foreach (var m in all) if (Live(m) && m.started) Send(m, "FixedUpdate");
                 foreach (var m in all) if (Live(m) && m.started) Send(m, "Update");

@@ -46,7 +46,9 @@ namespace GameServer
         private long _credit = 10000, _pending, _freeWin, _jackpotValue;
         private byte _jackpotType = 255, _attempts;
         private bool _pokerDraw;
-        private byte[] _lastCard = new byte[2], _history = new byte[6], _lastRequest, _lastReply;
+        private byte[] _lastCard = new byte[2], _history = new byte[6], _lastRequest, _lastReply, _lastMatrix;
+        private long _lastTotalBet;
+        private byte _lastLines = 1;
 
         public long Credit { get { lock (_lock) return _credit; } }
         public bool NAckNext { get; set; }   // test hook: answer the next new request with NAck
@@ -190,7 +192,7 @@ namespace GameServer
                     return Frame(f, BetsAndDenominations, d.ToArray());
                 case GetGameMetrics: return Metrics(f);
                 case GameEnd: Settle(); return Metrics(f);
-                case CanPlayF: return Spin(f, Long(p, 0, 4) * p[4]);
+                case CanPlayF: return Spin(f, Long(p, 0, 4) * p[4], p[4]);
                 case CanPlayP: return Poker(f, Long(p, 0, 4));
                 case ProposeResult:
                     var win = Long(p, 17, 8);
@@ -208,35 +210,37 @@ namespace GameServer
                     return Frame(f, Jackpot, Concat(new[] { p[0] }, Int(jackpot == null ? 10000 : long.Parse(jackpot.Args[1]), 8)));
                 case GetTotalFreeGamesWin: return Frame(f, TotalFreeGamesWin, Int(_freeWin, 4));
                 case CurrentGameId:
+                    // the player's last game: the next recall entry of the outcome file, else the last finished regular game
                     var recall = _queues.ContainsKey("recall") && Taken("recall") < _queues["recall"].Count ? Next("recall") : null;
-                    if (recall == null) return Frame(f, Ack, null);
                     var r = new byte[80];
-                    r[0] = byte.Parse(recall.Args[0]);
-                    Array.Copy(Int(long.Parse(recall.Args[1]), 4), 0, r, 1, 4);
-                    r[5] = byte.Parse(recall.Args[2]);
-                    r[10] = byte.Parse(recall.Args[3]);
-                    Array.Copy(Bytes(recall.Get("m"), 15, 0), 0, r, 16, 15);
+                    r[0] = recall == null ? (byte)0 : byte.Parse(recall.Args[0]);
+                    Array.Copy(Int(recall == null ? (_lastTotalBet > 0 ? _lastTotalBet : _bets[0] * _lastLines) : long.Parse(recall.Args[1]), 4), 0, r, 1, 4);
+                    r[5] = recall == null ? _lastLines : byte.Parse(recall.Args[2]);
+                    r[10] = recall == null ? (byte)1 : byte.Parse(recall.Args[3]);
+                    Array.Copy(recall == null ? _lastMatrix ?? Bytes(_queues.ContainsKey("spin") ? _queues["spin"][0].Get("m") : null, 15, 0) : Bytes(recall.Get("m"), 15, 0), 0, r, 16, 15);
                     for (var i = 0; i < 5; i++) r[38 + i] = r[73 + i] = 255;
                     return Frame(f, Recall, r);
                 default: return Frame(f, Ack, null);
             }
         }
 
-        private byte[] Spin(byte[] f, long totalBet)
+        private byte[] Spin(byte[] f, long totalBet, byte lineCount)
         {
             Settle();
             _attempts = GambleAttempts;
             var o = Next("spin") ?? new Outcome();
             if (!o.Has("gratis"))
             {
-                if (totalBet > _credit) return Frame(f, IllegalBet, null);
+                if (totalBet > _credit) { if (_taken.ContainsKey("spin")) _taken["spin"]--; return Frame(f, IllegalBet, null); }
                 _credit -= totalBet;
             }
             if (o.Has("bonus") && !o.Has("gratis")) _freeWin = 0;
             TakeJackpot(o);
             var lines = o.Values.Where(v => v.Key == "line").Select(v => v.Value.Split(':')).ToList();
             var d = new byte[55 + 8 * lines.Count];
-            Array.Copy(Bytes(o.Get("m"), 15, 0), d, 15);
+            Array.Copy(_lastMatrix = Bytes(o.Get("m"), 15, 0), d, 15);
+            _lastTotalBet = totalBet;
+            _lastLines = lineCount;
             Array.Copy(Int(long.Parse(o.Get("scatter") ?? "0"), 4), 0, d, 15, 4);
             d[19] = (byte)(o.Has("bonus") ? 1 : 0);
             d[20] = byte.Parse(o.Get("free") ?? "0");

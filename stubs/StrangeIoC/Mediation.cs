@@ -1,5 +1,6 @@
 // Stand-in (replacement) for StrangeIoC: views, mediators and the mediation binder.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using strange.extensions.context.impl;
 using strange.extensions.injector.api;
@@ -28,13 +29,28 @@ namespace strange.extensions.mediation.impl
         public virtual void OnRemove() { }
     }
 
-    // In Awake a view registers with the context of the nearest ContextView (its own object, then up the parents).
+    // A view registers with the context of the nearest ContextView (its own object, then up the parents) in Start, after the
+    // view's own Start has made its signals (views call base.Start() last); a view whose Start does not reach this one
+    // registers at the end of its first frame.
     public class View : MonoBehaviour
     {
         internal Mediator mediator;
+        bool registered;
 
-        protected virtual void Awake()
+        protected virtual void Awake() { StartCoroutine(RegisterLate()); }
+
+        IEnumerator RegisterLate()
         {
+            yield return null;
+            Register();
+        }
+
+        protected virtual void Start() { Register(); }
+
+        void Register()
+        {
+            if (registered) return;
+            registered = true;
             for (var t = transform; t != null; t = t.parent)
             {
                 var contextView = t.GetComponent<ContextView>();
@@ -44,8 +60,6 @@ namespace strange.extensions.mediation.impl
                 return;
             }
         }
-
-        protected virtual void Start() { }
 
         protected virtual void OnDestroy() { mediator?.OnRemove(); }
     }

@@ -43,6 +43,7 @@ namespace Slot.Tests
         public void Dispose()
         {
             Get<WebChannelAGameSide>().Disconnect();
+            RunUntil(() => true, 10);
             _server.Stop();
             EngineHost.Reset();
         }
@@ -74,7 +75,7 @@ namespace Slot.Tests
         }
 
         [Fact]
-        public void ResendAfterNAckAndWrongChecksumReplyDropped()
+        public void ResendAfterWrongChecksumReplyAndAfterNAck()
         {
             StartUp();
             var channel = Get<WebChannelAGameSide>();
@@ -91,7 +92,8 @@ namespace Slot.Tests
 
             _server.NAckNext = true;
             channel.SendGetGameMetrics((byte)GameIds.RegularGame);
-            RunUntil(() => _server.Resends == 2);
+            RunUntil(() => credits.Count > 1);
+            Assert.Equal(2, _server.Resends);
         }
 
         private void StartUp()
@@ -101,7 +103,7 @@ namespace Slot.Tests
                 WebSocketUrl = "ws://127.0.0.1:" + _port + "/game", UserUid = Guid.NewGuid(), GameId = GameIds.RegularGame,
                 NumberOfLines = 5, NumberOfReels = 5, Language = LanguageEnum.en
             });
-            RunUntil(() => _log.Any(line => line.Contains(" 15 -> 01"))); // the last start-up request (CurrentGameId) acknowledged
+            RunUntil(() => _log.Any(line => line.Contains(" 15 -> 4D"))); // the last start-up request (CurrentGameId) answered with the recall
             RunUntil(() => true, 10);
         }
 

@@ -52,6 +52,7 @@ namespace Slot.Tests
                     return (go, mediator);
                 }).ToList();
                 root.SetActive(true);
+                EngineHost.Step(0.02f);
 
                 var injector = ((MVCSContext)contextView.context).injectionBinder;
                 foreach (var property in typeof(ChangeGameStateCommand).GetProperties())

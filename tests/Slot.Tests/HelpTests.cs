@@ -33,6 +33,7 @@ namespace Slot.Tests
                 new LabelValue { Label = scatter.gameObject, SymbolBaseValue = 2, IncludeLineNumber = true }
             };
             root.SetActive(true);
+            EngineHost.Step(0.02f);
 
             var injector = ((MVCSContext)slotRoot.context).injectionBinder;
             var updateHelpScreen = (UpdateHelpScreen)injector.GetInstance(typeof(UpdateHelpScreen));
