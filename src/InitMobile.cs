@@ -47,7 +47,12 @@ public class InitMobile : MonoBehaviour
 
     public void Initialize(string s)
     {
-        if (registratedOnce) return;
+        if (registratedOnce)
+        {
+            // a game restarting itself through the first scene (reconnect, purchase) goes back in; its Exit resets both flags
+            if (clickedPlay) SceneManager.LoadScene(1);
+            return;
+        }
         registratedOnce = true;
         if (noInternet != null) noInternet.SetActive(false);
     }

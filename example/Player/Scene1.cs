@@ -148,8 +148,6 @@ namespace Player
             var info = Make(root, "InfoLine", typeof(InfoLineUI));
             Label(info, "Text", "");
             for (int i = 0; i < 5; i++) Make(info, "symbol" + i, typeof(SpriteRenderer));
-            Make(root, "Pegasus", typeof(PegasusUI));
-            Set<PegasusUI>(root.transform.Find("Pegasus").gameObject, "Pegasus", Make(prefabs, "PegasusFigure", typeof(SpriteRenderer), typeof(Pegasus)));
         }
 
         static void PokerTable(GameObject root)
@@ -163,7 +161,7 @@ namespace Player
                 Make(card, "WinFrame", typeof(Animation));
             }
             var table = Make(root, "TableWin", typeof(TableWinUI));
-            for (int i = 1; i <= 10; i++) Label(table, "PokerWin" + i, "win type " + i).SetActive(false);
+            for (int i = 0; i < 10; i++) Label(table, "PokerWin" + i, "win type " + i).SetActive(false);  // child i: PokerWinTypes i
         }
 
         // The control panel (InterfaceMain) and the gamble panel (InterfaceDoubleUp), siblings of the InterfaceUI.
@@ -179,7 +177,9 @@ namespace Player
             Button(main, "BetButton", typeof(BetButtonUI));
             Button(main, "LineButton", typeof(LineButtonUI));
             Button(main, "MaxBetButton", typeof(MaxbetButtonUI));
-            Button(main, "AutoButton", typeof(UIToggle), typeof(AutoButtonUI));
+            var auto = Button(main, "AutoButton", typeof(UIToggle), typeof(AutoButtonUI));
+            Set<AutoButtonUI>(auto, "AutoObj", Label(auto, "AutoText", "AUTO"));
+            Set<AutoButtonUI>(auto, "StopObj", Label(auto, "StopText", "STOP")).transform.Find("StopText").gameObject.SetActive(false);
             Button(main, "CreditButton", typeof(UIToggle), typeof(CreditButtonUI));
             Button(main, "DenominationButton", typeof(ChangeDenominationButtonUI));
             Button(main, "HelpButton", typeof(HelpButtonUI));
@@ -201,18 +201,14 @@ namespace Player
             Set<RedBlackButtonUI>(Button(gamble, "BlackButton", typeof(RedBlackButtonUI)), "RedOrBlack", 2);
             Button(gamble, "CollectButton", typeof(CollectButtonUI));
             Button(gamble, "ContinueButton", typeof(ContinueButtonUI));
-            Button(gamble, "DoubleUpYesButton", typeof(DoubleUpButtonYesUI));
-            Button(gamble, "DoubleUpNoButton", typeof(DoubleUpButtonNoUI));
             foreach (var label in new[] { typeof(DoubleUpLabelUI), typeof(DoubleUpWinLabelUI), typeof(GambleAttemptsLabelUI), typeof(RedBlackWinLabelUI) })
                 Label(gamble, label.Name.Replace("UI", ""), "", label);
         }
 
-        // The two gamble screens: five-card double up and red/black with its history and win ladder.
+        // The gamble screen: red/black with its history and win ladder. The DoubleUp button always starts red/black; the
+        // five-card double up (DoubleUpUI, Yes/No buttons) shares its show signal but is never started, so no scene holds both.
         static void Gamble(GameObject root)
         {
-            var doubleUp = Make(root, "DoubleUp", typeof(DoubleUpUI));
-            doubleUp.transform.localPosition = new Vector3(0, -5, -8);
-            for (int i = 1; i <= 5; i++) Make(doubleUp, "DoubleUpCard" + i, typeof(Card), typeof(BoxCollider));
             var redBlack = Make(root, "RedBlack", typeof(RedBlackUI));
             redBlack.transform.localPosition = new Vector3(0, -5, -8);
             Make(redBlack, "CurrentCard");
@@ -221,10 +217,11 @@ namespace Player
         }
 
         // Free-spin transition and the win planes beside it (ScatterAndBonusPlane: texts, background, big/regular/bonus/mega win).
+        // BonusUI is the scene's one free-spin presenter: PegasusUI and BonusDoubleUI (no game here uses them) would also take
+        // the bonus start and switch the state to CanPlay / ShowRegularWin after 3 s.
         static void Bonus(GameObject root)
         {
-            Make(root, "Bonus", typeof(BonusUI));
-            Make(root, "BonusDouble", typeof(BonusDoubleUI));
+            Set<BonusUI>(Make(root, "Bonus", typeof(BonusUI)), "BonusStartDelay", 5f);   // the "You won N free spins" plane shows in its last 4 s
             var plane = Make(root, "ScatterAndBonusPlane");
             Label(plane, "ScatterCreditsWon", "");
             Label(plane, "FreeSpinsWon", "");
@@ -266,10 +263,11 @@ namespace Player
                 Label(Make(info, board, typeof(JackpotFall)), "NewsLabel", "", typeof(JackPotNewsAnimation));
             var number = Make(prefabs, "CounterNumber", typeof(CounterNumber), typeof(MeshFilter));
             var dot = Make(prefabs, "CounterDot");
+            // the odometers take the jackpot-screen values, which GetJackpotScreenValuesCommand asks for as types 1 (gold), 3, 2
             for (int i = 0; i < 3; i++)
             {
                 var counter = Make(root, "JackpotCounter" + i, typeof(CounterUI), typeof(FadeLabels));
-                Set<CounterUI>(counter, "JackpotType", (JackpotTypeEnum)i);
+                Set<CounterUI>(counter, "JackpotType", (JackpotTypeEnum)(i + 1));
                 Set<CounterUI>(counter, "CounterNumber", number);
                 Set<CounterUI>(counter, "CounterDot", dot);
             }

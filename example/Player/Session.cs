@@ -15,7 +15,6 @@ namespace Player
 
         public const float FrameTime = 1f / 30f;
         public float SettleTime = 0.1f;  // frames run after each command
-        public int FrameSleepMs = 2;     // real time per frame, so that network replies arrive between frames
         public string Game { get; private set; }
 
         public Session(string game)
@@ -30,6 +29,7 @@ namespace Player
             EngineHost.Reset();
             // what a new process starts with: the first scene has not run, the camera is at the reels
             MobileSettings._MobileConnectionData = new MobileSettings.MobileConnectionData();
+            MobileSettings._MobileSpecificSettings = new MobileSettings.MobileSpecificSettings();
             InitMobile.clickedPlay = InitMobile.registratedOnce = false;
             Communication.cameraInPlace = true;
             EngineHost.SceneLoader = i => Scenes.Load(Game, i);
@@ -37,12 +37,15 @@ namespace Player
             Run(seconds);
         }
 
+        // Frames are paced in real time: the game's timers (resend, keep-alive) count frame time while replies take real time.
         public void Run(float seconds)
         {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
             for (int i = 0, n = Math.Max(1, (int)Math.Round(seconds / FrameTime)); i < n; i++)
             {
                 EngineHost.Step(FrameTime);
-                if (FrameSleepMs > 0) Thread.Sleep(FrameSleepMs);
+                var ahead = (int)((i + 1) * FrameTime * 1000 - clock.ElapsedMilliseconds);
+                if (ahead > 0) Thread.Sleep(ahead);
             }
         }
 

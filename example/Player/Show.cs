@@ -54,7 +54,7 @@ namespace Player
             if (cell == null) return "-";
             var symbol = cell.GetComponent<Symbol>();
             var pickMe = cell.FindChild("ScatterPickMe");
-            return symbol.SymbolId + (symbol.IsScatter && pickMe != null && pickMe.activeSelf ? "(pick " + cell.name + ")" : "");
+            return symbol.SymbolId + (pickMe != null && pickMe.activeSelf ? "(pick " + cell.name + ")" : "");
         }
 
         static string Texture(GameObject go)

@@ -34,10 +34,11 @@ namespace Assets.Scripts.Enums
         FirstHandWin,
         SecondHandWin,
         SecondHandNoWin,
-        WaitingForHolds,
-        WaitingForInput,
-        ShowingPlayerWinPartialCards,
-        ShowingPlayerWinAllCards,
-        ShowingPlayerWinAllCardsWaitForFixingChoice
+        // PokerParser's names for the poker outcomes CardUIMediator shows
+        WaitingForHolds = FirstHandNoWin,
+        WaitingForInput = SecondHandNoWin,
+        ShowingPlayerWinPartialCards = FirstHandWin,
+        ShowingPlayerWinAllCards = SecondHandWin,
+        ShowingPlayerWinAllCardsWaitForFixingChoice = FirstHandAllWin
     }
 }

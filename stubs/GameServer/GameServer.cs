@@ -40,6 +40,7 @@ namespace GameServer
 
         private readonly object _lock = new object();
         private readonly HttpListener _listener = new HttpListener();
+        private readonly List<WebSocket> _sockets = new List<WebSocket>();
         private readonly Dictionary<string, List<Outcome>> _queues = new Dictionary<string, List<Outcome>>();
         private readonly Dictionary<string, int> _taken = new Dictionary<string, int>();
         private int[] _bets = { 1, 2, 5, 10, 20, 50, 100 };
@@ -104,8 +105,10 @@ namespace GameServer
             });
         }
 
+        // A server going down says so on its open connections (close frame) and stops listening.
         public void Stop()
         {
+            lock (_sockets) foreach (var ws in _sockets) try { ws.CloseOutputAsync(WebSocketCloseStatus.EndpointUnavailable, "server stopped", CancellationToken.None).Wait(1000); } catch (Exception) { }
             _listener.Close();
         }
 
@@ -135,6 +138,7 @@ namespace GameServer
         private async Task Play(WebSocket ws)
         {
             lock (_lock) _lastRequest = _lastReply = null;
+            lock (_sockets) _sockets.Add(ws);
             var buffer = new byte[4096];
             var data = new List<byte>();
             while (ws.State == WebSocketState.Open)
@@ -142,7 +146,7 @@ namespace GameServer
                 var r = await ws.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
                 if (r.MessageType == WebSocketMessageType.Close)
                 {
-                    await ws.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, string.Empty, CancellationToken.None);
+                    if (ws.State == WebSocketState.CloseReceived) await ws.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, string.Empty, CancellationToken.None);
                     return;
                 }
                 data.AddRange(buffer.Take(r.Count));
@@ -217,8 +221,15 @@ namespace GameServer
                     Array.Copy(Int(recall == null ? (_lastTotalBet > 0 ? _lastTotalBet : _bets[0] * _lastLines) : long.Parse(recall.Args[1]), 4), 0, r, 1, 4);
                     r[5] = recall == null ? _lastLines : byte.Parse(recall.Args[2]);
                     r[10] = recall == null ? (byte)1 : byte.Parse(recall.Args[3]);
-                    Array.Copy(recall == null ? _lastMatrix ?? Bytes(_queues.ContainsKey("spin") ? _queues["spin"][0].Get("m") : null, 15, 0) : Bytes(recall.Get("m"), 15, 0), 0, r, 16, 15);
                     for (var i = 0; i < 5; i++) r[38 + i] = r[73 + i] = 255;
+                    // a gamble's recall (game type 4) carries the reels after its red/black fields
+                    Array.Copy(recall == null ? _lastMatrix ?? Bytes(_queues.ContainsKey("spin") ? _queues["spin"][0].Get("m") : null, 15, 0) : Bytes(recall.Get("m"), 15, 0), 0, r, r[0] == 4 ? 38 : 16, 15);
+                    var possible = recall == null ? null : recall.Get("possible");
+                    if (possible != null) // an open gamble: the win at stake, the possible win, the limit, the attempts left
+                    {
+                        Array.Copy(Int(long.Parse(recall.Get("win") ?? "0"), 4), 0, r, 6, 4);
+                        Array.Copy(Concat(Int(long.Parse(possible), 4), Int(Limit, 4), new[] { _attempts = GambleAttempts - 1 }), 0, r, 29, 9);
+                    }
                     return Frame(f, Recall, r);
                 default: return Frame(f, Ack, null);
             }
@@ -287,6 +298,7 @@ namespace GameServer
             Settle();
             if (amount > _credit) return Frame(f, NoStart, null);
             _credit -= amount;
+            _pending = amount; // given back by a collect (GameEnd) unless a ProposeResult decides the round
             var o = Next(f[1] == PlayDoubleUp ? "double" : "redblack") ?? new Outcome();
             var tail = Concat(Int(amount, 4), Int(o.Has("win") ? 2 * amount : 0, 4), Int(Limit, 4));
             if (f[1] == PlayDoubleUp) return Frame(f, DoubleUp, Concat(Cards(o.Get("cards"), 5), tail));

@@ -184,7 +184,7 @@ namespace Assets.Scripts._Controllers.Commands
                 int gameId = data[21];
 
                 var numberOfpotentialDenominationsPerGame = data[25];
-                CreditAndWinModel.Currency = Encoding.UTF8.GetString(data, 22, 4);
+                CreditAndWinModel.Currency = Encoding.UTF8.GetString(data, 22, 3);
                 CreditAndWinModel.CurrencyPerGame = new Dictionary<int, string>
                 {
                     { gameId, CreditAndWinModel.Currency }

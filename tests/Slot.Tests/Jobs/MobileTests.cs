@@ -1,0 +1,157 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Slot.Tests.Jobs
+{
+    // The first scene and the mobile side: InitMobile, the shops, coins through the credit service, exit, the reminder.
+    [Collection("Engine")]
+    public class MobileTests
+    {
+        static string Taps(Play play) { return play.Screen().FirstOrDefault(l => l.StartsWith("tappable: ")) ?? ""; }
+
+        [Fact]
+        public void J01_InitializeThenPlayLoadsTheGame()
+        {
+            using (var play = new Play("RegularGame", "mobile.txt", 0))
+            {
+                Assert.True(play.Said("android: ProveriNet"));
+                play.Do("send Communication NijeOnline x");
+                Assert.Equal("No internet connection", play.Text("NoInternet"));
+                play.Do("click PlayButton");    // not registered yet: stays
+                Assert.Contains("PlayButton", Taps(play));
+                play.Do("send Communication JesteOnline x", "click PlayButton");
+                play.Until(() => play.Said("Game state: </color>CanPlay"));
+                var data = MobileSettings._MobileConnectionData;
+                Assert.Equal(Player.Scenes.WebSocketUrl, data.WebSocketUrl);
+                Assert.Equal(Player.Scenes.CreditServiceUrl, data.CreditServiceUrl);
+                Assert.Equal(PlayerPrefs.GetString("UserGuid"), data.UserGuid.ToString());
+                Assert.NotEqual(Guid.Empty, data.UserGuid);
+                play.Until(() => play.Text("CreditLabel") == "10000");
+                Assert.Contains(play.ServerLog, l => l.Contains(" 10 -> 40"));
+            }
+        }
+
+        [Fact]
+        public void J21_ShopOffersFreeCoinsAndOnlyTheStoreCompletesAPurchase()
+        {
+            using (var play = new Play("RegularGame", "mobile.txt", 0))
+            {
+                play.Do("send Communication JesteOnline x", "click PlayButton");
+                play.Until(() => play.Said("Game state: </color>CanPlay"));
+                play.Do("wait 1", "click ShopButton");
+                Assert.True(play.Said("android: ProveriVideoReklame"));
+                Assert.Contains("BuyBtnFree1", Taps(play));
+                Assert.DoesNotContain("BuyBtnPaid", Taps(play));   // ArrangeDialog hides the paid packs
+                play.Do("send Communication BoughtCoins inapp1");
+                Assert.True(play.Said("refused: BoughtCoins"));
+                play.Do("click xButton");
+                Assert.DoesNotContain("xButton", Taps(play));
+                Assert.Equal(10000, play.Server.Credit);
+
+                // the store's answer, as only a test may give it: 300 coins, then the game restarts through the first scene
+                EngineHost.Post(() => Communication.kom.BoughtCoins("inapp4"));
+                play.Until(() => play.Server.Credit == 10300 && Taps(play).Contains("PlayButton"));
+                play.Do("send Communication JesteOnline x");   // online again: straight back into the game
+                play.Until(() => play.Text("CreditLabel") == "10300");
+            }
+        }
+
+        [Fact]
+        public void J22_VideoAdRewardIsPaidInThroughTheCreditService()
+        {
+            using (var play = new Play("RegularGame", "mobile.txt"))
+            {
+                play.Do("click ShopButton", "click BuyBtnFree1");
+                Assert.True(play.Said("NEMA VIDEO OGLASA"));     // no ad available yet
+                play.Do("send Communication ProverioVideoReklame ima", "click BuyBtnFree1", "wait 0.2");
+                Assert.True(play.Said("android: VideoReklame"));
+                Assert.NotNull(GameObject.Find("VideoAdBackground"));
+                play.Do("send Communication VideoAdWatched x");
+                play.Until(() => play.Text("CreditLabel") == "10100");
+                Assert.Null(GameObject.Find("VideoAdBackground"));
+                var log = play.ServerLog.ToList();
+                var payIn = log.FindIndex(l => l.Contains("\"Amount\":100,\"CreditUpdateType\":1"));
+                Assert.True(payIn >= 0);
+                Assert.Contains(log.Skip(payIn), l => l.Contains(" 14 -> 43"));
+            }
+        }
+
+        [Fact]
+        public void J23_FollowOnFacebookPaysFiftyCoinsOnce()
+        {
+            using (var play = new Play("RegularGame", "mobile.txt"))
+            {
+                play.Do("click ShopButton");
+                Assert.DoesNotContain("BuyBtnFree2_0", Taps(play));  // the app is not installed
+                play.Do("send Communication InstaliranFace ima", "send Communication KrajProvereInstaliranih x", "click BuyBtnFree2_0");
+                Assert.True(play.Said("android: FacebookLike"));
+                play.Do("send Communication OnApplicationPause false");   // back without a like: nothing
+                Assert.Equal(10000, play.Server.Credit);
+                play.Do("send Communication FacebookLiked x", "send Communication OnApplicationPause false");
+                play.Until(() => play.Text("CreditLabel") == "10050");
+                play.Do("click ShopButton");
+                Assert.DoesNotContain("BuyBtnFree2_0", Taps(play));
+            }
+        }
+
+        [Fact]
+        public void J24_ExitAsksThenReturnsToTheFirstScene()
+        {
+            using (var play = new Play("RegularGame", "mobile.txt"))
+            {
+                play.Do("key Escape");
+                Assert.Contains("ExitNoButton", Taps(play));
+                play.Do("click ExitNoButton", "wait 0.5", "click StartButton");   // cancelled: the game goes on
+                Assert.DoesNotContain("ExitNoButton", Taps(play));
+                play.Until(() => play.Output.Count(l => l.Contains("Game state: </color>CanPlay")) == 3 && play.Text("CreditLabel") == "9999");
+                play.Do("click ExitButton", "click ExitYesButton");
+                play.Until(() => Taps(play).Contains("PlayButton"));
+                Assert.True(play.Said("Disconnect"));
+                play.Do("send Communication JesteOnline x", "click PlayButton");
+                play.Until(() => play.Text("CreditLabel") == "9999");
+            }
+        }
+
+        [Fact]
+        public void J29_FirstSceneShopAndSettings()
+        {
+            using (var play = new Play("RegularGame", "mobile.txt", 0))
+            {
+                play.Do("send Communication JesteOnline x", "click ShopButton", "send Communication ProverioVideoReklame ima");
+                Assert.DoesNotContain("BuyBtnPaid", Taps(play));
+                play.Do("click BuyBtnFree1", "wait 0.2");
+                Assert.True(play.Said("android: VideoReklame"));
+                Assert.DoesNotContain("BuyBtnFree1", Taps(play));   // the shop closed for the ad
+                play.Do("send Communication VideoAdWatched x");
+                play.Until(() => play.Server.Credit == 10100);
+
+                play.Do("click SettingsButton");
+                Assert.Equal("Version: 1.0", play.Text("Version"));
+                play.Do("click RateButton");
+                Assert.True(play.Said("android: Rate"));
+                play.Do("click xButton");
+                Assert.DoesNotContain("RateButton", Taps(play));
+                play.Do("click PlayButton");
+                play.Until(() => play.Text("CreditLabel") == "10100");
+            }
+        }
+
+        [Fact]
+        public void J30_ReminderIsScheduledOnPauseOnlyWhenNotificationsAreOn()
+        {
+            using (var play = new Play("RegularGame", "mobile.txt", 0))
+            {
+                play.Do("send Communication OnApplicationPause true");
+                Assert.False(play.Said("android: ZakaziNotifikaciju"));
+                play.Do("click SettingsButton", "click SliderNotifications", "wait 0.5", "send Communication OnApplicationPause true");
+                Assert.True(InitMobile.notificationOn);
+                var line = play.Output.Last(l => l.StartsWith("android: ZakaziNotifikaciju"));
+                Assert.InRange(int.Parse(line.Split(' ')[2]), 4 * 3600 - 2, 4 * 3600);   // the default: four hours
+                play.Do("send Communication OnApplicationPause false");
+                Assert.True(play.Said("android: BrisiSveNotifikacije"));
+            }
+        }
+    }
+}

@@ -1,0 +1,225 @@
+using System.Linq;
+using Xunit;
+
+namespace Slot.Tests.Jobs
+{
+    // Playing RegularGame (10 lines): enter, spin, collect, bet/lines/max bet/denomination/credit buttons and keys, auto play.
+    [Collection("Engine")]
+    public class PlayTests
+    {
+        const string CanPlay = "Game state: </color>CanPlay", ShowWin = "Game state: </color>ShowRegularWin";
+
+        static int Count(Play play, string text)
+        {
+            lock (play.Output) return play.Output.Count(l => l.Contains(text));
+        }
+
+        // The request ids the server answered, in order (ServerLog "#serial ID -> REPLY, credit N"); jackpot polls left out.
+        static string Requests(Play play)
+        {
+            return string.Join(" ", play.ServerLog.Select(l => l.Split(' ')).Where(w => w.Length > 1 && w[0].StartsWith("#") && w[1] != "1C").Select(w => w[1]));
+        }
+
+        static void Labels(Play play, string credit, string bet, string lines, string total)
+        {
+            Assert.Equal(new[] { credit, bet, lines, total }, new[] { play.Text("CreditLabel"), play.Text("BetLabel"), play.Text("LineLabel"), play.Text("TotalBetLabel") });
+        }
+
+        [Fact]
+        public void J02_EnterGame()
+        {
+            using (var play = new Play("RegularGame", "play.txt"))
+            {
+                Assert.StartsWith("10 11 12 13 14 15", Requests(play));
+                Assert.Contains(play.ServerLog, l => l.Contains(" 1C -> 4A"));
+                Labels(play, "5000", "2", "1", "2");
+                Assert.Equal("0", play.Text("WinLabel"));
+                Assert.Equal("START", play.Text("StartButtonText"));
+                Assert.Null(play.Text("Loader"));
+                Assert.NotEmpty(play.Text("JackpotLabel"));
+                Assert.Contains("reels row 1: 1 2 3 4 5", play.Screen());
+            }
+        }
+
+        [Fact]
+        public void J03_SpinLoseQuickStopThenWin()
+        {
+            using (var play = new Play("RegularGame", "play.txt"))
+            {
+                play.Do("click StartButton", "wait 0.5", "click StartButton", "wait 1");
+                Assert.Equal(2, Count(play, CanPlay));
+                Assert.Equal("4998", play.Text("CreditLabel"));
+                Assert.EndsWith("16 18 19", Requests(play));
+                play.Do("click StartButton");
+                play.Until(() => play.Said(ShowWin));
+                Assert.Equal(4996, play.Server.Credit);
+                Assert.Equal("4996", play.Text("CreditLabel"));
+                Assert.Equal("8", play.Text("WinLabel"));
+                Assert.Equal("COLLECT", play.Text("CollectButtonText"));
+                Assert.Contains("reels row 1: 3 3 3 1 2", play.Screen());
+                Assert.Equal("Line 1 Win 8", play.Text("Text"));
+                Assert.True(play.Said("ExternalCall UpdateWinCounter 8"));
+            }
+        }
+
+        // The server refuses a spin the client thought affordable (credit taken elsewhere): reels stop, credit refreshed.
+        [Fact]
+        public void J03_ServerRefusesBet()
+        {
+            using (var play = new Play("RegularGame", "play.txt"))
+            {
+                var credit = new System.Net.Http.StringContent("{\"Amount\":4999,\"CreditUpdateType\":2}");
+                new System.Net.Http.HttpClient().PostAsync(Player.Scenes.CreditServiceUrl + "mobileapi/mobcredit", credit).Wait();
+                play.Do("click StartButton");
+                play.Until(() => play.Said("OnAllReelsStopped"));
+                Assert.Equal("1", play.Text("CreditLabel"));
+                Assert.Contains("16 14", Requests(play));
+                Assert.True(play.Said(CanPlay));
+            }
+        }
+
+        [Fact]
+        public void J04_CollectWinAndSkipCount()
+        {
+            using (var play = new Play("RegularGame", "play_win.txt"))
+            {
+                play.Do("click StartButton", "click StartButton");
+                play.Until(() => play.Said(ShowWin));
+                play.Do("click StartButton", "wait 0.3");
+                Assert.InRange(long.Parse(play.Text("CreditLabel")), 4999, 5005);
+                play.Until(() => Count(play, CanPlay) == 2);
+                Assert.Equal("5006", play.Text("CreditLabel"));
+                Assert.Equal(5006, play.Server.Credit);
+                play.Until(() => play.Text("StartButtonText") == "START");
+                play.Do("click StartButton", "click StartButton");
+                play.Until(() => Count(play, ShowWin) == 2);
+                play.Do("click StartButton", "key Space");
+                Assert.Equal(3, Count(play, CanPlay));
+                Assert.Equal("5012", play.Text("CreditLabel"));
+                Assert.EndsWith("16 18 19 16 18 19", Requests(play));
+            }
+        }
+
+        [Fact]
+        public void J05_ChangeBet()
+        {
+            using (var play = new Play("RegularGame", "play.txt"))
+            {
+                play.Do("click BetButton");
+                Labels(play, "5000", "4", "1", "4");
+                play.Do("key B");
+                Labels(play, "5000", "10", "1", "10");
+                play.Do("click BetButton", "click BetButton", "click BetButton", "click BetButton");
+                Labels(play, "5000", "4", "1", "4");
+                play.Do("click StartButton", "click StartButton");
+                play.Until(() => play.Text("CreditLabel") == "4996");
+                Assert.Equal(4996, play.Server.Credit);
+            }
+        }
+
+        // A total bet above the credit greys Start out until the bet fits again.
+        [Fact]
+        public void J05_BetAboveCreditGreysStart()
+        {
+            using (var play = new Play("RegularGame", "play_auto.txt"))
+            {
+                play.Do("click BetButton");
+                Assert.Equal("start", play.Text("StartTransparentText"));
+                Assert.Null(play.Text("StartButtonText"));
+                play.Do("click BetButton");
+                Assert.Equal("START", play.Text("StartButtonText"));
+            }
+        }
+
+        [Fact]
+        public void J06_ChangeLines()
+        {
+            using (var play = new Play("RegularGame", "play.txt"))
+            {
+                play.Do("click LineButton");
+                Labels(play, "5000", "2", "3", "6");
+                play.Do("key L");
+                Labels(play, "5000", "2", "5", "10");
+                play.Do("key V");
+                Labels(play, "5000", "2", "7", "14");
+                play.Do("key C");
+                Labels(play, "5000", "2", "1", "2");
+                play.Do("key D");
+                Labels(play, "5000", "2", "10", "20");
+                play.Do("click StartButton", "click StartButton");
+                play.Until(() => play.Text("CreditLabel") == "4980");
+                Assert.Equal(4980, play.Server.Credit);
+            }
+        }
+
+        [Fact]
+        public void J07_MaxBet()
+        {
+            using (var play = new Play("RegularGame", "play.txt"))
+            {
+                play.Do("click MaxBetButton");
+                Labels(play, "5000", "50", "10", "500");
+                play.Do("click BetButton", "key C");
+                Labels(play, "5000", "2", "1", "2");
+                play.Do("key M");
+                Labels(play, "5000", "50", "10", "500");
+            }
+        }
+
+        [Fact]
+        public void J08_ChangeDenomination()
+        {
+            using (var play = new Play("RegularGame", "play.txt"))
+            {
+                Assert.Null(play.Text("RatioLabel"));
+                play.Do("click DenominationButton");
+                Assert.Equal("C0.01EUR", play.Text("RatioLabel"));
+                Assert.Equal("5000", play.Text("CreditLabel"));
+                Assert.Equal(play.Text("BetLabel"), play.Text("TotalBetLabel"));
+            }
+        }
+
+        // The mediator disables the toggle on every state change (CreditButtonUIMediator.OnGameStateChanged: Enable(false))
+        // and ignores ButtonEnableSignal, so after loading a tap on the shown button changes nothing.
+        [Fact]
+        public void J09_CreditButtonShownButStaysOff()
+        {
+            using (var play = new Play("RegularGame", "play.txt"))
+            {
+                Assert.Contains("CreditButton", play.Screen().Single(l => l.StartsWith("tappable:")));
+                play.Do("click CreditButton");
+                Labels(play, "5000", "2", "1", "2");
+            }
+        }
+
+        [Fact]
+        public void J10_AutoPlay()
+        {
+            using (var play = new Play("RegularGame", "play.txt"))
+            {
+                play.Do("click AutoButton");
+                Assert.Equal("STOP", play.Text("StopText"));
+                Assert.Null(play.Text("AutoText"));
+                play.Do("wait 2.5", "click AutoButton");
+                Assert.Equal("AUTO", play.Text("AutoText"));
+                play.Until(() => Count(play, CanPlay) == 2);
+                play.Do("wait 2");
+                Assert.EndsWith("15 14 1F 16 18 19 1F", Requests(play));
+            }
+        }
+
+        [Fact]
+        public void J10_AutoPlayStopsWhenCreditRunsOut()
+        {
+            using (var play = new Play("RegularGame", "play_auto.txt"))
+            {
+                play.Do("click AutoButton");
+                play.Until(() => play.Said("Game state: </color>CanPlayWithCreditInsufficientForTotalBet"));
+                play.Do("wait 2");
+                Assert.EndsWith("15 14 1F 16 18 19 1F", Requests(play));
+                Assert.Equal("0", play.Text("CreditLabel"));
+                Assert.Equal("AUTO", play.Text("AutoText"));
+            }
+        }
+    }
+}
