@@ -94,7 +94,7 @@ namespace Slot.Tests.Jobs
                 play.Do("click StartButton", "click StartButton");
                 play.Until(() => Count(play, ShowWin) == 2);
                 play.Do("click StartButton", "key Space");
-                Assert.Equal(3, Count(play, CanPlay));
+                play.Until(() => Count(play, CanPlay) == 3);
                 Assert.Equal("5012", play.Text("CreditLabel"));
                 Assert.EndsWith("16 18 19 16 18 19", Requests(play));
             }
