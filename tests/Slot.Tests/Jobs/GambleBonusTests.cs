@@ -69,7 +69,7 @@ namespace Slot.Tests.Jobs
                 play.Until(() => play.Said("Game state: </color>ShowRegularWin"));
                 Assert.Equal("30", play.Text("WinLabel"));
                 Assert.Null(play.Text("BonusLabel"));
-                Assert.Contains(play.ServerLog, l => l.Contains(" 1D -> 4C"));
+                play.Until(() => play.ServerLog.Any(l => l.Contains(" 1D -> 4C")));
                 play.Do("click StartButton");
                 play.Until(() => play.Text("CreditLabel") == "10029");
             }

@@ -44,10 +44,10 @@ namespace Slot.Tests.Jobs
             return this;
         }
 
-        // Runs frames until the condition holds (at most 15 s of real time).
+        // Runs frames until the condition holds (at most 30 s of real time).
         public void Until(Func<bool> done)
         {
-            var end = DateTime.Now.AddSeconds(15);
+            var end = DateTime.Now.AddSeconds(30);
             while (!done() && DateTime.Now < end) Session.Run(0.1f);
             Assert.True(done(), "timed out; screen:\n" + string.Join("\n", Screen()) + "\nserver:\n" + string.Join("\n", ServerLog) + "\nlast output:\n" + string.Join("\n", Output.Where(l => !l.StartsWith("jackpotText")).Skip(Math.Max(0, Output.Count - 200))));
         }

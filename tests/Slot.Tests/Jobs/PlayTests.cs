@@ -46,11 +46,10 @@ namespace Slot.Tests.Jobs
         {
             using (var play = new Play("RegularGame", "play.txt"))
             {
-                play.Do("click StartButton", "wait 0.5", "click StartButton", "wait 1");
-                Assert.Equal(2, Count(play, CanPlay));
+                play.Do("click StartButton", "wait 0.5", "click StartButton");
+                play.Until(() => Count(play, CanPlay) == 2 && Requests(play).EndsWith("16 18 19"));
                 Assert.Equal("4998", play.Text("CreditLabel"));
-                Assert.EndsWith("16 18 19", Requests(play));
-                play.Do("click StartButton");
+                play.Do("wait 0.5", "click StartButton");
                 play.Until(() => play.Said(ShowWin));
                 Assert.Equal(4996, play.Server.Credit);
                 Assert.Equal("4996", play.Text("CreditLabel"));
@@ -71,8 +70,7 @@ namespace Slot.Tests.Jobs
                 var credit = new System.Net.Http.StringContent("{\"Amount\":4999,\"CreditUpdateType\":2}");
                 new System.Net.Http.HttpClient().PostAsync(Player.Scenes.CreditServiceUrl + "mobileapi/mobcredit", credit).Wait();
                 play.Do("click StartButton");
-                play.Until(() => play.Said("OnAllReelsStopped"));
-                Assert.Equal("1", play.Text("CreditLabel"));
+                play.Until(() => play.Said("OnAllReelsStopped") && play.Text("CreditLabel") == "1");
                 Assert.Contains("16 14", Requests(play));
                 Assert.True(play.Said(CanPlay));
             }
@@ -94,9 +92,8 @@ namespace Slot.Tests.Jobs
                 play.Do("click StartButton", "click StartButton");
                 play.Until(() => Count(play, ShowWin) == 2);
                 play.Do("click StartButton", "key Space");
-                play.Until(() => Count(play, CanPlay) == 3);
+                play.Until(() => Count(play, CanPlay) == 3 && Requests(play).EndsWith("16 18 19 16 18 19"));
                 Assert.Equal("5012", play.Text("CreditLabel"));
-                Assert.EndsWith("16 18 19 16 18 19", Requests(play));
             }
         }
 

@@ -35,10 +35,11 @@ namespace Slot.Tests.Jobs
                 play.Do("click StartButton");
                 play.Until(() => play.Text("WinLabel") == "10");
                 Assert.Equal("win type 1", play.Text("PokerWin1"));
-                play.Do("wait 0.5", "click StartButton", "wait 1.5");
+                play.Do("wait 0.5", "click StartButton");
+                play.Until(() => play.Said("Game state: </color>SecondHandNoWin"));
                 Assert.Null(play.Text("PokerWin1"));
                 Assert.Equal("0", play.Text("WinLabel"));
-                play.Do("click StartButton");
+                play.Do("wait 0.5", "click StartButton");   // Start is enabled 0.3 s after the state
                 play.Until(() => play.Text("WinLabel") == "10" && play.Text("CreditLabel") == "998");
                 Assert.Equal(998, play.Server.Credit);
             }
