@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 // First-scene initializer (object "Initialize"): server addresses into MobileSettings, registration once the Android side
-// reports the internet, coins earned in the first scene posted to the credit service, and the Play button (scene 1).
+// reports the internet, the daily reward, coins earned in the first scene posted to the credit service, and Play (scene 1).
 public class InitMobile : MonoBehaviour
 {
     public static string version = "1.0";
@@ -14,6 +14,7 @@ public class InitMobile : MonoBehaviour
     public static bool notificationOn;
     public static bool clickedPlay;
     public static bool registratedOnce;
+    private const long DailyRewardPeriod = 14400;
 
     #region Inspector fields
 
@@ -23,6 +24,9 @@ public class InitMobile : MonoBehaviour
     public int playerGroupId = 1;
     public string apiKey = "";
     public GameObject noInternet;
+    public int dailyRewardAmount = 5000;
+    public FirstSceneBonus firstSceneBonus;
+    public DailyRewardDialog dailyReward;
 
     #endregion
 
@@ -37,6 +41,7 @@ public class InitMobile : MonoBehaviour
         if (!PlayerPrefs.HasKey("UserGuid"))
             PlayerPrefs.SetString("UserGuid", Guid.NewGuid().ToString());
         data.UserGuid = new Guid(PlayerPrefs.GetString("UserGuid"));
+        Communication.mID = PlayerPrefs.GetString("UserGuid");
     }
 
     void Start()
@@ -54,12 +59,34 @@ public class InitMobile : MonoBehaviour
             return;
         }
         registratedOnce = true;
-        if (noInternet != null) noInternet.SetActive(false);
+        noInternet.SetActive(false);
+
+        // the daily reward: collectable now when no next moment is saved (first visit), else a countdown to it
+        var secondsUntil = PlayerPrefs.HasKey("godinaSledecegBonusa") ? (long)(new DateTime(PlayerPrefs.GetInt("godinaSledecegBonusa"), PlayerPrefs.GetInt("mesecSledecegBonusa"),
+            PlayerPrefs.GetInt("danSledecegBonusa"), PlayerPrefs.GetInt("satSledecegBonusa"), PlayerPrefs.GetInt("minutSledecegBonusa"), PlayerPrefs.GetInt("sekundSledecegBonusa")) - DateTime.Now).TotalSeconds : 0;
+        firstSceneBonus.BonusTime(secondsUntil, DailyRewardPeriod, dailyRewardAmount);
+        if (secondsUntil <= 0) dailyReward.ActivateCollectButton();
     }
 
     public void NoInternet()
     {
-        if (noInternet != null) noInternet.SetActive(true);
+        noInternet.SetActive(true);
+    }
+
+    // The active Collect button: the reward paid in, the next one in four hours (Communication's reminder reads that moment).
+    public void CollectDailyReward()
+    {
+        if (!firstSceneBonus.IsBonusClickable()) return;
+        UpdateCredits(dailyRewardAmount);
+        var next = DateTime.Now.AddSeconds(DailyRewardPeriod);
+        PlayerPrefs.SetInt("sekundSledecegBonusa", next.Second);
+        PlayerPrefs.SetInt("minutSledecegBonusa", next.Minute);
+        PlayerPrefs.SetInt("satSledecegBonusa", next.Hour);
+        PlayerPrefs.SetInt("danSledecegBonusa", next.Day);
+        PlayerPrefs.SetInt("mesecSledecegBonusa", next.Month);
+        PlayerPrefs.SetInt("godinaSledecegBonusa", next.Year);
+        dailyReward.DeactivateCollectButton();
+        firstSceneBonus.BonusTime(DailyRewardPeriod, DailyRewardPeriod, dailyRewardAmount);
     }
 
     public void VideoAdWatched(string s)
@@ -89,7 +116,7 @@ public class InitMobile : MonoBehaviour
 
     private void OnUpdateCredits(HTTPRequest request, HTTPResponse response)
     {
-        Debug.Log("Credit update " + (response.IsSuccess ? "done" : "failed: " + response.Message));
+        Debug.Log("Credit update " + (response != null && response.IsSuccess ? "done" : "failed: " + request.State));
     }
 
     public void Play()
@@ -97,14 +124,5 @@ public class InitMobile : MonoBehaviour
         if (!registratedOnce || clickedPlay) return;
         clickedPlay = true;
         SceneManager.LoadScene(1);
-    }
-
-    // On the Play button, a child of Initialize: a tap is NGUI's OnClick on the button.
-    public class PlayButton : MonoBehaviour
-    {
-        void OnClick()
-        {
-            GetComponentInParent<InitMobile>().Play();
-        }
     }
 }

@@ -10,13 +10,15 @@ namespace Player
         public static void BuildScene0()
         {
             var init = Make(null, "Initialize", typeof(InitMobile));
-            Set<InitMobile>(init, "webSocketUrl", WebSocketUrl);
-            Set<InitMobile>(init, "creditServiceUrl", CreditServiceUrl);
+            var initMobile = init.GetComponent<InitMobile>();
+            if (WebSocketUrl != null) initMobile.webSocketUrl = WebSocketUrl;
+            if (CreditServiceUrl != null) initMobile.creditServiceUrl = CreditServiceUrl;
             Set<InitMobile>(init, "noInternet", Label(init, "NoInternet", "No internet connection"));
             init.transform.Find("NoInternet").gameObject.SetActive(false);
-            Button(init, "PlayButton", typeof(InitMobile.PlayButton));
+            OnClick(Button(init, "PlayButton"), initMobile.Play);
             Activate(init);
             Common();
+            Activate(Make(null, "UICamera", typeof(Camera), typeof(UICamera)));
 
             // Menu buttons; their NGUI onClick lists open the dialogs.
             var menu = Make(null, "Menu");
@@ -35,7 +37,10 @@ namespace Player
             Set<DailyRewardDialog>(daily, "CollectActiveButton", Button(daily, "CollectActiveButton"));
             Set<DailyRewardDialog>(daily, "CollectInactiveButton", Button(daily, "CollectInactiveButton"));
             daily.transform.Find("CollectActiveButton").gameObject.SetActive(false);
+            OnClick(daily.transform.Find("CollectActiveButton").gameObject, initMobile.CollectDailyReward);
             Activate(daily);
+            initMobile.firstSceneBonus = bonus.GetComponent<FirstSceneBonus>();
+            initMobile.dailyReward = daily.GetComponent<DailyRewardDialog>();
 
             var regular = Make(null, "UpdateRegularDialog", typeof(UpdateRegularDialog));
             Tap(regular, "UpdateNowButton");

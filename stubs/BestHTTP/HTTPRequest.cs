@@ -16,6 +16,14 @@ namespace BestHTTP
         Post
     }
 
+    public enum HTTPRequestStates
+    {
+        Initial,
+        Finished,
+        Error,
+        TimedOut
+    }
+
     public class HTTPRequest
     {
         private static readonly HttpClient Client = new HttpClient();
@@ -29,6 +37,9 @@ namespace BestHTTP
         public TimeSpan ConnectTimeout { get; set; } = TimeSpan.FromSeconds(20);
 
         public byte[] RawData { get; set; }
+
+        // Finished when the server answered (the callback gets its response), else why not (the callback gets null).
+        public HTTPRequestStates State { get; private set; }
 
         public HTTPRequest(Uri uri, OnRequestFinishedDelegate callback) : this(uri, HTTPMethods.Get, callback)
         {
@@ -52,10 +63,9 @@ namespace BestHTTP
             return this;
         }
 
-        // A failed request answers a response that is not a success (BestHTTP would answer null; the callers dereference it).
         private async Task Run()
         {
-            HTTPResponse response;
+            HTTPResponse response = null;
             try
             {
                 var message = new HttpRequestMessage(_method == HTTPMethods.Post ? HttpMethod.Post : HttpMethod.Get, _uri);
@@ -66,10 +76,15 @@ namespace BestHTTP
                 using (var cts = new CancellationTokenSource(ConnectTimeout))
                 using (var answer = await Client.SendAsync(message, cts.Token))
                     response = new HTTPResponse(answer.IsSuccessStatusCode, answer.ReasonPhrase);
+                State = HTTPRequestStates.Finished;
             }
-            catch (Exception ex)
+            catch (OperationCanceledException)
             {
-                response = new HTTPResponse(false, ex.Message);
+                State = HTTPRequestStates.TimedOut;
+            }
+            catch (Exception)
+            {
+                State = HTTPRequestStates.Error;
             }
             EngineHost.Post(() => _callback?.Invoke(this, response));
         }
