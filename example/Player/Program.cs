@@ -33,7 +33,7 @@ namespace Player
         {
             Console.Error.WriteLine("usage: Player <Game> [--server ws://127.0.0.1:PORT/] [--credit-service http://127.0.0.1:PORT/] [--scene 0|1]");
             Console.Error.WriteLine("games: " + string.Join(" ", Scenes.Games));
-            Console.Error.WriteLine("commands: click NAME | key KEY | send OBJECT METHOD [ARG] | wait SECONDS | show | quit");
+            Console.Error.WriteLine("commands: click NAME | key KEY | send OBJECT METHOD [ARG] | pause | resume | wait SECONDS | show | quit");
             return 2;
         }
     }

@@ -48,16 +48,6 @@ namespace Player
         {
             int id = GameId(game), lines = Lines(game), reels = Reels(game);
             EngineHost.SceneName = "Game_" + id + "_" + game;
-            var connection = MobileSettings._MobileConnectionData;
-            if (connection.WebSocketUrl == null)
-            {
-                // started directly: what the first scene's InitMobile would have set
-                connection.WebSocketUrl = WebSocketUrl;
-                connection.CreditServiceUrl = CreditServiceUrl;
-                connection.PortalId = connection.PlayerGroupId = 1;
-                connection.APIKey = "";
-                connection.UserGuid = Guid.NewGuid();
-            }
             Common();
             var prefabs = Make(null, "Prefabs");   // templates the scripts instantiate; never shown
             var root = Make(null, "SlotRoot", typeof(SlotRoot).Assembly.GetType("Assets.Scripts.SlotRoot" + (game == "Base" ? "" : game)));
@@ -70,6 +60,7 @@ namespace Player
             Set<GameCoreUI>(core, "BonusMultiplier", 1);
             Set<GameCoreUI>(core, "JackpotPeriod", 3);
             Set<GameCoreUI>(core, "ShowCreditButton", true);
+            Set<GameCoreUI>(core, "BlockReelsInBonus", game == "Alpinist");   // the helicopter holds reels in Alpinist's bonus
             Set<GameCoreUI>(core, "StartJackpot", true);
             Set<GameCoreUI>(core, "Language", LanguageEnum.en);
             var fade = Make(root, "Fade", typeof(FadeUI));

@@ -18,8 +18,8 @@ namespace Player
 
         // The roots of the scene built last (scripts may add objects of their own).
         public static readonly List<GameObject> Roots = new List<GameObject>();
-        public static string WebSocketUrl = "ws://127.0.0.1:8085/";
-        public static string CreditServiceUrl = "http://127.0.0.1:8085/";
+        // --server and --credit-service: set on the first scene's InitMobile when given (else its own defaults stand)
+        public static string WebSocketUrl, CreditServiceUrl;
 
         // EngineHost.SceneLoader: scene 0 is the first scene; scene 1 is the game a scene name "Game_<id>_<Game>" names, else `game`.
         public static void Load(string game, int index)

@@ -23,16 +23,13 @@ namespace Player
             Game = game;
         }
 
-        // Fresh engine state, then scene 0 (the first scene) or scene 1 (the game directly), and a second of frames.
+        // Fresh engine state, then scene 0 (the first scene) or scene 1 (the game directly, once the first scene's objects
+        // have woken: its initializer sets the connection data), and a second of frames.
         public void Start(int scene = 0, float seconds = 1f)
         {
             EngineHost.Reset();
-            // what a new process starts with: the first scene has not run, the camera is at the reels
-            MobileSettings._MobileConnectionData = new MobileSettings.MobileConnectionData();
-            MobileSettings._MobileSpecificSettings = new MobileSettings.MobileSpecificSettings();
-            InitMobile.clickedPlay = InitMobile.registratedOnce = false;
-            Communication.cameraInPlace = true;
             EngineHost.SceneLoader = i => Scenes.Load(Game, i);
+            if (scene == 1) SceneManager.LoadScene(0);
             SceneManager.LoadScene(scene);
             Run(seconds);
         }
@@ -59,7 +56,13 @@ namespace Player
             {
                 case "quit":
                 case "exit":
+                    EngineHost.SendToAll("OnApplicationQuit");
+                    Run(SettleTime);
                     return false;
+                case "pause":
+                case "resume":
+                    EngineHost.SendToAll("OnApplicationPause", words[0].ToLowerInvariant() == "pause");
+                    break;
                 case "click":
                     Click(arg);
                     break;
@@ -79,19 +82,25 @@ namespace Player
                     foreach (var l in Show.Lines()) Say(l);
                     return true;
                 default:
-                    Say("commands: click NAME | key KEY | send OBJECT METHOD [ARG] | wait SECONDS | show | quit");
+                    Say("commands: click NAME | key KEY | send OBJECT METHOD [ARG] | pause | resume | wait SECONDS | show | quit");
                     return true;
             }
             Run(SettleTime);
             return true;
         }
 
-        // NGUI's tap is the message OnClick; other tappables see the mouse button over them (raycast) and OnMouseDown/Up.
+        // NGUI's tap is the message OnClick, through an enabled UICamera; other tappables see the mouse button over them
+        // (raycast) and OnMouseDown/Up.
         void Click(string name)
         {
             var go = name == null ? null : GameObject.Find(name);
             if (go == null) { Say("no active object " + name); return; }
-            if (Receives(go, "OnClick")) { go.SendMessage("OnClick"); return; }
+            if (Receives(go, "OnClick"))
+            {
+                if (Ngui()) go.SendMessage("OnClick");
+                else Say("no enabled UICamera: " + name + " takes no tap");
+                return;
+            }
             EngineHost.Tapped = go;
             EngineHost.KeyDown(KeyCode.Mouse0);
             if (Receives(go, "OnMouseDown")) go.SendMessage("OnMouseDown");
@@ -117,7 +126,12 @@ namespace Player
             go.SendMessage(method, value);
         }
 
-        static bool Receives(GameObject go, string method)
+        public static bool Ngui()
+        {
+            return Scenes.Roots.Where(r => r != null && r.activeInHierarchy).SelectMany(Scenes.Components).OfType<UICamera>().Any(c => c.enabled && c.gameObject.activeInHierarchy);
+        }
+
+        public static bool Receives(GameObject go, string method)
         {
             const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             return Scenes.Components(go).Any(c => c.gameObject == go && c is MonoBehaviour && ((MonoBehaviour)c).enabled

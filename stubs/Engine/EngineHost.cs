@@ -53,6 +53,16 @@ namespace UnityEngine
             if (pendingScene is int i) { pendingScene = null; LoadScene(i); }
         }
 
+        // What Unity sends every live script itself: OnApplicationPause(bool) when the app leaves or resumes, OnApplicationQuit.
+        public static void SendToAll(string name, params object[] args)
+        {
+            foreach (var m in Behaviours())
+            {
+                var mi = Live(m) ? FindMessage(m.GetType(), name, args.Length > 0 ? args[0] : null, args.Length > 0) : null;
+                if (mi != null) Call(m, mi, mi.GetParameters().Length == 1 ? args : null);
+            }
+        }
+
         public static void Reset()
         {
             foreach (var r in roots.ToArray()) DestroyNow(r.go);

@@ -3,9 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -24,13 +21,18 @@ namespace Slot.Tests.Jobs
 
         public Play(string game, string outcomeFile, int scene = 1)
         {
-            var port = FreePort();
+            var port = Setup.FreePort();
             Server = new GameServer.Server(port, Path.Combine(AppContext.BaseDirectory, "Data", outcomeFile)) { Log = ServerLog.Enqueue };
             Server.Start();
             Scenes.WebSocketUrl = "ws://127.0.0.1:" + port + "/";
             Scenes.CreditServiceUrl = "http://127.0.0.1:" + port + "/";
             _output = EngineHost.Output;
             EngineHost.Output = line => { lock (Output) Output.Add(line); };
+            // what a new process starts with: the first scene has not run, the camera is at the reels
+            MobileSettings._MobileConnectionData = new MobileSettings.MobileConnectionData();
+            MobileSettings._MobileSpecificSettings = new MobileSettings.MobileSpecificSettings();
+            InitMobile.clickedPlay = InitMobile.registratedOnce = false;
+            Communication.cameraInPlace = true;
             Session = new Session(game);
             Session.Start(scene);
             if (scene == 1) Until(() => Said("Game state: </color>CanPlay"));
@@ -74,15 +76,6 @@ namespace Slot.Tests.Jobs
             EngineHost.Reset();
             EngineHost.Output = _output;
             Server.Stop();
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
     }
 }
