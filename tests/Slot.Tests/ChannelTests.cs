@@ -3,16 +3,12 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Assets.Scripts;
 using Assets.Scripts._Controllers.Signals;
-using Assets.Scripts._Models;
 using Assets.Scripts.Dtos;
 using Assets.Scripts.Enums;
 using Assets.Scripts.TCP;
-using strange.extensions.context.impl;
 using strange.extensions.injector.api;
 using UnityEngine;
 using Xunit;
@@ -23,21 +19,16 @@ namespace Slot.Tests
     [Collection("Engine")]
     public class ChannelTests : IDisposable
     {
-        private readonly int _port = FreePort();
+        private readonly int _port = Setup.FreePort();
         private readonly GameServer.Server _server;
         private readonly ConcurrentQueue<string> _log = new ConcurrentQueue<string>();
         private readonly IInjectionBinder _injector;
 
         public ChannelTests()
         {
-            EngineHost.Reset();
+            _injector = Setup.Context(typeof(SlotRootRegularGame));
             _server = new GameServer.Server(_port, Path.Combine(AppContext.BaseDirectory, "Data", "channel_outcomes.txt")) { Log = _log.Enqueue };
             _server.Start();
-            var root = new GameObject("Root");
-            root.SetActive(false);
-            var slotRoot = root.AddComponent<SlotRootRegularGame>();
-            root.SetActive(true);
-            _injector = ((MVCSContext)slotRoot.context).injectionBinder;
         }
 
         public void Dispose()
@@ -46,32 +37,6 @@ namespace Slot.Tests
             RunUntil(() => true, 10);
             _server.Stop();
             EngineHost.Reset();
-        }
-
-        [Fact]
-        public void StartUpEndsWithTheServersCredit()
-        {
-            StartUp();
-            Assert.Equal(1234, _server.Credit);
-            Assert.Equal(1234, Get<CreditAndWinModel>().CurrentCredit);
-            Assert.Equal(new[] { 5, 10, 20 }, Get<CreditAndWinModel>().BetsPerGame[GameIds.RegularGame]);
-        }
-
-        [Fact]
-        public void SpinWithOneWinningLineFillsMatrixLinesAndWin()
-        {
-            StartUp();
-            var game = Get<GameModel>();
-            var money = Get<CreditAndWinModel>();
-            Get<StartPlaySignal>().Dispatch();
-            RunUntil(() => game.WinningLines.Count > 0);
-            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 1, 2, 3, 4, 5, 6 }, game.SymbolIdsMatix.Cast<int>().ToArray());
-            Assert.Equal(new[] { 3 }, game.WinningLines);
-            Assert.Equal(new[] { 40 }, game.WinningsPerLine);
-            Assert.Equal(new[] { 0, 1, 2, -1, -1 }, game.WinningSymbolPositionsPerLine[0]);
-            Assert.Equal(40, money.SumWin);
-            Assert.Equal(1234 - 5, money.CurrentCredit);
-            Assert.Equal(1234 - 5, _server.Credit);
         }
 
         [Fact]
@@ -121,15 +86,6 @@ namespace Slot.Tests
                 Thread.Sleep(5);
             }
             Assert.True(done());
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Linq;
 using Assets.Scripts;
 using Assets.Scripts._Controllers.Commands;
 using Assets.Scripts.GameStates;
-using strange.extensions.context.impl;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 using Xunit;
@@ -32,16 +31,13 @@ namespace Slot.Tests
         [InlineData(typeof(SlotRootWildWest), "WildWestUI")]
         public void EveryRootBindsAllStatesAndMediatesItsViews(Type rootType, string gameViews)
         {
-            EngineHost.Reset();
             var output = EngineHost.Output;
             EngineHost.Output = line => { };
             try
             {
                 var types = typeof(SlotRoot).Assembly.GetTypes();
-                var root = new GameObject("Root");
-                root.SetActive(false);
-                var contextView = (ContextView)root.AddComponent(rootType);
-                var pairs = (CommonViews + " " + gameViews).Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(pair =>
+                var pairs = new System.Collections.Generic.List<(GameObject, Type)>();
+                var injector = Setup.Context(rootType, root => pairs.AddRange((CommonViews + " " + gameViews).Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(pair =>
                 {
                     var names = pair.Split(':');
                     var view = types.Single(t => t.Name == names[0]);
@@ -50,11 +46,8 @@ namespace Slot.Tests
                     go.transform.SetParent(root.transform);
                     go.AddComponent(view);
                     return (go, mediator);
-                }).ToList();
-                root.SetActive(true);
-                EngineHost.Step(0.02f);
+                })));
 
-                var injector = ((MVCSContext)contextView.context).injectionBinder;
                 foreach (var property in typeof(ChangeGameStateCommand).GetProperties())
                 {
                     var inject = property.GetCustomAttributes(typeof(Inject), true).Cast<Inject>().SingleOrDefault();

@@ -4,7 +4,6 @@ using Assets.Scripts._Controllers.Signals;
 using Assets.Scripts._Views.UIs.Core;
 using Assets.Scripts.Enums;
 using Assets.Scripts.Helpers;
-using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -16,26 +15,23 @@ namespace Slot.Tests
         [Fact]
         public void HelpPayTableFollowsBetAndLines()
         {
-            EngineHost.Reset();
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            var root = new GameObject("Root");
-            root.SetActive(false);
-            var slotRoot = root.AddComponent<SlotRootRegularGame>();
-            var helpObject = new GameObject("Help");
-            helpObject.transform.SetParent(root.transform);
-            var symbol = new GameObject("Symbol").AddComponent<TextMesh>();
-            var scatter = new GameObject("Scatter").AddComponent<TextMesh>();
-            var help = helpObject.AddComponent<HelpUI>();
-            help.HideHelpOnGamble = true;
-            help.Labels = new[]
+            GameObject helpObject = null;
+            TextMesh symbol = null, scatter = null;
+            var injector = Setup.Context(typeof(SlotRootRegularGame), root =>
             {
-                new LabelValue { Label = symbol.gameObject, SymbolBaseValue = 50 },
-                new LabelValue { Label = scatter.gameObject, SymbolBaseValue = 2, IncludeLineNumber = true }
-            };
-            root.SetActive(true);
-            EngineHost.Step(0.02f);
-
-            var injector = ((MVCSContext)slotRoot.context).injectionBinder;
+                helpObject = new GameObject("Help");
+                helpObject.transform.SetParent(root.transform);
+                symbol = new GameObject("Symbol").AddComponent<TextMesh>();
+                scatter = new GameObject("Scatter").AddComponent<TextMesh>();
+                var help = helpObject.AddComponent<HelpUI>();
+                help.HideHelpOnGamble = true;
+                help.Labels = new[]
+                {
+                    new LabelValue { Label = symbol.gameObject, SymbolBaseValue = 50 },
+                    new LabelValue { Label = scatter.gameObject, SymbolBaseValue = 2, IncludeLineNumber = true }
+                };
+            });
             var updateHelpScreen = (UpdateHelpScreen)injector.GetInstance(typeof(UpdateHelpScreen));
 
             updateHelpScreen.Dispatch(10, BetTypes.Credit, 20);

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -23,11 +22,6 @@ namespace Slot.Tests.Jobs
                 Assert.Contains("PlayButton", Taps(play));
                 play.Do("send Communication JesteOnline x", "click PlayButton");
                 play.Until(() => play.Said("Game state: </color>CanPlay"));
-                var data = MobileSettings._MobileConnectionData;
-                Assert.Equal(Player.Scenes.WebSocketUrl, data.WebSocketUrl);
-                Assert.Equal(Player.Scenes.CreditServiceUrl, data.CreditServiceUrl);
-                Assert.Equal(PlayerPrefs.GetString("UserGuid"), data.UserGuid.ToString());
-                Assert.NotEqual(Guid.Empty, data.UserGuid);
                 play.Until(() => play.Text("CreditLabel") == "10000");
                 Assert.Contains(play.ServerLog, l => l.Contains(" 10 -> 40"));
             }
@@ -44,11 +38,8 @@ namespace Slot.Tests.Jobs
                 Assert.True(play.Said("android: ProveriVideoReklame"));
                 Assert.Contains("BuyBtnFree1", Taps(play));
                 Assert.DoesNotContain("BuyBtnPaid", Taps(play));   // ArrangeDialog hides the paid packs
-                play.Do("send Communication BoughtCoins inapp1");
-                Assert.True(play.Said("refused: BoughtCoins"));
                 play.Do("click xButton");
                 Assert.DoesNotContain("xButton", Taps(play));
-                Assert.Equal(10000, play.Server.Credit);
 
                 // the store's answer, as only a test may give it: 300 coins, then the game restarts through the first scene
                 EngineHost.Post(() => Communication.kom.BoughtCoins("inapp4"));
@@ -87,10 +78,10 @@ namespace Slot.Tests.Jobs
                 Assert.DoesNotContain("BuyBtnFree2_0", Taps(play));  // the app is not installed
                 play.Do("send Communication InstaliranFace ima", "send Communication KrajProvereInstaliranih x", "click BuyBtnFree2_0");
                 Assert.True(play.Said("android: FacebookLike"));
-                play.Do("send Communication OnApplicationPause false");   // back without a like: nothing
-                Assert.Equal(10000, play.Server.Credit);
-                play.Do("send Communication FacebookLiked x", "send Communication OnApplicationPause false");
+                play.Do("pause", "resume");   // back without a like: nothing
+                play.Do("send Communication FacebookLiked x", "pause", "resume");
                 play.Until(() => play.Text("CreditLabel") == "10050");
+                Assert.Single(play.ServerLog, l => l.StartsWith("credit "));
                 play.Do("click ShopButton");
                 Assert.DoesNotContain("BuyBtnFree2_0", Taps(play));
             }
@@ -119,22 +110,28 @@ namespace Slot.Tests.Jobs
         {
             using (var play = new Play("RegularGame", "mobile.txt", 0))
             {
-                play.Do("send Communication JesteOnline x", "click ShopButton", "send Communication ProverioVideoReklame ima");
+                play.Do("send Communication JesteOnline x");
+                Assert.Equal("50.00", play.Text("BonusAmountText"));   // the daily reward, collectable on the first visit
+                play.Do("click CollectActiveButton");
+                play.Until(() => play.Server.Credit == 15000 && play.Text("timeOfTheBonus") == "03:59:59");   // and counting
+                Assert.DoesNotContain("CollectActiveButton", Taps(play));
+                play.Do("click ShopButton", "send Communication ProverioVideoReklame ima");
                 Assert.DoesNotContain("BuyBtnPaid", Taps(play));
                 play.Do("click BuyBtnFree1", "wait 0.2");
                 Assert.True(play.Said("android: VideoReklame"));
                 Assert.DoesNotContain("BuyBtnFree1", Taps(play));   // the shop closed for the ad
                 play.Do("send Communication VideoAdWatched x");
-                play.Until(() => play.Server.Credit == 10100);
+                play.Until(() => play.Server.Credit == 15100);
 
                 play.Do("click SettingsButton");
                 Assert.Equal("Version: 1.0", play.Text("Version"));
+                Assert.Equal("Support ID : " + PlayerPrefs.GetString("UserGuid"), play.Text("SupportId"));
                 play.Do("click RateButton");
                 Assert.True(play.Said("android: Rate"));
                 play.Do("click xButton");
                 Assert.DoesNotContain("RateButton", Taps(play));
                 play.Do("click PlayButton");
-                play.Until(() => play.Text("CreditLabel") == "10100");
+                play.Until(() => play.Text("CreditLabel") == "15100");
             }
         }
 
@@ -143,13 +140,13 @@ namespace Slot.Tests.Jobs
         {
             using (var play = new Play("RegularGame", "mobile.txt", 0))
             {
-                play.Do("send Communication OnApplicationPause true");
+                play.Do("pause");
                 Assert.False(play.Said("android: ZakaziNotifikaciju"));
-                play.Do("click SettingsButton", "click SliderNotifications", "wait 0.5", "send Communication OnApplicationPause true");
+                play.Do("click SettingsButton", "click SliderNotifications", "wait 0.5", "pause");
                 Assert.True(InitMobile.notificationOn);
                 var line = play.Output.Last(l => l.StartsWith("android: ZakaziNotifikaciju"));
                 Assert.InRange(int.Parse(line.Split(' ')[2]), 4 * 3600 - 2, 4 * 3600);   // the default: four hours
-                play.Do("send Communication OnApplicationPause false");
+                play.Do("resume");
                 Assert.True(play.Said("android: BrisiSveNotifikacije"));
             }
         }

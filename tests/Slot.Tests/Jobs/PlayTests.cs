@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Slot.Tests.Jobs
@@ -176,14 +177,22 @@ namespace Slot.Tests.Jobs
             }
         }
 
-        // The mediator disables the toggle on every state change (CreditButtonUIMediator.OnGameStateChanged: Enable(false))
-        // and ignores ButtonEnableSignal, so after loading a tap on the shown button changes nothing.
+        // The toggle takes taps until the first state change disables it: a tap while the game loads, once its start
+        // values are set (the last start-up request sent), shows the money; the toggle, left on, switches back to credits.
         [Fact]
-        public void J09_CreditButtonShownButStaysOff()
+        public void J09_CreditMoneySwitchWhileLoading()
         {
-            using (var play = new Play("RegularGame", "play.txt"))
+            using (var play = new Play("RegularGame", "play.txt", 0))
             {
-                Assert.Contains("CreditButton", play.Screen().Single(l => l.StartsWith("tappable:")));
+                var output = EngineHost.Output;
+                EngineHost.Output = line =>
+                {
+                    output(line);
+                    if (line == "5. Send current game id") EngineHost.Post(() => GameObject.Find("CreditButton").SendMessage("OnClick"));
+                };
+                play.Do("send Communication JesteOnline x", "click PlayButton");
+                play.Until(() => play.Said(CanPlay));
+                Labels(play, "50.00", "0.02", "1", "0.02");
                 play.Do("click CreditButton");
                 Labels(play, "5000", "2", "1", "2");
             }
