@@ -74,8 +74,7 @@ namespace Assets.Scripts._Views.UIs.Core
 
         public void FadeIn()
         {
-            if (Fade != null)
-                Fade.In();
+            Fade.In();
         }
     }
 }

@@ -63,7 +63,7 @@ namespace Assets.Scripts._Views.UIs.Core
             _spreadSymbols = new List<SpreadSymbol>();
 
             // every reel marked in scatterPositions fills up with the spread symbol it holds
-            for (int column = 0; column < scatterPositions.Length && column < 5; column++)
+            for (int column = 0; column < scatterPositions.Length; column++)
             {
                 if (scatterPositions[column] != 1)
                     continue;

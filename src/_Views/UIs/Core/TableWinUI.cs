@@ -11,10 +11,7 @@ namespace Assets.Scripts._Views.UIs.Core
         {
             StopAnimation();
 
-            if (winType < transform.childCount)
-            {
-                StartCoroutine(BlinkWinLabel(transform.GetChild(winType).gameObject));
-            }
+            StartCoroutine(BlinkWinLabel(transform.GetChild(winType).gameObject));
         }
 
         private IEnumerator BlinkWinLabel(GameObject label)

@@ -12,10 +12,7 @@ namespace Assets.Scripts._Views.UIs.Core
         {
             TextureIndex = index;
 
-            if (index < Textures.Length)
-            {
-                GetComponent<Renderer>().material.mainTexture = Textures[index];
-            }
+            GetComponent<Renderer>().material.mainTexture = Textures[index];
         }
     }
 }

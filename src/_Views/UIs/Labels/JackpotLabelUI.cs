@@ -54,8 +54,7 @@ namespace Assets.Scripts._Views.UIs.Labels
 
         public void ChangeTexture(int jackpotType)
         {
-            if (Header != null && jackpotType < JackpotTextures.Length)
-                Header.GetComponent<Renderer>().material.mainTexture = JackpotTextures[jackpotType];
+            Header.GetComponent<Renderer>().material.mainTexture = JackpotTextures[jackpotType];
         }
     }
 }
