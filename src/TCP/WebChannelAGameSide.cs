@@ -196,21 +196,45 @@ namespace Assets.Scripts.TCP
 
         #region - Requests -
 
-        public void SendRegister() { Send(Register, _gameId); }
+        public void SendRegister()
+        {
+            Send(Register, _gameId);
+        }
 
-        public void SendReqSelectedGames(byte gameId) { Send(ReqSelectedGames, gameId, gameId); }
+        public void SendReqSelectedGames(byte gameId)
+        {
+            Send(ReqSelectedGames, gameId, gameId);
+        }
 
-        public void SendReqPotentialBetsAndDenominationsForGame(byte gameId) { Send(ReqBetsAndDenominations, gameId, gameId); }
+        public void SendReqPotentialBetsAndDenominationsForGame(byte gameId)
+        {
+            Send(ReqBetsAndDenominations, gameId, gameId);
+        }
 
-        public void SendChangeDenomination(int denomination, byte gameId) { Send(ChangeDenomination, gameId, Int(denomination)); }
+        public void SendChangeDenomination(int denomination, byte gameId)
+        {
+            Send(ChangeDenomination, gameId, Int(denomination));
+        }
 
-        public void SendGetGameMetrics(byte gameId) { Send(GetGameMetrics, gameId); }
+        public void SendGetGameMetrics(byte gameId)
+        {
+            Send(GetGameMetrics, gameId);
+        }
 
-        public void SendCurrentGameId(byte gameId) { Send(CurrentGameId, gameId, gameId); }
+        public void SendCurrentGameId(byte gameId)
+        {
+            Send(CurrentGameId, gameId, gameId);
+        }
 
-        public void SendCanPlayF(int bet, byte lines, byte gameId) { Send(CanPlayF, gameId, Concat(Int(bet), new[] { lines })); }
+        public void SendCanPlayF(int bet, byte lines, byte gameId)
+        {
+            Send(CanPlayF, gameId, Concat(Int(bet), new[] { lines }));
+        }
 
-        public void SendCanPlayP(int totalBet, byte[] holds, byte gameId) { Send(CanPlayP, gameId, Concat(Int(totalBet), holds)); }
+        public void SendCanPlayP(int totalBet, byte[] holds, byte gameId)
+        {
+            Send(CanPlayP, gameId, Concat(Int(totalBet), holds));
+        }
 
         public void SendProposeResult(GameType gameType, PlayStruct play, byte gameId)
         {
@@ -218,39 +242,114 @@ namespace Assets.Scripts.TCP
             Send(ProposeResult, gameId, Concat(new[] { code }, Long(play.BasicBet), Long(play.ReplayBet), Long(play.Win), Long(play.BonusWin)));
         }
 
-        public void SendGameEnd(byte gameId) { Send(GameEnd, gameId); }
+        public void SendGameEnd(byte gameId)
+        {
+            Send(GameEnd, gameId);
+        }
 
-        public void SendPlayDoubleUp(byte gameId, int amount) { Send(PlayDoubleUp, gameId, Int(amount)); }
+        public void SendPlayDoubleUp(byte gameId, int amount)
+        {
+            Send(PlayDoubleUp, gameId, Int(amount));
+        }
 
-        public void SendPlayRedBlack(byte gameId, int amount, int lastPlayedCard) { Send(PlayRedBlack, gameId, Concat(Int(amount), new[] { (byte)lastPlayedCard })); }
+        public void SendPlayRedBlack(byte gameId, int amount, int lastPlayedCard)
+        {
+            Send(PlayRedBlack, gameId, Concat(Int(amount), new[] { (byte)lastPlayedCard }));
+        }
 
-        public void SendGetJackpot(int jackpotType, byte gameId) { Send(GetJackpot, gameId, (byte)jackpotType); }
+        public void SendGetJackpot(int jackpotType, byte gameId)
+        {
+            Send(GetJackpot, gameId, (byte)jackpotType);
+        }
 
-        public void SendGetTotalFreeGamesWin(byte gameId) { Send(GetTotalFreeGamesWin, gameId); }
+        public void SendGetTotalFreeGamesWin(byte gameId)
+        {
+            Send(GetTotalFreeGamesWin, gameId);
+        }
 
-        public void SendPickedScatter(byte gameId, byte reelId) { Send(PickedScatter, gameId, reelId); }
+        public void SendPickedScatter(byte gameId, byte reelId)
+        {
+            Send(PickedScatter, gameId, reelId);
+        }
 
-        public void SendAutoPlay(byte gameId, bool isStarted) { Send(AutoPlay, gameId, (byte)(isStarted ? 1 : 0)); }
+        public void SendAutoPlay(byte gameId, bool isStarted)
+        {
+            Send(AutoPlay, gameId, (byte)(isStarted ? 1 : 0));
+        }
 
-        public void SendTestCombination(TestCombinations combination) { Send(TestCombination, _gameId, (byte)combination); }
+        public void SendTestCombination(TestCombinations combination)
+        {
+            Send(TestCombination, _gameId, (byte)combination);
+        }
 
         #endregion
 
         #region - Clear events -
 
-        public void ClearServiceMessageEvents() { OnServiceMessageReceived = null; }
-        public void ClearGameSelectEvents() { OnGameSelectReceived = null; }
-        public void ClearPotentialBetsAndDenominationEvents() { OnPotentialBetsAndDenominationReceived = null; }
-        public void ClearGameMetricsEvents() { OnGameMetricsReceived = null; }
-        public void ClearGameApprovedFReceivedEvents() { OnGameApprovedFReceived = null; }
-        public void ClearApprovedReceivedEvents() { OnApprovedReceived = null; }
-        public void ClearOnIllegalBetEvents() { OnIllegalBet = null; }
-        public void ClearOnNoStartEvents() { OnNoStart = null; }
-        public void ClearDoubleUpEvents() { OnDoubleUpReceived = null; }
-        public void ClearRedBlackEvents() { OnRedBlackReceived = null; }
-        public void ClearJackpotEvents() { OnJackpotReceived = null; }
-        public void ClearPokerDealEvents() { OnPokerDealReceived = null; }
-        public void ClearTotalFreeGamesWinEvents() { OnTotalFreeGamesWinReceived = null; }
+        public void ClearServiceMessageEvents()
+        {
+            OnServiceMessageReceived = null;
+        }
+
+        public void ClearGameSelectEvents()
+        {
+            OnGameSelectReceived = null;
+        }
+
+        public void ClearPotentialBetsAndDenominationEvents()
+        {
+            OnPotentialBetsAndDenominationReceived = null;
+        }
+
+        public void ClearGameMetricsEvents()
+        {
+            OnGameMetricsReceived = null;
+        }
+
+        public void ClearGameApprovedFReceivedEvents()
+        {
+            OnGameApprovedFReceived = null;
+        }
+
+        public void ClearApprovedReceivedEvents()
+        {
+            OnApprovedReceived = null;
+        }
+
+        public void ClearOnIllegalBetEvents()
+        {
+            OnIllegalBet = null;
+        }
+
+        public void ClearOnNoStartEvents()
+        {
+            OnNoStart = null;
+        }
+
+        public void ClearDoubleUpEvents()
+        {
+            OnDoubleUpReceived = null;
+        }
+
+        public void ClearRedBlackEvents()
+        {
+            OnRedBlackReceived = null;
+        }
+
+        public void ClearJackpotEvents()
+        {
+            OnJackpotReceived = null;
+        }
+
+        public void ClearPokerDealEvents()
+        {
+            OnPokerDealReceived = null;
+        }
+
+        public void ClearTotalFreeGamesWinEvents()
+        {
+            OnTotalFreeGamesWinReceived = null;
+        }
 
         #endregion
 
