@@ -11,6 +11,8 @@ using strange.extensions.command.impl;
 
 namespace Assets.Scripts._Controllers.Commands
 {
+    using GameStates = Assets.Scripts.Enums.GameStates;
+
     public class ChangeStateToSpreadWinCommand : Command
     {
         [Inject]
@@ -31,19 +33,19 @@ namespace Assets.Scripts._Controllers.Commands
             {
                 if (CreditAndWinModel.IsBonus && CreditAndWinModel.GratisTurns > 1)
                 {
-                    ChangeGameStateSignal.Dispatch(Enums.GameStates.ShowSpreadWinWithBonus);
+                    ChangeGameStateSignal.Dispatch(GameStates.ShowSpreadWinWithBonus);
                 }
                 else if (CreditAndWinModel.IsBonus && CreditAndWinModel.GratisTurns == 1)
                 {
-                    ChangeGameStateSignal.Dispatch(Enums.GameStates.BonusFinishedWithSpreadWinAndBonus);
+                    ChangeGameStateSignal.Dispatch(GameStates.BonusFinishedWithSpreadWinAndBonus);
                 }
                 else if (CreditAndWinModel.GratisTurns == 1)
                 {
-                     ChangeGameStateSignal.Dispatch(Enums.GameStates.BonusFinishedWithSpreadWin);
+                     ChangeGameStateSignal.Dispatch(GameStates.BonusFinishedWithSpreadWin);
                 }
                 else 
                 {
-                    ChangeGameStateSignal.Dispatch(Enums.GameStates.ShowSpreadWin);
+                    ChangeGameStateSignal.Dispatch(GameStates.ShowSpreadWin);
                 }
             }
             catch (Exception ex)

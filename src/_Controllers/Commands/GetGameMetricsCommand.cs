@@ -15,6 +15,8 @@ using strange.extensions.command.impl;
 
 namespace Assets.Scripts._Controllers.Commands
 {
+    using GameStates = Assets.Scripts.Enums.GameStates;
+
     public class GetGameMetricsCommand : Command
     {
         [Inject]
@@ -69,11 +71,11 @@ namespace Assets.Scripts._Controllers.Commands
                 if(!MobileSettings._MobileSpecificSettings.externalyAddedCoins)
                 {
                     TotalBetUpdatedSignal.Dispatch(CreditAndWinModel.TotalBet);
-                    GameModel.NextGameState = Enums.GameStates.CanPlay;
-                    if (GameModel.CurrentGameState == Enums.GameStates.NoPlay)
+                    GameModel.NextGameState = GameStates.CanPlay;
+                    if (GameModel.CurrentGameState == GameStates.NoPlay)
                     {
                         Debug.Log("--------------- Game Metrics Received : ChangeGameStateSignal.Dispatch(Enums.GameStates.CanPlay);");
-                        ChangeGameStateSignal.Dispatch(Enums.GameStates.CanPlay);
+                        ChangeGameStateSignal.Dispatch(GameStates.CanPlay);
                     }
                 } else {
                     MobileSettings._MobileSpecificSettings.externalyAddedCoins = false;

@@ -11,6 +11,8 @@ using UnityEngine;
 
 namespace Assets.Scripts._Controllers.Commands
 {
+    using GameStates = Assets.Scripts.Enums.GameStates;
+
     // ReSharper disable once InconsistentNaming
     public class PrepareBonusExitCommand : Command
     {
@@ -57,9 +59,9 @@ namespace Assets.Scripts._Controllers.Commands
                 Debug.Log("********prev state " + GameModel.PreviousGameState);
                 Debug.Log("********curr state " + GameModel.CurrentGameState);
                 Debug.Log("********next state " + GameModel.NextGameState);
-                if (GameModel.NextGameState == Enums.GameStates.BonusFinished && GameModel.CurrentGameState != Enums.GameStates.ShowRegularWin
-                                                                        && GameModel.CurrentGameState != Enums.GameStates.BonusFinished
-                                                                        && GameModel.CurrentGameState != Enums.GameStates.BonusFinishedWithScatterWin)
+                if (GameModel.NextGameState == GameStates.BonusFinished && GameModel.CurrentGameState != GameStates.ShowRegularWin
+                                                                        && GameModel.CurrentGameState != GameStates.BonusFinished
+                                                                        && GameModel.CurrentGameState != GameStates.BonusFinishedWithScatterWin)
                 {
                     EndGameSignal.Dispatch();
                 }

@@ -9,6 +9,8 @@ using strange.extensions.command.impl;
 
 namespace Assets.Scripts._Controllers.Commands
 {
+    using GameStates = Assets.Scripts.Enums.GameStates;
+
     public class RedBlackEndWithWinCommand : Command
     {
         #region Injects
@@ -58,9 +60,9 @@ namespace Assets.Scripts._Controllers.Commands
                 ShowDoubleUpScreenSignal.Dispatch(false);
                 SwitchInterfaceSignal.Dispatch(false);
                 GameModel.IsInDoubleUp = false;
-                GameModel.PreviousGameState = Enums.GameStates.BonusFinishedWithWin;
+                GameModel.PreviousGameState = GameStates.BonusFinishedWithWin;
                 CleanupSignal.Dispatch();
-                ChangeGameStateSignal.Dispatch(Enums.GameStates.Cashing);
+                ChangeGameStateSignal.Dispatch(GameStates.Cashing);
                 ResetKeepAliveTimerSignal.Dispatch();
                 return;
 

@@ -9,6 +9,8 @@ using strange.extensions.command.impl;
 
 namespace Assets.Scripts._Controllers.Commands
 {
+    using GameStates = Assets.Scripts.Enums.GameStates;
+
     public class StartCashoutCommand : Command
     {
         [Inject]
@@ -51,7 +53,7 @@ namespace Assets.Scripts._Controllers.Commands
                 {
                     GameModel.IsCashingStarted = true;
                     ShowDoubleUpButtonSignal.Dispatch(false);
-                    GameModel.NextGameState = Enums.GameStates.Cashing;
+                    GameModel.NextGameState = GameStates.Cashing;
                     if (!GameModel.IsEndGameSent)
                     {
                         Channel.ClearGameMetricsEvents();
@@ -62,7 +64,7 @@ namespace Assets.Scripts._Controllers.Commands
                     else
                     {
                         GameModel.IsEndGameSent = false;
-                        if (GameModel.CurrentGameState != Enums.GameStates.Cashing)
+                        if (GameModel.CurrentGameState != GameStates.Cashing)
                         {
                             GameModel.IsCashingStarted = false;
                             CreditAndWinModel.FreeGameWin = 0;
@@ -85,7 +87,7 @@ namespace Assets.Scripts._Controllers.Commands
         {
             try
             {
-                if (GameModel.CurrentGameState != Enums.GameStates.Cashing)
+                if (GameModel.CurrentGameState != GameStates.Cashing)
                 {
                     GameModel.IsCashingStarted = false;
                     CreditAndWinModel.ShownCredit = money.CreditMeter;

@@ -12,6 +12,8 @@ using UnityEngine;
 
 namespace Assets.Scripts._Views.Mediators.Core
 {
+    using GameStates = Assets.Scripts.Enums.GameStates;
+
     public class BonusDoubleJockerUIMediator : Mediator
     {
         private const float BonusStartDelay = 3f;
@@ -90,7 +92,7 @@ namespace Assets.Scripts._Views.Mediators.Core
             }
         }
 
-        private void OnContinueBonus(Enums.GameStates obj)
+        private void OnContinueBonus(GameStates obj)
         {
            
         }
@@ -101,7 +103,7 @@ namespace Assets.Scripts._Views.Mediators.Core
             {
                 if (CreditAndWinModel.RegularWin == 0)
                 {
-                    if (GameModel.CurrentGameState == Enums.GameStates.BonusFinishedWithScatterWin)
+                    if (GameModel.CurrentGameState == GameStates.BonusFinishedWithScatterWin)
                     {
                         PrepareBonusExitSignal.Dispatch();
                     }
@@ -137,7 +139,7 @@ namespace Assets.Scripts._Views.Mediators.Core
                         _bonusStartDelay = BonusStartDelay;
                         _delayedBonusStart = false;
 
-                        if (GameModel.CurrentGameState == Enums.GameStates.BonusFinishedWithScatterWin)
+                        if (GameModel.CurrentGameState == GameStates.BonusFinishedWithScatterWin)
                         {
                             PrepareBonusExitSignal.Dispatch();
                         }

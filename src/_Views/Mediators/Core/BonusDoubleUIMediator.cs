@@ -12,6 +12,8 @@ using UnityEngine;
 
 namespace Assets.Scripts._Views.Mediators.Core
 {
+    using GameStates = Assets.Scripts.Enums.GameStates;
+
     public class BonusDoubleUIMediator : Mediator
     {
         private const float BonusStartDelay = 3f;
@@ -83,7 +85,7 @@ namespace Assets.Scripts._Views.Mediators.Core
                     {
                         _bonusStartDelay = BonusStartDelay;
                         _delayedBonusStart = false;
-                        ChangeGameStateSignal.Dispatch(Enums.GameStates.ShowRegularWin);
+                        ChangeGameStateSignal.Dispatch(GameStates.ShowRegularWin);
 
                         var multiplier = GameObject.Find("Multiplier(Clone)");
                         if (multiplier != null)
@@ -99,7 +101,7 @@ namespace Assets.Scripts._Views.Mediators.Core
             }
         }
 
-        private void OnContinueBonus(Enums.GameStates state)
+        private void OnContinueBonus(GameStates state)
         {
             SetupBonus();
         }
