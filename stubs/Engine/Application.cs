@@ -15,7 +15,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { EngineHost.Output(message?.ToString()); }
-        public static void LogWarning(object message) { EngineHost.Output("Warning: " + message); }
         public static void LogError(object message) { EngineHost.Output("Error: " + message); }
     }
 

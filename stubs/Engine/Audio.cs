@@ -15,9 +15,7 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public float panStereo { get; set; }
         public bool loop { get; set; }
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
     }
 
     public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; }

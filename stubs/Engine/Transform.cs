@@ -1,10 +1,9 @@
 // Stand-in for UnityEngine.Transform: parent/children in sibling order, local and world position, rotation and scale.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
@@ -56,6 +55,5 @@ namespace UnityEngine
             }
             return t;
         }
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for DynamicText and ACG.DynamicText: the namespaces the code imports and the DynamicText component.
 // The component lives in namespace Assets: JackpotUIMediator names it simply while TCPClient imports a namespace DynamicText.
-namespace DynamicText { public static class Marker { } }
-namespace ACG.DynamicText { public static class Marker { } }
+namespace DynamicText { internal static class Marker { } }
+namespace ACG.DynamicText { internal static class Marker { } }
 
 namespace Assets
 {

@@ -29,4 +29,4 @@ namespace SmartLocalization
     }
 }
 
-namespace SmartLocalization.DynamicText { public static class Marker { } }
+namespace SmartLocalization.DynamicText { internal static class Marker { } }

@@ -1,2 +1,2 @@
 // Stand-in for TextManipulators: only the namespace is imported by the code.
-namespace TextManipulators { public static class Marker { } }
+namespace TextManipulators { internal static class Marker { } }
