@@ -25,7 +25,8 @@ namespace GameServer
         private const byte ServiceMessage = 0x40, GameSelect = 0x41, BetsAndDenominations = 0x42, GameMetrics = 0x43,
             GameApprovedF = 0x44, Approved = 0x45, IllegalBet = 0x46, NoStart = 0x47, DoubleUp = 0x48, RedBlack = 0x49,
             Jackpot = 0x4A, PokerDeal = 0x4B, TotalFreeGamesWin = 0x4C, Recall = 0x4D;
-        private const byte GratisSpin = 2; // ProposeResult game types: 1 reel spin, 2 gratis spin, 3 poker, 4 double-up
+        private const byte GratisSpin = 2, PokerHand = 3; // ProposeResult game types: 1 reel spin, 2 gratis spin, 3 poker, 4 double-up
+        private const byte PokerRecall = 5;                 // recall game type (CurrentGameType.Poker)
         private const int Limit = 100000, GambleAttempts = 5;
 
         #endregion
@@ -43,8 +44,9 @@ namespace GameServer
         private readonly List<WebSocket> _sockets = new List<WebSocket>();
         private readonly Dictionary<string, List<Outcome>> _queues = new Dictionary<string, List<Outcome>>();
         private readonly Dictionary<string, int> _taken = new Dictionary<string, int>();
-        private int[] _bets = { 1, 2, 5, 10, 20, 50, 100 };
-        private long _credit = 10000, _pending, _freeWin, _jackpotValue;
+        private int[] _bets = { 1, 2, 5, 10, 20, 50, 100 }, _denominations = { 100 };
+        private string _currency = "EUR";
+        private long _credit = 10000, _pending, _win, _freeWin, _jackpotValue;
         private byte _jackpotType = 255, _attempts;
         private bool _pokerDraw;
         private byte[] _lastCard = new byte[2], _history = new byte[6], _lastRequest, _lastReply, _lastMatrix;
@@ -66,6 +68,8 @@ namespace GameServer
                 if (words.Length == 0) continue;
                 if (words[0] == "credit") _credit = long.Parse(words[1]);
                 else if (words[0] == "bets") _bets = words.Skip(1).Select(int.Parse).ToArray();
+                else if (words[0] == "denominations") _denominations = words.Skip(1).Select(int.Parse).ToArray();
+                else if (words[0] == "currency") _currency = words[1];
                 else
                 {
                     var o = new Outcome();
@@ -187,19 +191,23 @@ namespace GameServer
                 case ReqSelectedGames: return Frame(f, GameSelect, new[] { f[0] });
                 case ReqBetsAndDenominations:
                     var d = new List<byte> { f[0] };
-                    d.AddRange(Encoding.ASCII.GetBytes("EUR"));
-                    d.Add(1);
-                    d.AddRange(Int(100, 4));
+                    d.AddRange(Encoding.ASCII.GetBytes(_currency));
+                    d.Add((byte)_denominations.Length);
+                    foreach (var denomination in _denominations) d.AddRange(Int(denomination, 4));
                     d.Add((byte)_bets.Length);
                     foreach (var bet in _bets) d.AddRange(Int(bet, 4));
-                    d.Add(1);
+                    d.Add((byte)_denominations.Length); // bets per denomination: read as the count and then one byte each
+                    d.AddRange(new byte[_denominations.Length - 1]);
                     return Frame(f, BetsAndDenominations, d.ToArray());
                 case GetGameMetrics: return Metrics(f);
                 case GameEnd: Settle(); return Metrics(f);
                 case CanPlayF: return Spin(f, Long(p, 0, 4) * p[4], p[4]);
                 case CanPlayP: return Poker(f, Long(p, 0, 4));
                 case ProposeResult:
-                    var win = Long(p, 17, 8);
+                    // the win is the outcome's; a first poker hand given up for the draw (proposed 0) pays nothing
+                    var proposed = Long(p, 17, 8);
+                    var win = p[0] == PokerHand && _pokerDraw && proposed == 0 ? 0 : _win;
+                    if (proposed != win) Log("ProposeResult: the game proposes " + proposed + ", the outcome wins " + win);
                     _pending = win + _jackpotValue;
                     if (p[0] == GratisSpin) _freeWin += win;
                     if (win > 0) _pokerDraw = false;
@@ -222,13 +230,20 @@ namespace GameServer
                     r[5] = recall == null ? _lastLines : byte.Parse(recall.Args[2]);
                     r[10] = recall == null ? (byte)1 : byte.Parse(recall.Args[3]);
                     for (var i = 0; i < 5; i++) r[38 + i] = r[73 + i] = 255;
+                    if (r[0] == PokerRecall) // cards, holds, win, win type and holding allowed, where FillPokerCommand reads them
+                    {
+                        Array.Copy(Concat(Cards(recall.Get("cards"), 5), Bytes(recall.Get("holds"), 5, 0), Int(_win = long.Parse(recall.Get("win") ?? "0"), 4),
+                            new[] { byte.Parse(recall.Get("type") ?? "0") }), 0, r, 15, 20);
+                        r[43] = (byte)((_pokerDraw = recall.Has("hold")) ? 1 : 0); // the next CanPlayP draws this hand
+                    }
                     // a gamble's recall (game type 4) carries the reels after its red/black fields
-                    Array.Copy(recall == null ? _lastMatrix ?? Bytes(_queues.ContainsKey("spin") ? _queues["spin"][0].Get("m") : null, 15, 0) : Bytes(recall.Get("m"), 15, 0), 0, r, r[0] == 4 ? 38 : 16, 15);
+                    else Array.Copy(recall == null ? _lastMatrix ?? Bytes(_queues.ContainsKey("spin") ? _queues["spin"][0].Get("m") : null, 15, 0) : Bytes(recall.Get("m"), 15, 0), 0, r, r[0] == 4 ? 38 : 16, 15);
                     var possible = recall == null ? null : recall.Get("possible");
-                    if (possible != null) // an open gamble: the win at stake, the possible win, the limit, the attempts left
+                    // an open gamble: the win at stake, the possible win (the round's money: not in the credit, staked on by continuing), the limit, the attempts left
+                    if (possible != null)
                     {
                         Array.Copy(Int(long.Parse(recall.Get("win") ?? "0"), 4), 0, r, 6, 4);
-                        Array.Copy(Concat(Int(long.Parse(possible), 4), Int(Limit, 4), new[] { _attempts = GambleAttempts - 1 }), 0, r, 29, 9);
+                        Array.Copy(Concat(Int(_pending = long.Parse(possible), 4), Int(Limit, 4), new[] { _attempts = GambleAttempts - 1 }), 0, r, 29, 9);
                     }
                     return Frame(f, Recall, r);
                 default: return Frame(f, Ack, null);
@@ -248,6 +263,8 @@ namespace GameServer
             if (o.Has("bonus") && !o.Has("gratis")) _freeWin = 0;
             TakeJackpot(o);
             var lines = o.Values.Where(v => v.Key == "line").Select(v => v.Value.Split(':')).ToList();
+            // the spin wins its lines and its scatter, but for the games that do not count the scatter as a win (StartPlayCommand)
+            _win = lines.Sum(l => long.Parse(l[1])) + (new[] { 8, 9, 10, 12, 23 }.Contains(f[0]) ? 0 : long.Parse(o.Get("scatter") ?? "0"));
             var d = new byte[55 + 8 * lines.Count];
             Array.Copy(_lastMatrix = Bytes(o.Get("m"), 15, 0), d, 15);
             _lastTotalBet = totalBet;
@@ -288,7 +305,7 @@ namespace GameServer
             var o = Next("poker") ?? new Outcome();
             TakeJackpot(o);
             return Frame(f, PokerDeal, Concat(Cards(o.Get("cards"), 5), Bytes(o.Get("holds"), 5, 0),
-                Int(long.Parse(o.Get("win") ?? "0"), 4), new[] { byte.Parse(o.Get("type") ?? "0") }, Int(_credit, 8),
+                Int(_win = long.Parse(o.Get("win") ?? "0"), 4), new[] { byte.Parse(o.Get("type") ?? "0") }, Int(_credit, 8),
                 new[] { (byte)(deal ? 1 : 0) }));
         }
 
@@ -300,7 +317,7 @@ namespace GameServer
             _credit -= amount;
             _pending = amount; // given back by a collect (GameEnd) unless a ProposeResult decides the round
             var o = Next(f[1] == PlayDoubleUp ? "double" : "redblack") ?? new Outcome();
-            var tail = Concat(Int(amount, 4), Int(o.Has("win") ? 2 * amount : 0, 4), Int(Limit, 4));
+            var tail = Concat(Int(amount, 4), Int(_win = o.Has("win") ? 2 * amount : 0, 4), Int(Limit, 4));
             if (f[1] == PlayDoubleUp) return Frame(f, DoubleUp, Concat(Cards(o.Get("cards"), 5), tail));
             if (_attempts > 0) _attempts--;
             var card = Cards(o.Get("card"), 1);

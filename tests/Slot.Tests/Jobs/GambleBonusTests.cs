@@ -101,8 +101,12 @@ namespace Slot.Tests.Jobs
                 Assert.Contains("tappable: RedButton BlackButton CollectButton ContinueButton", play.Screen());
                 Assert.False(play.Said("Game state: </color>CanPlay"));
                 play.Do("click ContinueButton");
-                play.Until(() => play.ServerLog.Any(l => l.Contains(" 1B -> 49")));
-                Assert.Equal(10000 - 80, play.Server.Credit);   // the possible win of the open round is gambled on
+                play.Until(() => play.Said(" Gamble attempts: "));   // the round's reply reached the game
+                Assert.Equal(10000, play.Server.Credit);   // the open round's 80 is gambled on, not taken from the credit again
+                play.Do("click RedButton");
+                play.Until(() => play.Said("Game state: </color>CanPlay"));
+                Assert.Equal("10000", play.Text("CreditLabel"));
+                Assert.Equal(10000, play.Server.Credit);
             }
         }
     }

@@ -49,6 +49,7 @@ namespace Slot.Tests.Jobs
                 play.Do("click StartButton", "wait 0.5", "click StartButton");
                 play.Until(() => Count(play, CanPlay) == 2 && Requests(play).EndsWith("16 18 19"));
                 Assert.Equal("4998", play.Text("CreditLabel"));
+                Assert.Equal(4998, play.Server.Credit);
                 play.Do("wait 0.5", "click StartButton");
                 play.Until(() => play.Said(ShowWin));
                 Assert.Equal(4996, play.Server.Credit);
@@ -71,6 +72,7 @@ namespace Slot.Tests.Jobs
                 new System.Net.Http.HttpClient().PostAsync(Player.Scenes.CreditServiceUrl + "mobileapi/mobcredit", credit).Wait();
                 play.Do("click StartButton");
                 play.Until(() => play.Said("OnAllReelsStopped") && play.Text("CreditLabel") == "1");
+                Assert.Equal(1, play.Server.Credit);
                 Assert.Contains("16 14", Requests(play));
                 Assert.True(play.Said(CanPlay));
             }
@@ -94,6 +96,7 @@ namespace Slot.Tests.Jobs
                 play.Do("click StartButton", "key Space");
                 play.Until(() => Count(play, CanPlay) == 3 && Requests(play).EndsWith("16 18 19 16 18 19"));
                 Assert.Equal("5012", play.Text("CreditLabel"));
+                Assert.Equal(5012, play.Server.Credit);
             }
         }
 
@@ -170,7 +173,9 @@ namespace Slot.Tests.Jobs
             {
                 Assert.Null(play.Text("RatioLabel"));
                 play.Do("click DenominationButton");
-                Assert.Equal("C0.01EUR", play.Text("RatioLabel"));
+                Assert.Equal("C0.005USD", play.Text("RatioLabel"));
+                play.Do("click DenominationButton");
+                Assert.Equal("C0.01USD", play.Text("RatioLabel"));
                 Assert.Equal("5000", play.Text("CreditLabel"));
                 Assert.Equal(play.Text("BetLabel"), play.Text("TotalBetLabel"));
             }

@@ -13,6 +13,7 @@ namespace Slot.Tests.Jobs
                 play.Do("click StartButton");
                 play.Until(() => play.Screen().Contains("Card2: cardLists[1].cardTextures[1] (held)"));
                 Assert.Equal("999", play.Text("CreditLabel"));
+                Assert.Equal(999, play.Server.Credit);
                 play.Do("wait 0.5", "click Card3");
                 Assert.Contains("Card3: cardLists[2].cardTextures[5] (held)", play.Screen());
                 play.Do("click StartButton");
@@ -42,6 +43,24 @@ namespace Slot.Tests.Jobs
                 play.Do("wait 0.5", "click StartButton");   // Start is enabled 0.3 s after the state
                 play.Until(() => play.Text("WinLabel") == "10" && play.Text("CreditLabel") == "998");
                 Assert.Equal(998, play.Server.Credit);
+            }
+        }
+
+        // J28: the player left before the draw; the hand comes back with its held cards and the next Start draws it.
+        [Fact]
+        public void J28_RecallResumesAPokerHandBeforeTheDraw()
+        {
+            using (var play = new Play("Poker", "poker_recall.txt", 0))
+            {
+                play.Do("send Communication JesteOnline x", "click PlayButton");
+                play.Until(() => play.Said("Game state: </color>WaitingForHolds"));
+                Assert.Contains("Card2: cardLists[1].cardTextures[1] (held)", play.Screen());
+                play.Do("wait 0.5", "click StartButton");
+                play.Until(() => play.Text("WinLabel") == "60");
+                Assert.Contains("Card3: cardLists[2].cardTextures[1]", play.Screen());
+                play.Do("click ToCreditButton");
+                play.Until(() => play.Text("CreditLabel") == "1060");
+                Assert.Equal(1060, play.Server.Credit);   // the draw took no bet
             }
         }
     }
