@@ -85,8 +85,10 @@ namespace Slot.Tests.Jobs
                 play.Until(() => play.Said(ShowWin));
                 play.Do("click StartButton", "wait 0.3");
                 Assert.InRange(long.Parse(play.Text("CreditLabel")), 4999, 5005);
+                Assert.Equal(5006, long.Parse(play.Text("CreditLabel")) + long.Parse(play.Text("WinLabel")));   // the win counts away as the credit counts it in
                 play.Until(() => Count(play, CanPlay) == 2);
                 Assert.Equal("5006", play.Text("CreditLabel"));
+                Assert.Equal("0", play.Text("WinLabel"));
                 Assert.Equal(5006, play.Server.Credit);
                 play.Until(() => play.Text("StartButtonText") == "START");
                 play.Do("click StartButton", "click StartButton");
@@ -94,6 +96,7 @@ namespace Slot.Tests.Jobs
                 play.Do("click StartButton", "key Space");
                 play.Until(() => Count(play, CanPlay) == 3 && Requests(play).EndsWith("16 18 19 16 18 19"));
                 Assert.Equal("5012", play.Text("CreditLabel"));
+                Assert.Equal("0", play.Text("WinLabel"));
             }
         }
 
