@@ -25,6 +25,12 @@ namespace Assets.Scripts._Controllers.Commands
         public CreditAndWinModel CreditAndWinModel { get; set; }
 
         /// <summary>
+        /// Gets or sets the instance of the game model.
+        /// </summary>
+        [Inject]
+        public GameModel GameModel { get; set; }
+
+        /// <summary>
         /// Gets or sets the instance of the update bet signal.
         /// </summary>
         [Inject]
@@ -62,7 +68,7 @@ namespace Assets.Scripts._Controllers.Commands
         {
             CreditAndWinModel.SelectedDenominationIndex++;
             CreditAndWinModel.SelectedDenominationIndex %= CreditAndWinModel.PotentialDenominations.Length;
-            CreditAndWinModel.Bet = CreditAndWinModel.PotentialBets[0];
+            CreditAndWinModel.Bet = CreditAndWinModel.BetsPerGame[GameModel.GameId][0];
             CreditAndWinModel.TotalBet = CreditAndWinModel.Bet * CreditAndWinModel.Line;
             CreditAndWinModel.PotentialBetIndex = 0;
 

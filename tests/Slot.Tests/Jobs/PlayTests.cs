@@ -172,10 +172,11 @@ namespace Slot.Tests.Jobs
             using (var play = new Play("RegularGame", "play.txt"))
             {
                 Assert.Null(play.Text("RatioLabel"));
-                play.Do("click DenominationButton");
+                play.Do("click BetButton", "click DenominationButton");
                 Assert.Equal("C0.01EUR", play.Text("RatioLabel"));
-                Assert.Equal("5000", play.Text("CreditLabel"));
-                Assert.Equal(play.Text("BetLabel"), play.Text("TotalBetLabel"));
+                Labels(play, "5000", "2", "1", "2");   // back to the server's first bet
+                play.Do("click StartButton", "click StartButton");
+                play.Until(() => play.Server.Credit == 4998 && play.Text("CreditLabel") == "4998");
             }
         }
 
