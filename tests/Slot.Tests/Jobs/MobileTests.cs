@@ -56,6 +56,15 @@ namespace Slot.Tests.Jobs
                 play.Do("send Communication JesteOnline x");   // online again: straight back into the game
                 play.Until(() => play.Text("CreditLabel") == "10300");
             }
+            // the pre-shop: Start with a credit short of the total bet (2 after a lost spin of 2) opens the shop, no spin
+            using (var play = new Play("RegularGame", "play_auto.txt"))
+            {
+                play.Do("click StartButton", "click StartButton");
+                play.Until(() => play.Output.Count(l => l.Contains("Game state: </color>CanPlay")) == 2);
+                play.Do("wait 0.5", "click StartButton");
+                Assert.Contains("BuyBtnFree1", Taps(play));
+                Assert.Single(play.ServerLog, l => l.Contains(" 16 -> "));
+            }
         }
 
         [Fact]

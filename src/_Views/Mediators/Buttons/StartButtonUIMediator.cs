@@ -210,7 +210,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                 {
                     if (CreditAndWinModel.CurrentCredit < CreditAndWinModel.TotalBet
                         && !CreditAndWinModel.IsBonus && !CreditAndWinModel.IsGratis
-                        && ((StartButtonUI)_view)._state == StartButtonUI.StartButtonState.CollectInactive)
+                        && _currentGameState == Enums.GameStates.CanPlay)
                     {
                         ShowPreShopSignal.Dispatch();
 
