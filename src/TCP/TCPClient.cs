@@ -312,6 +312,8 @@ namespace Assets.Scripts.TCP
             string errorMsg = string.Empty;
 
             UnityLogger.LogGameError(LoggingLevels.Tcp, string.Format("-An error occured: {0}\n", (ex != null ? ex.Message : "Unknown Error " + errorMsg)));
+            RiseOnDisconect(string.Empty + " Socket Error");
+            EndSending();
         }
 
         public void OnErrorEx(System.Exception ex)

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Net.WebSockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -109,6 +112,8 @@ namespace Slot.Tests.Jobs
             using (var play = new Play("RegularGame", "screen.txt"))
             {
                 Fast(3);   // past the first seconds, in which a lost connection silently reloads the first scene
+                // the server process ends: its connections drop without a close frame (BestHTTP reports only OnError)
+                foreach (var ws in (List<WebSocket>)typeof(GameServer.Server).GetField("_sockets", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(play.Server)) ws.Abort();
                 play.Server.Stop();
                 play.Until(() => play.Text("Message") == "The connection to the server was lost.");
                 Assert.Equal("Info", play.Text("Header"));
