@@ -207,14 +207,17 @@ namespace Slot.Tests.Jobs
         [Fact]
         public void J33_MenuButtonOpensTheGameItNames()
         {
-            using (var play = new Play("RegularGame", "screen.txt"))
+            using (var play = new Play("RegularGame", "play_win.txt"))
             {
                 // the Player's button names its own game; pointed at Poker as a lobby's button would be
                 GameObject.Find("MenuButton").GetComponent<MenuButtonUI>().LevelToLoad = "Game_17_Poker";
-                play.Do("click MenuButton");
+                play.Do("click StartButton", "click StartButton");
+                FastUntil(play, () => play.Said("Game state: </color>ShowRegularWin"));
+                play.Do("click MenuButton");   // the shown win of 8 is collected and the game disconnects before the scene loads
                 play.Until(() => play.Screen().Contains("Card1: face down"));
                 Assert.Equal("Game_17_Poker", EngineHost.SceneName);
-                play.Until(() => CanPlays(play) == 2);
+                Assert.True(play.Said("Disconnect"));
+                play.Until(() => CanPlays(play) == 3 && play.Text("CreditLabel") == "5006");
             }
         }
     }
