@@ -157,7 +157,7 @@ namespace Assets.Scripts._Controllers.Commands
 
                 ApprovedSignal.Dispatch(false);
 
-                PokerParser.ParseGameState(false, false);
+                PokerParser.ParseGameState(true, false);
             }
             catch (Exception ex)
             {

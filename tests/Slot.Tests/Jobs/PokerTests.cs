@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Slot.Tests.Jobs
@@ -23,6 +24,7 @@ namespace Slot.Tests.Jobs
                 play.Do("click ToCreditButton");
                 play.Until(() => play.Text("CreditLabel") == "1059");
                 Assert.Equal(1059, play.Server.Credit);
+                Assert.Equal(2, play.ServerLog.Count(l => l.Contains(" 19 -> ")));   // one GameEnd for the first hand, one for the draw
             }
         }
 
