@@ -323,6 +323,7 @@ public class ShopScreenMainScene : MonoBehaviour
     IEnumerator ExitAfterVideoAd()
     {
         yield return new WaitForSeconds(0.09f);
+        Exit();
     }
 
     private void FacebookLike()

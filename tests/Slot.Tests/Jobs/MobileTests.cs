@@ -77,6 +77,7 @@ namespace Slot.Tests.Jobs
                 play.Do("send Communication ProverioVideoReklame ima", "click BuyBtnFree1", "wait 0.2");
                 Assert.True(play.Said("android: VideoReklame"));
                 Assert.NotNull(GameObject.Find("VideoAdBackground"));
+                Assert.DoesNotContain("BuyBtnFree1", Taps(play));   // the shop closed for the ad
                 play.Do("send Communication VideoAdWatched x");
                 play.Until(() => play.Text("CreditLabel") == "10100");
                 Assert.Null(GameObject.Find("VideoAdBackground"));
