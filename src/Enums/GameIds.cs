@@ -1,20 +1,23 @@
 namespace Assets.Scripts.Enums
 {
-    // Game ids (GameModel.GameId; scene names Game_<id>_<name>): 10, 17, 18 and 3 are fixed by the code, the
-    // others are chosen to match the id checks (8: like 10, 9: spread win, 14: no scatter pick) or to trigger none.
+    // Game ids (GameModel.GameId; scene names Game_<id>_<name>). An id picks the no-win matrix MatrixModel.NoWinMatrices[id]
+    // (3 or 5 columns; the Player builds as many reels) and every id check; BackgroundUI's scene names give 0, 1, 2, 6, 7,
+    // 18, 19 and 23 to games of the product by name. ReelUIMediator (OnApproved, OnSetUpScatter) offers no scatter pick
+    // to 7, 8, 9, 10, 12, 14, 18 and 23.
     public static class GameIds
     {
-        public const int FruitsAndStars = 3;
-        public const int HotStars = 4;
-        public const int MagicJocker = 5;
-        public const int NevadaHot = 8;
-        public const int RingsMagic = 9;
-        public const int Tripple7Hot = 10;
-        public const int Pyramid = 11;
-        public const int RegularGame = 13;
-        public const int WildWest = 14;
-        public const int RollinDices = 16;
-        public const int Poker = 17;
-        public const int Alpinist = 18;
+        public const int FruitsAndStars = 3;    // BonusUIMediator's scene name Game_3_FruitsAndStars; 5 columns (FruitsUI /5, %5)
+        public const int MagicJocker = 7;       // no scatter pick (the joker multiplier takes the scatter); 7's only id check is
+                                                // that list (BackgroundUI's Game_7_KingOfTheSea matches by name, not by id)
+        public const int NevadaHot = 8;         // no scatter pick, scatter not added to the sum, free games plane and game end as 10
+        public const int RingsMagic = 9;        // the spread win (ShowSpreadWin, SpecialSumWin, game end at the bonus end)
+        public const int Tripple7Hot = 10;      // StartPlayCommand's Hot777Coins
+        public const int Pyramid = 11;          // 3 columns; no id check
+        public const int RegularGame = 13;      // 5 columns; no id check
+        public const int RollinDices = 14;      // no scatter pick (the roller takes the scatter); 14's only id check is that list
+        public const int WildWest = 16;         // 5 columns (WildWestUI); the generic scatter state waits for the pick; no id check
+        public const int Poker = 17;            // the poker checks (StartButton, AutoButton, Input, Jackpot)
+        public const int Alpinist = 18;         // helicopter and Bernard checks; BackgroundUI's Game_18_Alpinist
+        public const int HotStars = 20;         // 5 columns (HotStarsUI /5, %5); the generic scatter pick; no id check
     }
 }

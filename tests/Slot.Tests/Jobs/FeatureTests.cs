@@ -97,7 +97,7 @@ namespace Slot.Tests.Jobs
                 DoUntilState(play, "CanPlay", "click StartButton", "wait 0.5", "click StartButton");
                 Assert.Equal("The special symbol stays on the reel", play.Text("Text"));
                 Assert.NotNull(GameObject.Find("Phoenix(Clone)"));
-                Assert.NotNull(GameObject.Find("Masks[1]"));
+                Assert.NotNull(GameObject.Find("Masks[3]"));
                 Assert.Null(GameObject.Find("Masks[0]"));
             }
         }
@@ -125,6 +125,7 @@ namespace Slot.Tests.Jobs
                 DoUntilState(play, "CanPlay");
                 Assert.Null(GameObject.Find("Multiplier(Clone)"));
                 play.Until(() => play.Server.Credit == 1029);
+                Assert.Empty(Picks(play));   // the joker takes the scatter: no pick
             }
         }
 
@@ -157,6 +158,7 @@ namespace Slot.Tests.Jobs
                 DoUntilState(play, "ShowRegularWin");
                 Assert.Null(play.Text("Win"));
                 Assert.Equal("15", play.Text("WinLabel"));
+                Assert.Empty(Picks(play));   // the roller takes the scatter: no pick
             }
         }
 
