@@ -59,7 +59,7 @@ namespace Slot.Tests.Jobs
             }
         }
 
-        // Free games 5 and 4: the helicopter fills reel 2, then reel 3; reel 2 stays held.
+        // Free games 5 and 4: the helicopter fills reel 2, then reel 3; reel 2 stays held; the bonus ends on the last result.
         [Fact]
         public void J15_AlpinistHelicopter()
         {
@@ -72,6 +72,8 @@ namespace Slot.Tests.Jobs
                 DoUntilState(play, "CanPlay", "wait 0.5", "click StartButton", "wait 0.5", "click StartButton");
                 Assert.Equal("7 10 10 9 1", play.Text("reels row 1"));
                 Assert.Equal("BonusLabel: 3", play.Screen().First(l => l.StartsWith("BonusLabel")));
+                DoUntilState(play, "CanPlay", "wait 0.5", "click StartButton", "wait 0.5", "click StartButton");
+                Assert.Equal("4 5 6 7 8", play.Text("reels row 1"));   // after the bonus the reels show the last result
             }
         }
 

@@ -10,11 +10,9 @@ namespace Assets.Scripts._Views.UIs.Core
         private const int Rows = 3;
         private const float FlightSpeed = 5f;
 
-        public GameObject Helicopter;
         public int HelicopterSymbolId;
 
         private GameObject[,] _symbolMatrix;
-        private int[,] _originalIds = new int[Rows, 5];
         private bool[] _spreadReels = new bool[5];
 
         public SpreadFinishedSignal SpreadFinishedSignal { get; set; }
@@ -33,24 +31,17 @@ namespace Assets.Scripts._Views.UIs.Core
             // the helicopter visits the middle reels, one per free game (free games 5, 4, 3 -> reels 2, 3, 4)
             SpreadPosition = Mathf.Clamp(6 - gratisTurns, 1, 3);
 
-            for (int row = 0; row < Rows; row++)
-            {
-                _originalIds[row, SpreadPosition] = symbolIds[row, SpreadPosition];
-            }
-
             StartCoroutine(Spread());
         }
 
         private IEnumerator Spread()
         {
-            if (Helicopter != null)
+            // the view is the helicopter: it flies over the reel it lands on
+            Vector3 target = new Vector3(_symbolMatrix[0, SpreadPosition].transform.position.x, transform.position.y, transform.position.z);
+            while (transform.position != target)
             {
-                Vector3 target = new Vector3(_symbolMatrix[0, SpreadPosition].transform.position.x, Helicopter.transform.position.y, Helicopter.transform.position.z);
-                while (Helicopter.transform.position != target)
-                {
-                    Helicopter.transform.position = Vector3.MoveTowards(Helicopter.transform.position, target, FlightSpeed * Time.deltaTime);
-                    yield return null;
-                }
+                transform.position = Vector3.MoveTowards(transform.position, target, FlightSpeed * Time.deltaTime);
+                yield return null;
             }
 
             for (int row = 0; row < Rows; row++)
@@ -65,8 +56,10 @@ namespace Assets.Scripts._Views.UIs.Core
             SpreadFinishedSignal.Dispatch();
         }
 
+        // After the bonus the reels it held show the last result the reels hold.
         public void SetHelicopterSymbols()
         {
+            Reel[] reels = GameObject.Find("_Reels").GetComponent<ReelUI>().WheelsScripts;
             for (int column = 0; column < _spreadReels.Length; column++)
             {
                 if (!_spreadReels[column])
@@ -76,7 +69,7 @@ namespace Assets.Scripts._Views.UIs.Core
 
                 for (int row = 0; row < Rows; row++)
                 {
-                    SetSymbol(_symbolMatrix[row, column], _originalIds[row, column]);
+                    SetSymbol(_symbolMatrix[row, column], reels[column].SymbolNamesMatix[row, column]);
                 }
             }
         }
