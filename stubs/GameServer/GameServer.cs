@@ -116,6 +116,13 @@ namespace GameServer
             _listener.Close();
         }
 
+        // A server process that ends: its connections drop without a close frame and it stops listening.
+        public void Kill()
+        {
+            lock (_sockets) foreach (var ws in _sockets) ws.Abort();
+            _listener.Close();
+        }
+
         private async Task Serve(HttpListenerContext ctx)
         {
             try

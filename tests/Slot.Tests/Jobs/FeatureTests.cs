@@ -59,7 +59,7 @@ namespace Slot.Tests.Jobs
             }
         }
 
-        // Free games 5 and 4: the helicopter fills reel 2, then reel 3; reel 2 stays held.
+        // Free games 5 and 4: the helicopter fills reel 2, then reel 3; reel 2 stays held; the bonus ends on the last result.
         [Fact]
         public void J15_AlpinistHelicopter()
         {
@@ -72,6 +72,8 @@ namespace Slot.Tests.Jobs
                 DoUntilState(play, "CanPlay", "wait 0.5", "click StartButton", "wait 0.5", "click StartButton");
                 Assert.Equal("7 10 10 9 1", play.Text("reels row 1"));
                 Assert.Equal("BonusLabel: 3", play.Screen().First(l => l.StartsWith("BonusLabel")));
+                DoUntilState(play, "CanPlay", "wait 0.5", "click StartButton", "wait 0.5", "click StartButton");
+                Assert.Equal("4 5 6 7 8", play.Text("reels row 1"));   // after the bonus the reels show the last result
             }
         }
 
@@ -97,7 +99,7 @@ namespace Slot.Tests.Jobs
                 DoUntilState(play, "CanPlay", "click StartButton", "wait 0.5", "click StartButton");
                 Assert.Equal("The special symbol stays on the reel", play.Text("Text"));
                 Assert.NotNull(GameObject.Find("Phoenix(Clone)"));
-                Assert.NotNull(GameObject.Find("Masks[1]"));
+                Assert.NotNull(GameObject.Find("Masks[3]"));
                 Assert.Null(GameObject.Find("Masks[0]"));
             }
         }
@@ -125,6 +127,7 @@ namespace Slot.Tests.Jobs
                 DoUntilState(play, "CanPlay");
                 Assert.Null(GameObject.Find("Multiplier(Clone)"));
                 play.Until(() => play.Server.Credit == 1029);
+                Assert.Empty(Picks(play));   // the joker takes the scatter: no pick
             }
         }
 
@@ -157,6 +160,7 @@ namespace Slot.Tests.Jobs
                 DoUntilState(play, "ShowRegularWin");
                 Assert.Null(play.Text("Win"));
                 Assert.Equal("15", play.Text("WinLabel"));
+                Assert.Empty(Picks(play));   // the roller takes the scatter: no pick
             }
         }
 

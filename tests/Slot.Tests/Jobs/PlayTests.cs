@@ -88,8 +88,10 @@ namespace Slot.Tests.Jobs
                 play.Until(() => play.Said(ShowWin));
                 play.Do("click StartButton", "wait 0.3");
                 Assert.InRange(long.Parse(play.Text("CreditLabel")), 4999, 5005);
+                Assert.Equal(5006, long.Parse(play.Text("CreditLabel")) + long.Parse(play.Text("WinLabel")));   // the win counts away as the credit counts it in
                 play.Until(() => Count(play, CanPlay) == 2);
                 Assert.Equal("5006", play.Text("CreditLabel"));
+                Assert.Equal("0", play.Text("WinLabel"));
                 Assert.Equal(5006, play.Server.Credit);
                 play.Until(() => play.Text("StartButtonText") == "START");
                 play.Do("click StartButton", "click StartButton");
@@ -98,6 +100,7 @@ namespace Slot.Tests.Jobs
                 play.Until(() => Count(play, CanPlay) == 3 && Requests(play).EndsWith("16 18 19 16 18 19"));
                 Assert.Equal("5012", play.Text("CreditLabel"));
                 Assert.Equal(5012, play.Server.Credit);
+                Assert.Equal("0", play.Text("WinLabel"));
             }
         }
 
@@ -173,12 +176,13 @@ namespace Slot.Tests.Jobs
             using (var play = new Play("RegularGame", "play.txt"))
             {
                 Assert.Null(play.Text("RatioLabel"));
-                play.Do("click DenominationButton");
+                play.Do("click BetButton", "click DenominationButton");
                 Assert.Equal("C0.005USD", play.Text("RatioLabel"));
                 play.Do("click DenominationButton");
                 Assert.Equal("C0.01USD", play.Text("RatioLabel"));
-                Assert.Equal("5000", play.Text("CreditLabel"));
-                Assert.Equal(play.Text("BetLabel"), play.Text("TotalBetLabel"));
+                Labels(play, "5000", "2", "1", "2");   // back to the server's first bet
+                play.Do("click StartButton", "click StartButton");
+                play.Until(() => play.Server.Credit == 4998 && play.Text("CreditLabel") == "4998");
             }
         }
 

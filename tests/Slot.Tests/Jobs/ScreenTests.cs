@@ -109,7 +109,7 @@ namespace Slot.Tests.Jobs
             using (var play = new Play("RegularGame", "screen.txt"))
             {
                 Fast(3);   // past the first seconds, in which a lost connection silently reloads the first scene
-                play.Server.Stop();
+                play.Server.Kill();   // no close frame: BestHTTP reports only OnError
                 play.Until(() => play.Text("Message") == "The connection to the server was lost.");
                 Assert.Equal("Info", play.Text("Header"));
                 var restarted = new GameServer.Server(new Uri(Scenes.WebSocketUrl).Port, Path.Combine(AppContext.BaseDirectory, "Data", "screen_restart.txt")) { Log = play.ServerLog.Enqueue };
@@ -202,14 +202,17 @@ namespace Slot.Tests.Jobs
         [Fact]
         public void J33_MenuButtonOpensTheGameItNames()
         {
-            using (var play = new Play("RegularGame", "screen.txt"))
+            using (var play = new Play("RegularGame", "play_win.txt"))
             {
                 // the Player's button names its own game; pointed at Poker as a lobby's button would be
                 GameObject.Find("MenuButton").GetComponent<MenuButtonUI>().LevelToLoad = "Game_17_Poker";
-                play.Do("click MenuButton");
+                play.Do("click StartButton", "click StartButton");
+                FastUntil(play, () => play.Said("Game state: </color>ShowRegularWin"));
+                play.Do("click MenuButton");   // the shown win of 8 is collected and the game disconnects before the scene loads
                 play.Until(() => play.Screen().Contains("Card1: face down"));
                 Assert.Equal("Game_17_Poker", EngineHost.SceneName);
-                play.Until(() => CanPlays(play) == 2);
+                Assert.True(play.Said("Disconnect"));
+                play.Until(() => CanPlays(play) == 3 && play.Text("CreditLabel") == "5006");
             }
         }
     }
