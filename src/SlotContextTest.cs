@@ -1,5 +1,6 @@
 using Assets.Scripts._Controllers.Commands;
 using Assets.Scripts._Controllers.Signals;
+using Assets.Scripts.Utilities;
 using UnityEngine;
 
 namespace Assets.Scripts
@@ -18,6 +19,7 @@ namespace Assets.Scripts
         {
             commandBinder.Bind<StartApplicationSignal>().To<TestStartApplicationCommand>();
             commandBinder.Bind<StartPlaySignal>().To<TestStartPlayCommand>();
+            injectionBinder.Bind<IUnityLogger>().To<ConsoleUnityLogger>().ToSingleton();
 
             base.mapBindings();
         }

@@ -25,6 +25,7 @@ namespace Player
                 var name = texts.Count(o => o.name == t.name) > 1 && t.transform.parent != null ? t.transform.parent.name + "/" + t.name : t.name;
                 lines.Add(name + ": " + t.text.Replace("\n", " | "));
             }
+            foreach (var t in all.OfType<GUIText>().Where(t => !string.IsNullOrEmpty(t.text))) lines.Add(t.name + ": " + t.text.Trim().Replace("\n", " | "));
             var ngui = Session.Ngui();
             var taps = all.OfType<BoxCollider>().Where(c => c.GetComponent<Symbol>() == null && (ngui || !Session.Receives(c.gameObject, "OnClick"))).Select(c => c.name).Distinct().ToList();
             if (taps.Count > 0) lines.Add("tappable: " + string.Join(" ", taps));

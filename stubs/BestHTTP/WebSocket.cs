@@ -22,6 +22,7 @@ namespace BestHTTP.WebSocket
 
         private Uri _uri;
         private ClientWebSocket _ws;
+        private readonly object _sending = new object();
 
         public bool IsOpen { get { var ws = _ws; return ws != null && ws.State == WebSocketState.Open; } }
 
@@ -77,9 +78,10 @@ namespace BestHTTP.WebSocket
             EngineHost.Post(() => { if (ws == _ws) action(); });
         }
 
+        // One send at a time, whichever thread calls (ClientWebSocket takes no concurrent sends).
         public void Send(byte[] data)
         {
-            _ws.SendAsync(new ArraySegment<byte>(data), WebSocketMessageType.Binary, true, CancellationToken.None).GetAwaiter().GetResult();
+            lock (_sending) _ws.SendAsync(new ArraySegment<byte>(data), WebSocketMessageType.Binary, true, CancellationToken.None).GetAwaiter().GetResult();
         }
 
         public void Close()

@@ -104,6 +104,30 @@ namespace Assets.Scripts._Controllers.Commands
             try
             {
                 Retain();
+                UnityLogger.Initialize();
+                Channel.ClearServiceMessageEvents();
+                Channel.OnServiceMessageReceived += OnServiceMessageReceived;
+                Channel.ClearGameSelectEvents();
+                Channel.OnGameSelectReceived += OnGameSelectReceived;
+                Channel.ClearPotentialBetsAndDenominationEvents();
+                Channel.OnPotentialBetsAndDenominationReceived += OnPotentialBetsAndDenominationReceived;
+                Channel.ClearGameMetricsEvents();
+                Channel.OnGameMetricsReceived += OnGameMetricsReceived;
+
+                GameModel.GameId = InitializationDto.GameId;
+                GameModel.JackpotPeriod = InitializationDto.JackpotPeriod;
+                GameModel.NumberOfLines = InitializationDto.NumberOfLines;
+                GameModel.NumberOfReels = InitializationDto.NumberOfReels;
+                GameModel.WebSocketUrl = InitializationDto.WebSocketUrl;
+                GameModel.MaxLines = InitializationDto.MaxLines;
+
+                Channel.Initialize(InitializationDto.UserUid, InitializationDto.PortalId, InitializationDto.PlayerGroupId);
+                Channel.Connect(GameModel.WebSocketUrl);
+
+                for (int i = 0; i < _players.Count; i++)
+                {
+                    ThreadedAction(i);
+                }
             }
             catch (Exception ex)
             {
@@ -151,10 +175,10 @@ namespace Assets.Scripts._Controllers.Commands
         {
             try
             {
-                int gameId = data[20];
-                byte numberofPotentialDenominations = data[24];
+                int gameId = data[21];
+                byte numberofPotentialDenominations = data[25];
 
-                CreditAndWinModel.Currency = Encoding.UTF8.GetString(data, 21, 4);
+                CreditAndWinModel.Currency = Encoding.UTF8.GetString(data, 22, 3);
                 CreditAndWinModel.CurrencyPerGame = new Dictionary<int, string> { { gameId, CreditAndWinModel.Currency } };
 
                 CreditAndWinModel.PotentialDenominations = new int[numberofPotentialDenominations];
@@ -163,13 +187,13 @@ namespace Assets.Scripts._Controllers.Commands
                 // denominations
                 for (int i = 0; i < numberofPotentialDenominations; i++)
                 {
-                    int denomination = TCPHelper.InvertBytesForInt(data, 25 + i * 4, 4);
+                    int denomination = TCPHelper.InvertBytesForInt(data, 26 + i * 4, 4);
                     CreditAndWinModel.PotentialDenominations[i] = denomination;
                     denominations[i] = denomination;
                 }
                 CreditAndWinModel.DenominationsPerGame = new Dictionary<int, int[]> { { gameId, denominations } };
 
-                var numberofPotentialBets = 25 + data[24]*4;
+                var numberofPotentialBets = 26 + data[25]*4;
 
                 denominations = new int[data[numberofPotentialBets]];
                 for (int i = 0; i < data[numberofPotentialBets]; i++)

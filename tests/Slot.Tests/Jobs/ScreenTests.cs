@@ -163,7 +163,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J31_TestKeysSendForcedOutcomesTestContextOnlyWaits()
+        public void J31_TestKeysSendForcedOutcomesTestContextRegistersItsPlayersAndPlays()
         {
             using (var play = new Play("RegularGame", "screen.txt"))
             {
@@ -171,12 +171,19 @@ namespace Slot.Tests.Jobs
                 play.Until(() => Requests(play, "20") == 8);
                 Assert.Equal(8, play.ServerLog.Count(l => l.Contains(" 20 -> 01")));
             }
-            // SlotRootTest: its start command only holds itself; the game never connects and stays loading
+            // SlotRootTest: each of its 50 players registers on its own thread and selects the game, its bets and metrics
             using (var play = new Play("Test", "screen.txt", 0))
             {
-                play.Do("send Communication JesteOnline x", "click PlayButton", "wait 1", "key G", "click StartButton");
-                Assert.Equal("Loading...", play.Text("Loader"));
-                Assert.Empty(play.ServerLog);
+                play.Do("send Communication JesteOnline x", "click PlayButton");
+                play.Until(() => Requests(play, "15") == 50);
+                foreach (var id in new[] { "10", "11", "12", "13" }) Assert.Equal(50, Requests(play, id));
+                Assert.True(CanPlays(play) >= 50);
+                Assert.Equal("10000", play.Text("CreditLabel"));
+                play.Do("wait 1", "click StartButton");
+                play.Until(() => (play.Text("GUI Text") ?? "").Contains("Approved f received"));
+                Assert.Equal(1, Requests(play, "16"));
+                play.Do("key G");
+                play.Until(() => Requests(play, "20") == 1);
             }
         }
 
