@@ -109,10 +109,12 @@ namespace GameServer
             });
         }
 
-        // A server going down says so on its open connections (close frame) and stops listening.
+        // A server going down says so on its open connections (close frame), waits (at most a second) for their
+        // answer, so that no connection drops before it has read the close, and stops listening.
         public void Stop()
         {
             lock (_sockets) foreach (var ws in _sockets) try { ws.CloseOutputAsync(WebSocketCloseStatus.EndpointUnavailable, "server stopped", CancellationToken.None).Wait(1000); } catch (Exception) { }
+            lock (_sockets) foreach (var ws in _sockets) SpinWait.SpinUntil(() => ws.State != WebSocketState.CloseSent, 1000);
             _listener.Close();
         }
 
@@ -152,7 +154,7 @@ namespace GameServer
             lock (_sockets) _sockets.Add(ws);
             var buffer = new byte[4096];
             var data = new List<byte>();
-            while (ws.State == WebSocketState.Open)
+            while (ws.State == WebSocketState.Open || ws.State == WebSocketState.CloseSent)
             {
                 var r = await ws.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
                 if (r.MessageType == WebSocketMessageType.Close)
@@ -167,7 +169,7 @@ namespace GameServer
                     data.RemoveRange(0, frame.Length);
                     byte[] reply;
                     lock (_lock) reply = Answer(frame);
-                    await ws.SendAsync(new ArraySegment<byte>(reply), WebSocketMessageType.Binary, true, CancellationToken.None);
+                    if (ws.State == WebSocketState.Open) await ws.SendAsync(new ArraySegment<byte>(reply), WebSocketMessageType.Binary, true, CancellationToken.None);
                 }
             }
         }
