@@ -9,7 +9,8 @@ namespace Assets.Scripts.Enums
         public const int FruitsAndStars = 3;    // BonusUIMediator's scene name Game_3_FruitsAndStars; 5 columns (FruitsUI /5, %5)
         public const int MagicJocker = 7;       // no scatter pick (the joker multiplier takes the scatter); 7's only id check is
                                                 // that list (BackgroundUI's Game_7_KingOfTheSea matches by name, not by id)
-        public const int NevadaHot = 8;         // no scatter pick, scatter not added to the sum, free games plane and game end as 10
+        public const int NevadaHot = 6;         // 5 columns; the generic scatter states (SlotContextNevadaHot) wait for the pick,
+                                                // which 8 never offers; no id check (BackgroundUI's Game_6_HotBeach matches by name)
         public const int RingsMagic = 9;        // the spread win (ShowSpreadWin, SpecialSumWin, game end at the bonus end)
         public const int Tripple7Hot = 10;      // StartPlayCommand's Hot777Coins
         public const int Pyramid = 11;          // 3 columns; no id check

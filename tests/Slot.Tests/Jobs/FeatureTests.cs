@@ -175,16 +175,24 @@ namespace Slot.Tests.Jobs
             }
         }
 
-        // A bonus with a line win goes into the free games without GameEnd (0x19) to the server.
+        // A scatter win waits for its pick, which shows the win, and is collected; a bonus with a line win goes into the
+        // free games without GameEnd (0x19) to the server.
         [Fact]
-        public void J15_NevadaHotBonusWithoutGameEnd()
+        public void J15_NevadaHotScatterPickAndBonusWithoutGameEnd()
         {
             using (var play = new Play("NevadaHot", "feature_nevada.txt"))
             {
-                DoUntilState(play, "CanPlay", "click StartButton", "wait 0.5", "click StartButton");
+                play.Do("click StartButton", "wait 0.5", "click StartButton");
+                play.Until(() => Picks(play).Length == 3);
+                play.Do("click " + Picks(play)[0]);
+                play.Until(() => play.Text("WinLabel") == "10" && play.ServerLog.Any(l => l.Contains(" 1E -> 01")));
+                DoUntilState(play, "CanPlay", "click StartButton");
+                play.Until(() => play.Text("CreditLabel") == "1009");
+                Assert.Equal(1009, play.Server.Credit);
+                DoUntilState(play, "CanPlay", "wait 1", "click StartButton", "wait 0.5", "click StartButton");
                 Assert.Equal("5", play.Text("BonusLabel"));
                 Assert.Equal("Line 1 Win 40", play.Text("Text"));
-                Assert.DoesNotContain(play.ServerLog, l => l.Contains(" 19 -> "));
+                Assert.Single(play.ServerLog, l => l.Contains(" 19 -> "));
             }
         }
     }
