@@ -29,7 +29,8 @@ namespace Slot.Tests.Jobs
                 Assert.Contains("tappable: RedButton BlackButton CollectButton ContinueButton", play.Screen());
                 play.Do("click RedButton");
                 play.Until(() => play.Text("CurrentCard").StartsWith("CardTextures"));
-                play.Until(() => play.Text("DoubleUpWinLabel") == "80");   // the next round gambles the doubled win
+                // the next round gambles the doubled win; Collect waits until its card is dealt (4 attempts left)
+                play.Until(() => play.Text("DoubleUpWinLabel") == "80" && play.Text("GambleAttemptsLabel") == "4");
                 play.Do("click CollectButton");
                 play.Until(() => play.Text("CreditLabel") == "10079");
                 Assert.Equal(10079, play.Server.Credit);                    // 10000 - 1 + 80: the staked 80 comes back
