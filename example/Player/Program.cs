@@ -15,7 +15,7 @@ namespace Player
             {
                 if (args[i] == "--server" && i + 1 < args.Length) Scenes.WebSocketUrl = args[++i];
                 else if (args[i] == "--credit-service" && i + 1 < args.Length) Scenes.CreditServiceUrl = args[++i];
-                else if (args[i] == "--scene" && i + 1 < args.Length) scene = int.Parse(args[++i]);
+                else if (args[i] == "--scene" && i + 1 < args.Length && int.TryParse(args[i + 1], out scene)) i++;
                 else if (game == null && !args[i].StartsWith("--")) game = args[i];
                 else return Usage();
             }

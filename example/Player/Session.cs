@@ -122,7 +122,7 @@ namespace Player
                 .Where(m => m.Name == method && m.GetParameters().Length == 1).Select(m => m.GetParameters()[0].ParameterType).FirstOrDefault();
             object value = arg;
             if (parameter != null && parameter != typeof(string) && parameter != typeof(object))
-                try { value = Convert.ChangeType(arg, parameter, System.Globalization.CultureInfo.InvariantCulture); } catch (FormatException) { }
+                try { value = Convert.ChangeType(arg, parameter, System.Globalization.CultureInfo.InvariantCulture); } catch (Exception e) when (e is FormatException || e is OverflowException || e is InvalidCastException) { }
             go.SendMessage(method, value);
         }
 
