@@ -60,8 +60,11 @@ namespace Assets.Scripts._Controllers.Commands
                 if (jackpotValue == 0)
                 {
                     _jackpotType++;
-                    var number = _jackpotType%GameModel.NumberOfJackpots;
-                    Channel.SendGetJackpot(number, Convert.ToByte(GameModel.GameId));
+                    if (_jackpotType - JackpotType < GameModel.NumberOfJackpots)
+                    {
+                        var number = _jackpotType%GameModel.NumberOfJackpots;
+                        Channel.SendGetJackpot(number, Convert.ToByte(GameModel.GameId));
+                    }
                 }
                 else
                 {

@@ -89,6 +89,12 @@ namespace Slot.Tests.Jobs
                 Assert.Equal(14999, play.Server.Credit);
                 Assert.False(play.Said("Exception"));   // the jackpot odometers had their values
             }
+            // every jackpot at zero: each type is asked for once, not again and again
+            using (var play = new Play("RegularGame", "jackpot_zero.txt"))
+            {
+                play.Do("wait 2");
+                Assert.InRange(play.ServerLog.Count(l => l.Contains(" 1C -> 4A")), 3, 9);
+            }
         }
 
         [Fact]
