@@ -205,8 +205,8 @@ namespace GameServer
                     foreach (var denomination in _denominations) d.AddRange(Int(denomination, 4));
                     d.Add((byte)_bets.Length);
                     foreach (var bet in _bets) d.AddRange(Int(bet, 4));
-                    d.Add((byte)_denominations.Length); // bets per denomination: read as the count and then one byte each
-                    d.AddRange(new byte[_denominations.Length - 1]);
+                    d.Add((byte)_denominations.Length); // bets per denomination: the count, then each denomination's number of bets
+                    foreach (var denomination in _denominations) d.Add((byte)_bets.Length);
                     return Frame(f, BetsAndDenominations, d.ToArray());
                 case GetGameMetrics: return Metrics(f);
                 case GameEnd: Settle(); return Metrics(f);

@@ -219,9 +219,9 @@ namespace Assets.Scripts._Controllers.Commands
 
                 var betForDenomIndex = betIndex + 1 + data[betIndex] * 4;
                 var betForDenomTmp = new int[data[betForDenomIndex]];
-                for (var i = 0; i < numberOfpotentialDenominationsPerGame; ++i)
+                for (var i = 0; i < betForDenomTmp.Length; ++i)
                 {
-                    var bet = data[betForDenomIndex + i];
+                    var bet = data[betForDenomIndex + 1 + i];
                     betForDenomTmp[i] = Int32.Parse(bet.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 }
 

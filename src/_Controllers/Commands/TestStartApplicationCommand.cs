@@ -206,9 +206,9 @@ namespace Assets.Scripts._Controllers.Commands
 
                 denominations = new int[data[numberOfBetsForDenom]];
 
-                for (int i = 0; i < numberofPotentialDenominations; i++)
+                for (int i = 0; i < denominations.Length; i++)
                 {
-                    var data1 = data[numberOfBetsForDenom + i];
+                    var data1 = data[numberOfBetsForDenom + 1 + i];
                     denominations[i] = int.Parse(data1.ToString(CultureInfo.InvariantCulture));
                 }
                 CreditAndWinModel.BetsForDenomination = new Dictionary<int, int[]> { { gameId, denominations } };

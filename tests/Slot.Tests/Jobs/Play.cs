@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Player;
+using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -69,6 +70,12 @@ namespace Slot.Tests.Jobs
         {
             var line = Screen().FirstOrDefault(l => l.StartsWith(name + ": "));
             return line == null ? null : line.Substring(name.Length + 2);
+        }
+
+        // What the game's context holds (a model, a signal).
+        public T Get<T>()
+        {
+            return (T)((MVCSContext)GameObject.Find("SlotRoot").GetComponent<ContextView>().context).injectionBinder.GetInstance(typeof(T));
         }
 
         public void Dispose()

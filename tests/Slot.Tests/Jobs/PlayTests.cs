@@ -1,4 +1,6 @@
 using System.Linq;
+using Assets.Scripts._Models;
+using Assets.Scripts.Enums;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +41,8 @@ namespace Slot.Tests.Jobs
                 Assert.Null(play.Text("Loader"));
                 Assert.NotEmpty(play.Text("JackpotLabel"));
                 Assert.Contains("reels row 1: 1 2 3 4 5", play.Screen());
+                // the bets per denomination follow their count: each of the two denominations offers five bets
+                Assert.Equal(new[] { 5, 5 }, play.Get<CreditAndWinModel>().BetsForDenomination[GameIds.RegularGame]);
             }
         }
 

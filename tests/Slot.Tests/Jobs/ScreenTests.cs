@@ -5,7 +5,9 @@ using System.Net.Http;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Assets.Scripts._Models;
 using Assets.Scripts._Views.UIs.Buttons;
+using Assets.Scripts.Enums;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -179,6 +181,7 @@ namespace Slot.Tests.Jobs
                 foreach (var id in new[] { "10", "11", "12", "13" }) Assert.Equal(50, Requests(play, id));
                 Assert.True(CanPlays(play) >= 50);
                 Assert.Equal("10000", play.Text("CreditLabel"));
+                Assert.Equal(new[] { 5 }, play.Get<CreditAndWinModel>().BetsForDenomination[GameIds.RegularGame]);
                 play.Do("wait 1", "click StartButton");
                 play.Until(() => (play.Text("GUI Text") ?? "").Contains("Approved f received"));
                 Assert.Equal(1, Requests(play, "16"));
