@@ -38,16 +38,16 @@ namespace Assets.Scripts.TCP
                 var i = (VersionNumber.IndexOf(@".", StringComparison.Ordinal));
                 var major = VersionNumber.Substring(0, i);
                 Array.Copy(DataConverters.StringToByteArray(major), 0, gamebytes, index,
-                    DataConverters.StringToByteArray(major).Length);
+                    Math.Min(DataConverters.StringToByteArray(major).Length, 1));
                 var minor = VersionNumber.Substring(i + 1);
                 Array.Copy(DataConverters.StringToByteArray(minor), 0, gamebytes, index + 1,
-                    DataConverters.StringToByteArray(minor).Length);
+                    Math.Min(DataConverters.StringToByteArray(minor).Length, 1));
             }
             index = index + 2;
             if (GameName != null)
             {
                 Array.Copy(DataConverters.StringToByteArray(GameName), 0, gamebytes, index,
-                    DataConverters.StringToByteArray(GameName).Length);
+                    Math.Min(DataConverters.StringToByteArray(GameName).Length, gamebytes.Length - index));
             }
             return gamebytes;
         }
