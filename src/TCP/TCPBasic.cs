@@ -170,14 +170,14 @@ namespace Assets.Scripts.TCP
 
         public byte[] FrameMessage(byte messageId, MessageDescriptionData messageDescription, byte[] data)
         {
-            short messageLen = 0;
+            ushort messageLen = 0;
             if (data != null)
             {
                 if (data.Length > ushort.MaxValue)
                 {
                     return null;
                 }
-                messageLen = (byte)data.Length;
+                messageLen = (ushort)data.Length;
 
             }
 
@@ -195,7 +195,7 @@ namespace Assets.Scripts.TCP
             /// session Guid 16 byte 
             Array.Copy(messageDescription.UserGuid.ToByteArray(), 0, message, 3, 16);
 
-            DataConverters.Int16ToBytes(ref message, messageLen, 19);
+            DataConverters.UInt16ToBytes(ref message, messageLen, 19);
 
             if (data != null)
             {
