@@ -55,22 +55,25 @@ namespace Assets.Scripts._Controllers.Commands
                 string jackpotText = DataConverters.GetStringFromByteArray(data, 30, data.Length - 31);
                 Debug.Log("jackpotText = " + jackpotText);
                 var jackpotInfoGO = GameObject.Find("JackpotInfo");
-                Transform newsLabelGO = jackpotInfoGO.transform;
-                if ((int)jackpotType == 3)
+                if (jackpotInfoGO != null)
                 {
-                    newsLabelGO = jackpotInfoGO.transform.FindChild("Platinum").FindChild("NewsLabel");
-                }
-                else if ((int)jackpotType == 2)
-                {
-                    newsLabelGO = jackpotInfoGO.transform.FindChild("Silver").FindChild("NewsLabel");
-                }
-                else if ((int)jackpotType == 1)
-                {
-                    newsLabelGO = jackpotInfoGO.transform.FindChild("Gold").FindChild("NewsLabel");
-                }
+                    Transform newsLabelGO = jackpotInfoGO.transform;
+                    if ((int)jackpotType == 3)
+                    {
+                        newsLabelGO = jackpotInfoGO.transform.FindChild("Platinum").FindChild("NewsLabel");
+                    }
+                    else if ((int)jackpotType == 2)
+                    {
+                        newsLabelGO = jackpotInfoGO.transform.FindChild("Silver").FindChild("NewsLabel");
+                    }
+                    else if ((int)jackpotType == 1)
+                    {
+                        newsLabelGO = jackpotInfoGO.transform.FindChild("Gold").FindChild("NewsLabel");
+                    }
 
-                newsLabelGO.GetComponent<JackPotNewsAnimation>().RemoveAllMessage();
-                newsLabelGO.GetComponent<JackPotNewsAnimation>().AddMessage(jackpotText);
+                    newsLabelGO.GetComponent<JackPotNewsAnimation>().RemoveAllMessage();
+                    newsLabelGO.GetComponent<JackPotNewsAnimation>().AddMessage(jackpotText);
+                }
                 JackpotUpdatedSignal.Dispatch((int)jackpotType, (int)value);
                 if ((int)jackpotType == 1 && value == 0)
                 {
