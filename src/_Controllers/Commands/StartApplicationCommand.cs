@@ -231,6 +231,7 @@ namespace Assets.Scripts._Controllers.Commands
                 };
 
                 Channel.SendChangeDenomination(100, Convert.ToByte(GameModel.GameId));
+                Channel.OnGameMetricsReceived -= OnGameMetricsReceived;
                 Channel.OnGameMetricsReceived += OnGameMetricsReceived;
                 Channel.SendGetGameMetrics(Convert.ToByte(GameModel.GameId));
                 UnityEngine.Debug.Log("4. Send get game metrics");
@@ -245,6 +246,7 @@ namespace Assets.Scripts._Controllers.Commands
         {
             try
             {
+                Channel.OnGameMetricsReceived -= OnGameMetricsReceived;
                 if(GameModel.IsInDoubleUp)
                 {
                     RedBlackEndNoWinSignal.Dispatch();
