@@ -16,7 +16,7 @@ namespace Assets.Scripts.Helpers
 
             if (!loop)
             {
-                Object.Destroy(newAudio, clip.length);
+                Object.Destroy(newAudio, clip.length / Mathf.Abs(source.pitch));
             }
             return newAudio;
         }
