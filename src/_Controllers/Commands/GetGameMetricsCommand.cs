@@ -44,6 +44,7 @@ namespace Assets.Scripts._Controllers.Commands
         {
             try
             {
+                Retain();
                 Debug.Log("----------------Execute GetGameMetricsCommand--------------------");
                 Channel.ClearGameMetricsEvents();
                 Channel.OnGameMetricsReceived += OnGameMetricsReceived;
