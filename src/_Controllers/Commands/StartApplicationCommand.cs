@@ -219,9 +219,9 @@ namespace Assets.Scripts._Controllers.Commands
 
                 var betForDenomIndex = betIndex + 1 + data[betIndex] * 4;
                 var betForDenomTmp = new int[data[betForDenomIndex]];
-                for (var i = 0; i < numberOfpotentialDenominationsPerGame; ++i)
+                for (var i = 0; i < betForDenomTmp.Length; ++i)
                 {
-                    var bet = data[betForDenomIndex + i];
+                    var bet = data[betForDenomIndex + 1 + i];
                     betForDenomTmp[i] = Int32.Parse(bet.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 }
 
@@ -231,6 +231,7 @@ namespace Assets.Scripts._Controllers.Commands
                 };
 
                 Channel.SendChangeDenomination(100, Convert.ToByte(GameModel.GameId));
+                Channel.OnGameMetricsReceived -= OnGameMetricsReceived;
                 Channel.OnGameMetricsReceived += OnGameMetricsReceived;
                 Channel.SendGetGameMetrics(Convert.ToByte(GameModel.GameId));
                 UnityEngine.Debug.Log("4. Send get game metrics");
@@ -245,6 +246,7 @@ namespace Assets.Scripts._Controllers.Commands
         {
             try
             {
+                Channel.OnGameMetricsReceived -= OnGameMetricsReceived;
                 if(GameModel.IsInDoubleUp)
                 {
                     RedBlackEndNoWinSignal.Dispatch();
