@@ -105,6 +105,7 @@ namespace Slot.Tests.Jobs
                 play.Do("key Escape");
                 Assert.Contains("ExitNoButton", Taps(play));
                 play.Do("click ExitNoButton", "wait 0.5", "click StartButton");   // cancelled: the game goes on
+                play.Do("wait 0.3", "click ExitButton");   // Exit is off while the reels spin
                 Assert.DoesNotContain("ExitNoButton", Taps(play));
                 play.Until(() => play.Output.Count(l => l.Contains("Game state: </color>CanPlay")) == 3 && play.Text("CreditLabel") == "9999");
                 play.Do("click ExitButton", "click ExitYesButton");

@@ -188,8 +188,6 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                 {
                     this.buttonView.Enable(false);
                 }
-
-                this.buttonView.Enable(true);
             }
             catch (Exception exception)
             {
