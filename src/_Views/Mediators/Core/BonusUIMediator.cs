@@ -214,7 +214,10 @@ namespace Assets.Scripts._Views.Mediators.Core
                     _scatterAndBonusPlane = transform.parent.FindChild("ScatterAndBonusPlane").gameObject;
                 }
 
-                _scatterCreditsObject = _scatterAndBonusPlane.FindChild("ScatterCreditsWon");
+                if (_scatterAndBonusPlane != null)
+                {
+                    _scatterCreditsObject = _scatterAndBonusPlane.FindChild("ScatterCreditsWon");
+                }
             }
             catch (Exception ex)
             {
@@ -336,7 +339,10 @@ namespace Assets.Scripts._Views.Mediators.Core
                                     _scatterCreditsObject.GetComponent<TextMesh>().text = string.Empty;
                                 }
 
-                                freeSpins2.SetActive(false);
+                                if (freeSpins2 != null)
+                                {
+                                    freeSpins2.SetActive(false);
+                                }
                                 
                                 Debug.Log("=================== NOVI EFEKTI Update if (_showScatterAndBonusPlane && _once) ===================== ovooooo je samo scatter");
 
@@ -408,7 +414,10 @@ namespace Assets.Scripts._Views.Mediators.Core
                                     freeSpins2.GetComponent<TextMesh>().text = CreditAndWinModel.GratisTurns.ToString(CultureInfo.InvariantCulture);
                                 }       
 
-                                freeSpins2.SetActive(false);
+                                if (freeSpins2 != null)
+                                {
+                                    freeSpins2.SetActive(false);
+                                }
                                 
                                 Debug.Log("=================== NOVI EFEKTI Update else (_showScatterAndBonusPlane && _once) ===================== ovo je scatter and bonus u regularnom delu");
 
@@ -651,7 +660,10 @@ namespace Assets.Scripts._Views.Mediators.Core
                         freeSpins2.GetComponent<TextMesh>().text = gratisTurns.ToString(CultureInfo.InvariantCulture);
                     }
 
-                    freeSpins2.SetActive(false);
+                    if (freeSpins2 != null)
+                    {
+                        freeSpins2.SetActive(false);
+                    }
                     
                         Debug.Log("=================== NOVI EFEKTI IEnumerator ShowScatterAndBonusPlane 3 =====================");
 
