@@ -58,7 +58,10 @@ namespace Assets.Scripts._Views.Mediators.Core
                 {
                     _exitButton = helpText.gameObject;
                 }
-                _exitPosition = _exitButton.transform.position;
+                if (_exitButton != null)
+                {
+                    _exitPosition = _exitButton.transform.position;
+                }
                 this._interfaceSwitched = false;
                 Transform tempTrans = this.transform.parent.FindChild("InterfaceMain");
                 if (tempTrans != null)
