@@ -110,7 +110,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                 if (!isAutoPlay && GameModel.CurrentGameState == GameStates.CanPlay
                     && !GameModel.IsInBonus && !CreditAndWinModel.IsBonus)
                 {
-                    _buttonView.Enable(true);
+                    _buttonView.Enable(!GameModel.MaxLines);
                     ((LineButtonUI)_buttonView).EnableMaskForButtons(true);
                 }
             }
