@@ -207,6 +207,11 @@ namespace Assets.Scripts._Views.Mediators.Core
                 ReconnectSignal.RemoveListener(OnReconnect);
                 TotalBetUpdatedSignal.RemoveListener(OnTotalBetUpdated);
 
+                WebChannelAGameSide.OnDisconect -= OnDisconect;
+                WebChannelAGameSide.OnResetConnectTimer -= OnResetConnectTimer;
+                WebChannelAGameSide.OnResetResendTimer -= OnResetResendTimer;
+                WebChannelAGameSide.OnErrorTerminate -= OnErrorTerminate;
+
                 _view.QuitApplicationSignal.RemoveListener(OnQuitApplication);
                 _view.AllViewsInitializedSignal.RemoveListener(OnAllViewsInitialized);
                 _view.AbortSignal.RemoveListener(OnAbort);
@@ -298,13 +303,13 @@ namespace Assets.Scripts._Views.Mediators.Core
         {
 
             specialInternetCheckResponseCounter++;
-            if (response.IsSuccess)
+            if (response != null && response.IsSuccess)
             {
                 internetCheckText.text = "SUCCESS : interval is : " + (Time.time - specialInternetCheckTime);
             }
             else
             {
-                internetCheckText.text = "FAILIURE : " + response.Message;
+                internetCheckText.text = "FAILIURE : " + (response != null ? response.Message : request.State.ToString());
             }
 
         }//onSpecialInternetCheck()
@@ -633,7 +638,7 @@ namespace Assets.Scripts._Views.Mediators.Core
 
         private void onUpdateCredits(HTTPRequest request, HTTPResponse response)
         {
-            if (response.IsSuccess)
+            if (response != null && response.IsSuccess)
             {
                 PlayerPrefs.SetInt("updateCredits", 0);
                 MobileSettings._MobileSpecificSettings.externalyAddedCoins = true;

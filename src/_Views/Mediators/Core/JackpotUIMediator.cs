@@ -114,6 +114,7 @@ namespace Assets.Scripts._Views.Mediators.Core
             {
                 StartJackpotSignal.RemoveListener(StartJackpot);
                 ShowJackpotWin.RemoveListener(OnShowJackpotWin);
+                WebChannelAGameSide.OnDisconect -= OnDisconect;
                 base.OnRemove();
             }
             catch (Exception exception)
