@@ -265,7 +265,7 @@ namespace Assets.Scripts._Views.Mediators.Core
         
         private void OnButtonEnable(bool enable)
         {
-            this._isScrollEnabled = _isAKeyEnabled = _isSpaceEnabled = _isBKeyEnabled = _isRKeyEnabled = _isLKeyEnabled = enable;
+            this._isScrollEnabled = _isAKeyEnabled = _isSpaceEnabled = _isBKeyEnabled = _isRKeyEnabled = _isLKeyEnabled = _isEKeyEnabled = _isMKeyEnabled = enable;
         }
         #endregion
         #region Update
