@@ -101,6 +101,8 @@ namespace Slot.Tests.Jobs
                 Assert.NotNull(GameObject.Find("Phoenix(Clone)"));
                 Assert.NotNull(GameObject.Find("Masks[3]"));
                 Assert.Null(GameObject.Find("Masks[0]"));
+                play.Until(() => play.Said("OnFadeInFinished"));
+                lock (play.Output) Assert.Equal(2, play.Output.TakeWhile(l => !l.Contains("OnFadeInFinished")).Count(l => l.EndsWith("Game state: </color>CanPlay")));   // both phoenixes finish one spread
             }
         }
 

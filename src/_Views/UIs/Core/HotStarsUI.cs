@@ -118,7 +118,8 @@ namespace Assets.Scripts._Views.UIs.Core
 
                 _phoenixList.Add(newPhoenix2);
 
-                StartCoroutine(Finish(3.5f));
+                StopCoroutine("Finish");
+                StartCoroutine("Finish", 3.5f);
             }
         }
 
