@@ -212,12 +212,14 @@ namespace Slot.Tests.Jobs
         {
             using (var play = new Play("RegularGame", "play.txt"))
             {
-                play.Do("click AutoButton");
+                play.Do("click ExitButton", "click AutoButton");   // the quit dialog disables Auto
+                Assert.Null(play.Text("StopText"));
+                play.Do("click ExitNoButton", "click AutoButton");
                 Assert.Equal("STOP", play.Text("StopText"));
                 Assert.Null(play.Text("AutoText"));
                 play.Do("wait 2.5", "click AutoButton");
                 Assert.Equal("AUTO", play.Text("AutoText"));
-                play.Until(() => Count(play, CanPlay) == 2);
+                play.Until(() => Count(play, CanPlay) == 3);
                 play.Do("wait 2");
                 Assert.EndsWith("15 14 1F 16 18 19 1F", Requests(play));
             }

@@ -84,14 +84,11 @@ namespace Assets.Scripts._Views.UIs.Buttons
 
         public override void Enable(bool enable)
         {
-            if (IsDelayFinished)
-            {
-                IsDelayFinished = false;
-                _uiToggle.enabled = IsEnabled = enable;
-                _previousButtonState = enable;
-                SetEnabledButton(_uiToggle.enabled);
-                StartCoroutine(DelayFinished(2.0F));
-            }
+            IsDelayFinished = false;
+            _uiToggle.enabled = IsEnabled = enable;
+            _previousButtonState = enable;
+            SetEnabledButton(_uiToggle.enabled);
+            StartCoroutine(DelayFinished(2.0F));
         }
 
         private IEnumerator DelayedEnable(float waitTime)
