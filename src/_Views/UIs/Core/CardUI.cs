@@ -147,6 +147,9 @@ namespace Assets.Scripts._Views.UIs.Core
             }
           }
         }
+
+        // no card turns when every face-up card is held
+        _hidingInProgress = _numberOfCardsDown > 0;
       }
     }
 
