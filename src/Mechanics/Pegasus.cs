@@ -36,6 +36,7 @@ namespace Assets.Scripts.Mechanics
 
         public void SetPosition(Vector3 pos)
         {
+            _moveToPosition = false;
             transform.position = pos;
         }
     }
