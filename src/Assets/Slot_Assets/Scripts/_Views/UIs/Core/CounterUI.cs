@@ -141,6 +141,7 @@ namespace Assets.Slot_Assets.Scripts._Views.UIs.Core
 
         counterNumber.transform.parent = gameObject.transform;
         _numbers.Add(counterNumber);
+        _numbersOnly.Add(counterNumber);
         _numberWidths.Add(NumberSize);
       }
 
