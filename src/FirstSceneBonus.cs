@@ -70,7 +70,7 @@ public class FirstSceneBonus : MonoBehaviour
 
     public void BonusTime(long secondsUntil, long secondsTotal, long amount)
     {
-        string BonusText = amount.ToString();
+        string BonusText = amount.ToString("00");
 
         BonusText = BonusText.Insert(BonusText.Length - 2, ".");
         if (BonusText.Length > 6)
