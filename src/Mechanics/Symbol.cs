@@ -207,6 +207,7 @@ namespace Assets.Scripts.Mechanics
                 _scatterText.GetComponent<TextMesh>().text = text;
                 _scatterText.SetActive(true);
 
+                _alpha = 0;
                 _scatterText.transform.GetComponent<Renderer>().material.color = new Color(
                       _scatterText.transform.GetComponent<Renderer>().material.color.r,
                       _scatterText.transform.GetComponent<Renderer>().material.color.g,
