@@ -16,6 +16,7 @@ public class PokerTableWinLabel : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Space)) 
         {
+            StopAllCoroutines();
             StartCoroutine(BlinkWinLabel(5));
         }
         
