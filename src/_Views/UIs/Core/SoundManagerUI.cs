@@ -56,6 +56,7 @@ namespace Assets.Scripts._Views.UIs.Core
             if (audioClip != null)
             {
                 var audioObject = AudioHelper.Play(audioClip, Vector3.zero, "&" + name, soundDto.Loop, soundDto.Pitch, soundDto.Pan);
+                _audioObjects.RemoveAll(item => item == null);
                 _audioObjects.Add(audioObject);
             }
         }
