@@ -112,6 +112,7 @@ namespace Assets.Scripts._Views.UIs.Core
                 }
                 else
                 {
+                    _moving = false;
                     return;
                 }
             }
