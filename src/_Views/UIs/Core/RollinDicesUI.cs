@@ -79,7 +79,7 @@ namespace Assets.Scripts._Views.UIs.Core
             _winObject = _winContainer.FindChild("Win").GetComponent<TextMesh>();
             _multiplierIndex = UnityEngine.Random.Range(0, _possibleWinMultipliers.Count - 1);
 
-            _winObject.text = string.Format("{0:0.00} €", _totalBet * _possibleWinMultipliers[_multiplierIndex] / 100.0);
+            _winObject.text = _isMoney ? string.Format("{0:0.00} €", _totalBet * _possibleWinMultipliers[_multiplierIndex] / 100.0) : (_totalBet * _possibleWinMultipliers[_multiplierIndex]).ToString(CultureInfo.InvariantCulture);
             StartCoroutine(ShowCounter(1.5f));
 
             foreach (var item in _scatterPositions)
