@@ -67,6 +67,7 @@ namespace Assets.Scripts._Views.UIs.Core
                 Object pegasus = _pegasusList[i];
                 Destroy(pegasus as GameObject);
             }
+            _pegasusList.Clear();
 
             for (int i = 0; i < _pegasusPerRow.Count; i++)
             {
