@@ -247,6 +247,10 @@ namespace GameServer
                     }
                     // a gamble's recall (game type 4) carries the reels after its red/black fields
                     else Array.Copy(recall == null ? _lastMatrix ?? Bytes(_queues.ContainsKey("spin") ? _queues["spin"][0].Get("m") : null, 15, 0) : Bytes(recall.Get("m"), 15, 0), 0, r, r[0] == 4 ? 38 : 16, 15);
+                    // a regular game's recall: its scatter win (proposed before the player left, paid at the game end), positions and
+                    // multipliers, where RecallCommand reads them
+                    if (recall != null && r[0] == 0)
+                        Array.Copy(Concat(Int(_pending = long.Parse(recall.Get("scatter") ?? "0"), 4), new byte[3], Bytes(recall.Get("spos"), 5, 255), Bytes(recall.Get("smul"), 4, 0)), 0, r, 31, 16);
                     var possible = recall == null ? null : recall.Get("possible");
                     // an open gamble: the win at stake, the possible win (the round's money: not in the credit, staked on by continuing), the limit, the attempts left
                     if (possible != null)

@@ -109,6 +109,19 @@ namespace Slot.Tests.Jobs
                 Assert.Equal("10000", play.Text("CreditLabel"));
                 Assert.Equal(10000, play.Server.Credit);
             }
+            // the player left before picking a scatter win: the game comes back to the pick
+            using (var play = new Play("RegularGame", "gamble_recall_scatter.txt", 0))
+            {
+                play.Do("send Communication JesteOnline x", "click PlayButton", "wait 3");
+                Assert.True(play.Said("Game state: </color>ShowWinWithScatter"));
+                Assert.False(play.Said("Game state: </color>CanPlay"));
+                var name = Regex.Match(string.Join("\n", play.Screen()), @"\(pick (\S+)\)").Groups[1].Value;
+                play.Do("click " + name);
+                play.Until(() => play.Text(name + "/ScatterText") == "x20");
+                play.Do("wait 1", "click StartButton");
+                play.Until(() => play.Text("CreditLabel") == "10020");
+                Assert.Equal(10020, play.Server.Credit);
+            }
         }
     }
 }

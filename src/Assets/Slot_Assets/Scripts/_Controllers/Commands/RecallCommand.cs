@@ -218,7 +218,7 @@ namespace Assets.Slot_Assets.Scripts._Controllers.Commands
                 }
                 else if (currentGameType != (int)CurrentGameType.Poker)
                 {
-                    if ((GameModel.GameId == (int)GameId.BuffaloDynamic && currentGameType == (int)CurrentGameType.Bonus) && gameEnd == 0 && numberOfFreeSpins == 0 && !isBonus && isGratis && !GameModel.IsInBonus)
+                    if ((GameModel.GameId == (int)GameId.BuffaloDynamic && currentGameType == (int)CurrentGameType.Bonus) && gameEnd == 0 && Data[Data.Length - 2] == 0 && !BitConverter.ToBoolean(Data, 56) && BitConverter.ToBoolean(Data, 58) && !GameModel.IsInBonus)
                     {
                         Array.Copy(Data, 37, preBonusSymbols, 0, 15);
                     }
@@ -309,8 +309,7 @@ namespace Assets.Slot_Assets.Scripts._Controllers.Commands
                                 LineUpdatedSignal.Dispatch(CreditAndWinModel.Line);
                                 SetAndStartScatter(GameStates.ShowWinWithScatter);
                             }
-
-                            if (scatterPicked > 0)
+                            else if (scatterPicked > 0)
                             {
                                 Debug.Log("<color=yellow>Recall state: </color>Scatter win");
                                 LineUpdatedSignal.Dispatch(CreditAndWinModel.Line);
