@@ -14,7 +14,7 @@ namespace Assets.Scripts.Helpers
         //Convert Internal credit value into value from GUI
         public static long ConvertInternalCredit2UICredit(long internalCredit, long denominationValue)
         {
-            return internalCredit * (denominationValue / INTERNAL_CREDIT_DENOMINATION);
+            return internalCredit * denominationValue / INTERNAL_CREDIT_DENOMINATION;
         }
 
         public static float ConvertInternalCredit2Money(float internalCredit)

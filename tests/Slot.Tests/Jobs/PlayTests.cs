@@ -184,6 +184,11 @@ namespace Slot.Tests.Jobs
                 play.Do("click StartButton", "click StartButton");
                 play.Until(() => play.Server.Credit == 4998 && play.Text("CreditLabel") == "4998");
             }
+            // a first denomination below 100 shows the credit in its coins
+            using (var play = new Play("RegularGame", "play_denomination.txt"))
+            {
+                Assert.Equal("500", play.Text("CreditLabel"));
+            }
         }
 
         // The toggle takes taps until the first state change disables it: a tap while the game loads, once its start
