@@ -60,6 +60,7 @@ public class InitMobile : MonoBehaviour
         }
         registratedOnce = true;
         noInternet.SetActive(false);
+        if (PlayerPrefs.GetInt("pendingCredits") > 0) UpdateCredits(0);
 
         // the daily reward: collectable now when no next moment is saved (first visit), else a countdown to it
         var secondsUntil = PlayerPrefs.HasKey("godinaSledecegBonusa") ? (long)(new DateTime(PlayerPrefs.GetInt("godinaSledecegBonusa"), PlayerPrefs.GetInt("mesecSledecegBonusa"),
@@ -101,9 +102,12 @@ public class InitMobile : MonoBehaviour
         UpdateCredits(amount);
     }
 
+    // Coins a failed post left (PlayerPrefs pendingCredits) go with the next one.
     private void UpdateCredits(int amount)
     {
-        var request = new HTTPRequest(new Uri(MobileSettings._MobileConnectionData.CreditServiceUrl + "mobileapi/mobcredit"), HTTPMethods.Post, OnUpdateCredits);
+        amount += PlayerPrefs.GetInt("pendingCredits");
+        PlayerPrefs.SetInt("pendingCredits", 0);
+        var request = new HTTPRequest(new Uri(MobileSettings._MobileConnectionData.CreditServiceUrl + "mobileapi/mobcredit"), HTTPMethods.Post, (req, resp) => OnUpdateCredits(req, resp, amount));
         request.SetHeader("Content-Type", "application/json; charset=UTF-8");
         request.SetHeader("apikey", MobileSettings._MobileConnectionData.APIKey);
         var money = new JSONObject();
@@ -114,9 +118,11 @@ public class InitMobile : MonoBehaviour
         request.Send();
     }
 
-    private void OnUpdateCredits(HTTPRequest request, HTTPResponse response)
+    private void OnUpdateCredits(HTTPRequest request, HTTPResponse response, int amount)
     {
-        Debug.Log("Credit update " + (response != null && response.IsSuccess ? "done" : "failed: " + request.State));
+        var done = response != null && response.IsSuccess;
+        if (!done) PlayerPrefs.SetInt("pendingCredits", PlayerPrefs.GetInt("pendingCredits") + amount);
+        Debug.Log("Credit update " + (done ? "done" : "failed: " + request.State));
     }
 
     public void Play()

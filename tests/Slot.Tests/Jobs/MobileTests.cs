@@ -122,8 +122,11 @@ namespace Slot.Tests.Jobs
             {
                 play.Do("send Communication JesteOnline x");
                 Assert.Equal("50.00", play.Text("BonusAmountText"));   // the daily reward, collectable on the first visit
+                var creditService = MobileSettings._MobileConnectionData.CreditServiceUrl;
+                MobileSettings._MobileConnectionData.CreditServiceUrl = "http://127.0.0.1:1/";   // unreachable for a moment
                 play.Do("click CollectActiveButton");
-                play.Until(() => play.Server.Credit == 15000 && play.Text("timeOfTheBonus") == "03:59:59");   // and counting
+                play.Until(() => play.Said("Credit update failed") && play.Text("timeOfTheBonus") == "03:59:59");   // and counting
+                MobileSettings._MobileConnectionData.CreditServiceUrl = creditService;
                 Assert.DoesNotContain("CollectActiveButton", Taps(play));
                 play.Do("click ShopButton", "send Communication ProverioVideoReklame ima");
                 Assert.DoesNotContain("BuyBtnPaid", Taps(play));
@@ -131,7 +134,7 @@ namespace Slot.Tests.Jobs
                 Assert.True(play.Said("android: VideoReklame"));
                 Assert.DoesNotContain("BuyBtnFree1", Taps(play));   // the shop closed for the ad
                 play.Do("send Communication VideoAdWatched x");
-                play.Until(() => play.Server.Credit == 15100);
+                play.Until(() => play.Server.Credit == 15100);   // the reward goes with the ad's coins
 
                 play.Do("click SettingsButton");
                 Assert.Equal("Version: 1.0", play.Text("Version"));
