@@ -34,7 +34,7 @@ namespace Assets.Scripts._Controllers.Commands
             {
                 CreditAndWinModel.LineIndex = GameModel.LineValues[GameModel.NumberOfLines].Count() - 1;
                 CreditAndWinModel.Line = GameModel.LineValues[GameModel.NumberOfLines][CreditAndWinModel.LineIndex];
-                CreditAndWinModel.TotalBet = CreditAndWinModel.Bet * CreditAndWinModel.Line;
+                CreditAndWinModel.TotalBet = (int)(CreditAndWinModel.Bet * (CreditAndWinModel.PotentialDenominations[CreditAndWinModel.SelectedDenominationIndex] / 100f)) * CreditAndWinModel.Line;
 
                 ShowLinesSignal.Dispatch(CreditAndWinModel.Line);
                 LineUpdatedSignal.Dispatch(CreditAndWinModel.Line);
