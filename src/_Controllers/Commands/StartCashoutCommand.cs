@@ -47,7 +47,6 @@ namespace Assets.Scripts._Controllers.Commands
         {
             try
             {
-                Retain();
                 MoveCameraToBottomSignal.Dispatch();
                 if (!GameModel.IsCashingStarted && !GameModel.IsInDoubleUp)
                 {
@@ -56,6 +55,7 @@ namespace Assets.Scripts._Controllers.Commands
                     GameModel.NextGameState = GameStates.Cashing;
                     if (!GameModel.IsEndGameSent)
                     {
+                        Retain();
                         Channel.ClearGameMetricsEvents();
                         Channel.OnGameMetricsReceived += OnGameMetricsReceivedAfterWin;
                         Channel.SendGameEnd(Convert.ToByte(GameModel.GameId));
