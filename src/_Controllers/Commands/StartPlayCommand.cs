@@ -135,6 +135,7 @@ namespace Assets.Scripts._Controllers.Commands
             catch (Exception ex)
             {
                 UnityLogger.LogGameError(LoggingLevels.Command, ex.ToString());
+                Release();
             }
 
         }

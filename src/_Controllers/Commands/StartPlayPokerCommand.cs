@@ -197,7 +197,7 @@ namespace Assets.Scripts._Controllers.Commands
             {
                 UnityLogger.LogGameError(LoggingLevels.Command, ex.ToString());
             }
-
+            Release();
         }
 
         void OnIllegalBet(byte[] data)

@@ -47,6 +47,7 @@ namespace Assets.Scripts._Controllers.Commands
             catch (Exception ex)
             {
                 UnityLogger.LogGameError(LoggingLevels.Command, ex.ToString());
+                Release();
             }
         }
 
@@ -60,6 +61,7 @@ namespace Assets.Scripts._Controllers.Commands
             {
                 UnityLogger.LogGameError(LoggingLevels.Command, ex.ToString());
             }
+            Release();
         }
     }
 }
