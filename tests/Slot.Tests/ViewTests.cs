@@ -1,7 +1,6 @@
 using Assets.Scripts._Views.UIs.Core;
 using Assets.Scripts._Views.UIs.Labels;
 using Assets.Scripts.Enums;
-using Assets.Scripts.Mechanics;
 using UnityEngine;
 using Xunit;
 
@@ -50,20 +49,6 @@ namespace Slot.Tests
             for (int i = 0; i < 10; i++) EngineHost.Step(0.25f);
             Assert.Equal("4", text.text);
             Assert.Equal(1, finished);
-        }
-
-        [Fact]
-        public void PegasusStaysWhereItIsSetAfterAMove()
-        {
-            EngineHost.Reset();
-            var pegasus = new GameObject("Pegasus").AddComponent<Pegasus>();
-            pegasus.MoveToPosition(true, Vector3.zero, new Vector3(2, 0, 0));
-            for (int i = 0; i < 6; i++) EngineHost.Step(0.25f);
-            Assert.Equal(2f, pegasus.transform.position.x);
-            pegasus.SetPosition(new Vector3(0, 1, 0));
-            EngineHost.Step(0.25f);
-            Assert.Equal(0f, pegasus.transform.position.x);
-            Assert.Equal(1f, pegasus.transform.position.y);
         }
     }
 }

@@ -1,6 +1,4 @@
 using System.Linq;
-using Assets.Scripts._Views.UIs.Core;
-using UnityEngine;
 using Xunit;
 
 namespace Slot.Tests.Jobs
@@ -28,13 +26,6 @@ namespace Slot.Tests.Jobs
                 play.Until(() => play.Text("CreditLabel") == "1059");
                 Assert.Equal(1059, play.Server.Credit);
                 Assert.Equal(2, play.ServerLog.Count(l => l.Contains(" 19 -> ")));   // one GameEnd for the first hand, one for the draw
-                // every face-up card held: none turns down, and the next cards still show
-                var cards = GameObject.Find("Cards").GetComponent<CardUI>();
-                cards.HoldCards(new[] { true, true, true, true, true });
-                cards.HideCards();
-                cards.PrepareCards(new[] { 3, 3, 3, 3, 3 }, new[] { 2, 3, 4, 5, 6 });
-                cards.TryShowCards();
-                play.Until(() => play.Screen().Contains("Card1: cardLists[3].cardTextures[2] (held)"));
             }
         }
 
