@@ -157,12 +157,12 @@ namespace Assets.Scripts._Views.Mediators.Core
 
         private void Update()
         {
-            if (this._spaceDelay > 0.0f && GameModel.GameId == 17)
+            if (this._spaceDelay > 0.0f && GameModel.GameId == GameIds.Poker)
             {
                 this._spaceDelay -= Time.deltaTime;
             }
 
-            if (GameModel.GameId != 17)
+            if (GameModel.GameId != GameIds.Poker)
             {
                 this._spaceDelay = 0.0f;
 
@@ -296,7 +296,7 @@ namespace Assets.Scripts._Views.Mediators.Core
                 {
                     if (this.GameModel.CurrentGameState != Enums.GameStates.ShowRegularWin)
                     {
-                        if (GameModel.GameId != 17)
+                        if (GameModel.GameId != GameIds.Poker)
                         {
                             this._isSpaceEnabled = _isAKeyEnabled = true;
                         }

@@ -247,7 +247,7 @@ namespace Assets.Scripts._Views.Mediators.Core
                 _view.FadeInOutBck.SetActive(true);
                 _view.FadeInOutBck.GetComponent<JackpotFadeInOut>().ShowTransitionScreen();
 
-                if (GameModel.GameId == 17)
+                if (GameModel.GameId == GameIds.Poker)
                 {
                     _jackpotStartDelay = JackpotStartDelayPoker;
                 }
