@@ -805,7 +805,7 @@ namespace Assets.Scripts._Views.Mediators.Core
                         _header.SetActive(true);
                     }
 
-                    if (GameModel.GameId != 18)
+                    if (GameModel.GameId != GameIds.Alpinist)
                     {
                         FinishBonusSignal.Dispatch();
 

@@ -662,11 +662,11 @@ namespace Assets.Scripts._Views.Mediators.Core
                 }
                 else
                 {
-                    if (!_view.IsWin && GameModel.GameId == 18 && GameModel.NextGameState == GameStates.ShowWinWithScatter)
+                    if (!_view.IsWin && GameModel.GameId == GameIds.Alpinist && GameModel.NextGameState == GameStates.ShowWinWithScatter)
                     {                        
                         _view.ResetFrames();
                     }
-                    if (GameModel.GameId == 15 || (GameModel.GameId == 18 && GameModel.NextGameState == GameStates.ShowWinWithScatter))
+                    if (GameModel.GameId == 15 || (GameModel.GameId == GameIds.Alpinist && GameModel.NextGameState == GameStates.ShowWinWithScatter))
                     {
                         _view.StartSpecificAnimation();
                     }
@@ -749,7 +749,7 @@ namespace Assets.Scripts._Views.Mediators.Core
                         winningToDisplay = CreditAndWinModel.FreeGameWin - CreditAndWinModel.SpecialSumWin;
                     }
                 }
-                if (GameModel.GameId == 15 || (GameModel.GameId == 18 && GameModel.NextGameState == GameStates.ShowWinWithScatter))
+                if (GameModel.GameId == 15 || (GameModel.GameId == GameIds.Alpinist && GameModel.NextGameState == GameStates.ShowWinWithScatter))
                 {
                     _view.StartSpecificAnimation();
                 }
