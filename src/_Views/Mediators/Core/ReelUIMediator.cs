@@ -832,7 +832,7 @@ namespace Assets.Scripts._Views.Mediators.Core
                 _view.ChangeSymbolFrames(true);
                 _view.ResetScatter();
                 _view.ResetScatterGlow();
-                if (GameModel.GameId == 9)
+                if (GameModel.GameId == GameIds.RingsMagic)
                 {
                     FinishBonusSignal.Dispatch();
                 }
