@@ -53,10 +53,10 @@ namespace Assets.Scripts._Views.Mediators.Core
         {
             try
             {
-                GameObject helpText = GameObject.Find("ExitButton");
-                if (helpText != null)
+                GameObject exitButton = GameObject.Find("ExitButton");
+                if (exitButton != null)
                 {
-                    _exitButton = helpText.gameObject;
+                    _exitButton = exitButton.gameObject;
                 }
                 if (_exitButton != null)
                 {
