@@ -167,7 +167,7 @@ namespace Assets.Scripts._Views.Mediators.Core
             GameObject missScatter = GameObject.Find("Multiplier");
             if (missScatter != null)
             {
-                GameObject multiplier = (GameObject)Instantiate(missScatter);
+                GameObject multiplier = Instantiate(missScatter);
                 if (multiplier != null)
                 {
                     multiplier.transform.position = new Vector3(2.28f, 0.8f, -5);
