@@ -195,11 +195,11 @@ namespace Assets.Scripts._Views.Mediators.Core
                 UpdateSymbolMatrixSignal.RemoveListener(OnUpdateSymbolMatrix);
                 SetUpScatterSignal.RemoveListener(OnSetUpScatter);
 
-                foreach (var variable in _view.WheelsScripts)
+                foreach (var reel in _view.WheelsScripts)
                 {
-                    variable.ReelStoppedSignal.RemoveListener(OnReelStopped);
-                    variable.ReelNotStoppedSignal.RemoveListener(OnReelNotStopped);
-                    variable.MaximumReelTurns.RemoveListener(OnMaximumReelsTurn);
+                    reel.ReelStoppedSignal.RemoveListener(OnReelStopped);
+                    reel.ReelNotStoppedSignal.RemoveListener(OnReelNotStopped);
+                    reel.MaximumReelTurns.RemoveListener(OnMaximumReelsTurn);
                 }
             }
             catch (Exception exception)
@@ -229,14 +229,14 @@ namespace Assets.Scripts._Views.Mediators.Core
 
                 _reelStopSound = new List<SoundTypes>();
                 _reelStopWithSpecialSymbolsSound = new List<SoundTypes>();
-                foreach (var variable in _view.WheelsScripts)
+                foreach (var reel in _view.WheelsScripts)
                 {
                     _reelStopMute.Add(false);
                     _reelStopSound.Add(SoundTypes.ReelStop0);
                     _reelStopWithSpecialSymbolsSound.Add(SoundTypes.NoSound);
-                    variable.ReelStoppedSignal.AddListener(OnReelStopped);
-                    variable.ReelNotStoppedSignal.AddListener(OnReelNotStopped);
-                    variable.MaximumReelTurns.AddListener(OnMaximumReelsTurn);
+                    reel.ReelStoppedSignal.AddListener(OnReelStopped);
+                    reel.ReelNotStoppedSignal.AddListener(OnReelNotStopped);
+                    reel.MaximumReelTurns.AddListener(OnMaximumReelsTurn);
                 }
             }
             catch (Exception exception)
