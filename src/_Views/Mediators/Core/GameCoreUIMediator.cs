@@ -711,7 +711,7 @@ namespace Assets.Scripts._Views.Mediators.Core
 
             try
             {
-                bool success = GameObject.Find("ExitButton").GetComponent<UIButton>().onClick[0].Execute();
+                GameObject.Find("ExitButton").GetComponent<UIButton>().onClick[0].Execute();
             }
             catch (Exception)
             {
