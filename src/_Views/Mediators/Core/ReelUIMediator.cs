@@ -195,11 +195,11 @@ namespace Assets.Scripts._Views.Mediators.Core
                 UpdateSymbolMatrixSignal.RemoveListener(OnUpdateSymbolMatrix);
                 SetUpScatterSignal.RemoveListener(OnSetUpScatter);
 
-                foreach (var variable in _view.WheelsScripts)
+                foreach (var reel in _view.WheelsScripts)
                 {
-                    variable.ReelStoppedSignal.RemoveListener(OnReelStopped);
-                    variable.ReelNotStoppedSignal.RemoveListener(OnReelNotStopped);
-                    variable.MaximumReelTurns.RemoveListener(OnMaximumReelsTurn);
+                    reel.ReelStoppedSignal.RemoveListener(OnReelStopped);
+                    reel.ReelNotStoppedSignal.RemoveListener(OnReelNotStopped);
+                    reel.MaximumReelTurns.RemoveListener(OnMaximumReelsTurn);
                 }
             }
             catch (Exception exception)
@@ -229,14 +229,14 @@ namespace Assets.Scripts._Views.Mediators.Core
 
                 _reelStopSound = new List<SoundTypes>();
                 _reelStopWithSpecialSymbolsSound = new List<SoundTypes>();
-                foreach (var variable in _view.WheelsScripts)
+                foreach (var reel in _view.WheelsScripts)
                 {
                     _reelStopMute.Add(false);
                     _reelStopSound.Add(SoundTypes.ReelStop0);
                     _reelStopWithSpecialSymbolsSound.Add(SoundTypes.NoSound);
-                    variable.ReelStoppedSignal.AddListener(OnReelStopped);
-                    variable.ReelNotStoppedSignal.AddListener(OnReelNotStopped);
-                    variable.MaximumReelTurns.AddListener(OnMaximumReelsTurn);
+                    reel.ReelStoppedSignal.AddListener(OnReelStopped);
+                    reel.ReelNotStoppedSignal.AddListener(OnReelNotStopped);
+                    reel.MaximumReelTurns.AddListener(OnMaximumReelsTurn);
                 }
             }
             catch (Exception exception)
@@ -662,11 +662,11 @@ namespace Assets.Scripts._Views.Mediators.Core
                 }
                 else
                 {
-                    if (!_view.IsWin && GameModel.GameId == 18 && GameModel.NextGameState == GameStates.ShowWinWithScatter)
+                    if (!_view.IsWin && GameModel.GameId == GameIds.Alpinist && GameModel.NextGameState == GameStates.ShowWinWithScatter)
                     {                        
                         _view.ResetFrames();
                     }
-                    if (GameModel.GameId == 15 || (GameModel.GameId == 18 && GameModel.NextGameState == GameStates.ShowWinWithScatter))
+                    if (GameModel.GameId == 15 || (GameModel.GameId == GameIds.Alpinist && GameModel.NextGameState == GameStates.ShowWinWithScatter))
                     {
                         _view.StartSpecificAnimation();
                     }
@@ -749,7 +749,7 @@ namespace Assets.Scripts._Views.Mediators.Core
                         winningToDisplay = CreditAndWinModel.FreeGameWin - CreditAndWinModel.SpecialSumWin;
                     }
                 }
-                if (GameModel.GameId == 15 || (GameModel.GameId == 18 && GameModel.NextGameState == GameStates.ShowWinWithScatter))
+                if (GameModel.GameId == 15 || (GameModel.GameId == GameIds.Alpinist && GameModel.NextGameState == GameStates.ShowWinWithScatter))
                 {
                     _view.StartSpecificAnimation();
                 }
@@ -832,7 +832,7 @@ namespace Assets.Scripts._Views.Mediators.Core
                 _view.ChangeSymbolFrames(true);
                 _view.ResetScatter();
                 _view.ResetScatterGlow();
-                if (GameModel.GameId == 9)
+                if (GameModel.GameId == GameIds.RingsMagic)
                 {
                     FinishBonusSignal.Dispatch();
                 }
