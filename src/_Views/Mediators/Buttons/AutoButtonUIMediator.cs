@@ -225,7 +225,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
 
                 if (CreditAndWinModel.CurrentCredit >= bet || CreditAndWinModel.IsGratis == true)
                 {
-                    if (GameModel.GameId != 17)
+                    if (GameModel.GameId != GameIds.Poker)
                     {
                         Button.Enable(true);
                     }

@@ -270,7 +270,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                     || (CreditAndWinModel.IsBonus || CreditAndWinModel.IsGratis))
                     && GameModel.CurrentGameState != Enums.GameStates.ShowRegularWin)
                 {
-                    if (GameModel.GameId != 17)
+                    if (GameModel.GameId != GameIds.Poker)
                     {
                         ((StartButtonUI)_view).SetEnable(StartButtonUI.StartButtonState.StartActive);
                     }
