@@ -194,7 +194,7 @@ namespace Assets.Scripts._Views.Mediators.Labels
                     || (GameModel.CurrentGameState == GameStates.CanPlay && GameModel.IsInBonus))
                 {
                     CanShowBigWin = false;
-                    if (GameModel.GameId == 9)
+                    if (GameModel.GameId == GameIds.RingsMagic)
                     {
                         if (GameModel.CurrentGameState == GameStates.ShowSpreadWin)
                         {
