@@ -47,15 +47,15 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         [Inject]
         public AutoButtonUI View
         {
-            set { Button = value; }
+            set { buttonView = value; }
         }
         public override void OnRegister()
         {
             try
             {
-                Button.Initialize();
-                (Button as AutoButtonUI).ButtonToggleOnSignal.AddListener(OnButtonToggleOn);
-                (Button as AutoButtonUI).ButtonToggleOffSignal.AddListener(OnButtonToggleOff);
+                buttonView.Initialize();
+                (buttonView as AutoButtonUI).ButtonToggleOnSignal.AddListener(OnButtonToggleOn);
+                (buttonView as AutoButtonUI).ButtonToggleOffSignal.AddListener(OnButtonToggleOff);
                 GameStateChangedSignal.AddListener(OnGameStateChanged);
                 ToggleAutoPlaySignal.AddListener(OnToggleAutoPlay);
                 StopAutoPlaySignal.AddListener(OnStopAutoPlay);
@@ -76,8 +76,8 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                (Button as AutoButtonUI).ButtonToggleOnSignal.RemoveListener(OnButtonToggleOn);
-                (Button as AutoButtonUI).ButtonToggleOffSignal.RemoveListener(OnButtonToggleOff);
+                (buttonView as AutoButtonUI).ButtonToggleOnSignal.RemoveListener(OnButtonToggleOn);
+                (buttonView as AutoButtonUI).ButtonToggleOffSignal.RemoveListener(OnButtonToggleOff);
                 GameStateChangedSignal.RemoveListener(OnGameStateChanged);
                 ToggleAutoPlaySignal.RemoveListener(OnToggleAutoPlay);
                 StopAutoPlaySignal.RemoveListener(OnStopAutoPlay);
@@ -98,21 +98,21 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             if (show == false)
             {
-                (Button as AutoButtonUI).IsDelayFinished = true;
-                Button.Enable(false);
+                (buttonView as AutoButtonUI).IsDelayFinished = true;
+                buttonView.Enable(false);
             }
         }
 
         private void OnRegularRedBlackStart(bool obj)
         {
-            (Button as AutoButtonUI).IsDelayFinished = true;
-            Button.Enable(false);
+            (buttonView as AutoButtonUI).IsDelayFinished = true;
+            buttonView.Enable(false);
         }
 
         private void OnPokerRedBlackStart()
         {
-            (Button as AutoButtonUI).IsDelayFinished = true;
-            Button.Enable(false);
+            (buttonView as AutoButtonUI).IsDelayFinished = true;
+            buttonView.Enable(false);
         }
 
         private void OnGameStateChanged(Scripts.GameStates.IState state)
@@ -125,10 +125,10 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                 }
                 if (state.GameStateType == GameStates.CanPlay)
                 {
-                    (Button as AutoButtonUI).IsDelayFinished = true;
+                    (buttonView as AutoButtonUI).IsDelayFinished = true;
                 }
 
-                Button.Enable(state.GameStateType == GameStates.CanPlay ||
+                buttonView.Enable(state.GameStateType == GameStates.CanPlay ||
                     state.GameStateType == GameStates.PlayingRegularGame ||
                     state.GameStateType == GameStates.FirstHandNoWin ||
                     state.GameStateType == GameStates.SecondHandNoWin ||
@@ -136,8 +136,8 @@ namespace Assets.Scripts._Views.Mediators.Buttons
 
                 if (CreditAndWinModel.CurrentCredit < CreditAndWinModel.TotalBet && CreditAndWinModel.IsGratis == false)
                 {
-                    (Button as AutoButtonUI).IsDelayFinished = true;
-                    Button.Enable(false);
+                    (buttonView as AutoButtonUI).IsDelayFinished = true;
+                    buttonView.Enable(false);
                 };
             }
             catch (Exception ex)
@@ -150,7 +150,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                (Button as AutoButtonUI).ChangeValue();
+                (buttonView as AutoButtonUI).ChangeValue();
             }
             catch (Exception ex)
             {
@@ -164,13 +164,13 @@ namespace Assets.Scripts._Views.Mediators.Buttons
             {
                 if (CreditAndWinModel.CurrentCredit == 0)
                 {
-                    (Button as AutoButtonUI).IsDelayFinished = true;
+                    (buttonView as AutoButtonUI).IsDelayFinished = true;
                 }
                 if (CreditAndWinModel.IsBonus || CreditAndWinModel.ScatterWin > 0 || GameModel.CurrentGameState == GameStates.BonusFinished)
                 {
-                    (Button as AutoButtonUI).IsDelayFinished = true;
+                    (buttonView as AutoButtonUI).IsDelayFinished = true;
                 }
-                (Button as AutoButtonUI).ChangeValue(false);
+                (buttonView as AutoButtonUI).ChangeValue(false);
             }
             catch (Exception ex)
             {
@@ -184,7 +184,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
             {
                 GameModel.IsInAutoPlay = false;
                 AutoPlaySignal.Dispatch(false);
-                (Button as AutoButtonUI).SetButtonValue(false);
+                (buttonView as AutoButtonUI).SetButtonValue(false);
             }
             catch (Exception ex)
             {
@@ -198,12 +198,12 @@ namespace Assets.Scripts._Views.Mediators.Buttons
             {
                 if (CreditAndWinModel.CurrentCredit < CreditAndWinModel.TotalBet && CreditAndWinModel.IsGratis == false)
                 {
-                    Button.Enable(false);
+                    buttonView.Enable(false);
                     return;
                 }
                 GameModel.IsInAutoPlay = true;
                 AutoPlaySignal.Dispatch(true);
-                (Button as AutoButtonUI).SetButtonValue(true);
+                (buttonView as AutoButtonUI).SetButtonValue(true);
             }
             catch (Exception ex)
             {
@@ -219,28 +219,28 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                 {
                     GameModel.IsInAutoPlay = false;
                     AutoPlaySignal.Dispatch(false);
-                    (Button as AutoButtonUI).SetButtonValue(false);
+                    (buttonView as AutoButtonUI).SetButtonValue(false);
                 }
-                (Button as AutoButtonUI).IsDelayFinished = true;
+                (buttonView as AutoButtonUI).IsDelayFinished = true;
 
                 if (CreditAndWinModel.CurrentCredit >= bet || CreditAndWinModel.IsGratis == true)
                 {
                     if (GameModel.GameId != GameIds.Poker)
                     {
-                        Button.Enable(true);
+                        buttonView.Enable(true);
                     }
                     else
                     {
                         if (PokerModel.CardsToHold.Exists(item => item == 255))
                         {
-                            Button.Enable(true);
+                            buttonView.Enable(true);
                         }
                     }
 
                 }
                 else
                 {
-                    Button.Enable(false);
+                    buttonView.Enable(false);
                 }
             }
             catch (Exception ex)
@@ -253,7 +253,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                Button.Enable(isEnabled);
+                buttonView.Enable(isEnabled);
             }
             catch (Exception ex)
             {
@@ -265,14 +265,14 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                (Button as AutoButtonUI).IsDelayFinished = true;
+                (buttonView as AutoButtonUI).IsDelayFinished = true;
                 if (CreditAndWinModel.CurrentCredit >= CreditAndWinModel.TotalBet && enable)
                 {
-                    Button.Enable(true);
+                    buttonView.Enable(true);
                 }
                 else
                 {
-                    Button.Enable(false);
+                    buttonView.Enable(false);
                 }
             }
             catch (Exception ex)
