@@ -14,7 +14,6 @@ namespace Assets.Scripts._Views.Mediators.Buttons
     {
         protected ButtonUI buttonView;
         protected ButtonUI _buttonView { get { return buttonView; } set { buttonView = value; } }
-        protected ButtonUI _view { get { return buttonView; } set { buttonView = value; } }
 
         [Inject]
         public ButtonEnableSignal ButtonEnableSignal { get; set; }

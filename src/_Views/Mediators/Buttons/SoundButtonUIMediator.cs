@@ -27,15 +27,15 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         [Inject]
         public SoundButtonUI View
         {
-            set { _view = value; }
+            set { buttonView = value; }
         }
 
         public override void OnRegister()
         {
             try
             {
-                ((SoundButtonUI)_view).Initialize();
-                _view.ButtonClickedSignal.AddListener(OnButtonClicked);
+                ((SoundButtonUI)buttonView).Initialize();
+                buttonView.ButtonClickedSignal.AddListener(OnButtonClicked);
                 GameStateChangedSignal.AddListener(OnGameStateChanged);
                 SoundLevelChanged.AddListener(OnSoundLevelChanged);
                 base.OnRegister();
@@ -50,7 +50,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _view.ButtonClickedSignal.RemoveListener(OnButtonClicked);
+                buttonView.ButtonClickedSignal.RemoveListener(OnButtonClicked);
                 GameStateChangedSignal.RemoveListener(OnGameStateChanged);
                 SoundLevelChanged.RemoveListener(OnSoundLevelChanged);
                 base.OnRemove();
@@ -65,7 +65,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _view.Enable(state.GameStateType != Enums.GameStates.Initialization);
+                buttonView.Enable(state.GameStateType != Enums.GameStates.Initialization);
             }
             catch (Exception ex)
             {
@@ -77,7 +77,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                ((SoundButtonUI)_view).ChangeValue(level);
+                ((SoundButtonUI)buttonView).ChangeValue(level);
             }
             catch (Exception ex)
             {

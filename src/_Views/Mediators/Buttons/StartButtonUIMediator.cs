@@ -55,15 +55,15 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         [Inject]
         public StartButtonUI View
         {
-            set { _view = value; }
+            set { buttonView = value; }
         }
 
         public override void OnRegister()
         {
             try
             {
-                ((StartButtonUI)_view).Initialize();
-                _view.ButtonClickedSignal.AddListener(OnMenuButtonClickedSignal);
+                ((StartButtonUI)buttonView).Initialize();
+                buttonView.ButtonClickedSignal.AddListener(OnMenuButtonClickedSignal);
                 GameStateChangedSignal.AddListener(OnGameStateChanged);
                 StartBonusTransitionSignal.AddListener(OnStartBonusTransition);
                 TotalBetUpdatedSignal.AddListener(OnTotalBetChanged);
@@ -81,7 +81,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _view.ButtonClickedSignal.RemoveListener(OnMenuButtonClickedSignal);
+                buttonView.ButtonClickedSignal.RemoveListener(OnMenuButtonClickedSignal);
                 GameStateChangedSignal.RemoveListener(OnGameStateChanged);
                 StartBonusTransitionSignal.RemoveListener(OnStartBonusTransition);
                 TotalBetUpdatedSignal.RemoveListener(OnTotalBetChanged);
@@ -108,15 +108,15 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                         if (CreditAndWinModel.CurrentCredit >= CreditAndWinModel.TotalBet
                             || (CreditAndWinModel.IsBonus || CreditAndWinModel.IsGratis))
                         {
-                            ((StartButtonUI)_view).SetEnable(StartButtonUI.StartButtonState.StartActive);
-                            ((StartButtonUI) _view).ActivateAnim(true);
+                            ((StartButtonUI)buttonView).SetEnable(StartButtonUI.StartButtonState.StartActive);
+                            ((StartButtonUI) buttonView).ActivateAnim(true);
                         }
 
                         if (CreditAndWinModel.CurrentCredit < CreditAndWinModel.TotalBet 
                             && !CreditAndWinModel.IsBonus && !CreditAndWinModel.IsGratis)
                         {
-                            ((StartButtonUI)_view).SetEnable(StartButtonUI.StartButtonState.StartActive);
-                            ((StartButtonUI)_view).ActivateAnim(true);
+                            ((StartButtonUI)buttonView).SetEnable(StartButtonUI.StartButtonState.StartActive);
+                            ((StartButtonUI)buttonView).ActivateAnim(true);
                         }
                        
 
@@ -133,7 +133,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
             if (!show)
             {
                 Debug.Log("Start button : On Show Double Up Button");
-                ((StartButtonUI)_view).SetEnable(StartButtonUI.StartButtonState.CollectInactive);
+                ((StartButtonUI)buttonView).SetEnable(StartButtonUI.StartButtonState.CollectInactive);
             }
         }
 
@@ -145,7 +145,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                 if (_currentGameState != Enums.GameStates.CanPlay)
                 {
                     Debug.Log("Start button : OnGameStateChanged : _currentGameState != Enums.GameStates.CanPlay");
-                    ((StartButtonUI)_view).ActivateAnim(false);
+                    ((StartButtonUI)buttonView).ActivateAnim(false);
                 }
                 if (_currentGameState == Enums.GameStates.CanPlay
                     || _currentGameState == Enums.GameStates.FirstHandNoWin
@@ -158,13 +158,13 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                 else if (_currentGameState == Enums.GameStates.ShowRegularWin)
                 {
                     Debug.Log("Start button : OnGameStateChanged : _currentGameState == Enums.GameStates.ShowRegularWin");
-                    ((StartButtonUI)_view).SetEnable(StartButtonUI.StartButtonState.CollectActive);
+                    ((StartButtonUI)buttonView).SetEnable(StartButtonUI.StartButtonState.CollectActive);
                 }
 
                 else if (_currentGameState == Enums.GameStates.Cashing)
                 {
                     Debug.Log("Start button : OnGameStateChanged : _currentGameState == Enums.GameStates.Cashing");
-                    ((StartButtonUI)_view).SetEnable(StartButtonUI.StartButtonState.CollectInactive);
+                    ((StartButtonUI)buttonView).SetEnable(StartButtonUI.StartButtonState.CollectInactive);
                 }
                 else if (_currentGameState == Enums.GameStates.PlayingRegularGame
                     || _currentGameState == Enums.GameStates.BonusFinishedWithWin
@@ -173,7 +173,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                         || _currentGameState == Enums.GameStates.ShowSpreadWin)
                 {
                     Debug.Log("Start button : OnGameStateChanged : _currentGameState == " + _currentGameState);
-                    ((StartButtonUI)_view).SetEnable(StartButtonUI.StartButtonState.StartActive);
+                    ((StartButtonUI)buttonView).SetEnable(StartButtonUI.StartButtonState.StartActive);
                 }
 
                 
@@ -181,7 +181,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                 else
                 {
                     Debug.Log("Start button : OnGameStateChanged : else");
-                    ((StartButtonUI) _view).SetEnable(StartButtonUI.StartButtonState.StartInactive);
+                    ((StartButtonUI) buttonView).SetEnable(StartButtonUI.StartButtonState.StartInactive);
                 }
                 _startBehavior = state.StartBehavior;
             }
@@ -221,22 +221,22 @@ namespace Assets.Scripts._Views.Mediators.Buttons
 
                     if (!GameModel.IsInDoubleUp && !GameModel.IsQuitting && !GameModel.IsInError && !_delayedEnable)
                     {
-                        if (((StartButtonUI)_view)._state == StartButtonUI.StartButtonState.CollectActive)
+                        if (((StartButtonUI)buttonView)._state == StartButtonUI.StartButtonState.CollectActive)
                         {
                             Communication.kom.ReklameCollect();
                         }
                        
                         StartButtonClickedSignal.Dispatch();
-                        if (((StartButtonUI)_view)._state == StartButtonUI.StartButtonState.CollectActive || ((StartButtonUI)_view)._state == StartButtonUI.StartButtonState.CollectInactive)
+                        if (((StartButtonUI)buttonView)._state == StartButtonUI.StartButtonState.CollectActive || ((StartButtonUI)buttonView)._state == StartButtonUI.StartButtonState.CollectInactive)
                         {
                             Debug.Log("Start button : OnMenuButtonClickedSignal : _view as StartButtonUI)._state == StartButtonUI.StartButtonState.CollectActive ...");
-                            ((StartButtonUI)_view).SetEnable(StartButtonUI.StartButtonState.CollectInactive);
+                            ((StartButtonUI)buttonView).SetEnable(StartButtonUI.StartButtonState.CollectInactive);
                         }
                         else
                         {
                             Debug.Log("Start button : OnMenuButtonClickedSignal : else ...");
 
-                            ((StartButtonUI)_view).SetEnable(StartButtonUI.StartButtonState.StartInactive);
+                            ((StartButtonUI)buttonView).SetEnable(StartButtonUI.StartButtonState.StartInactive);
                         }
 
                         _startBehavior.Dispatch();
@@ -254,7 +254,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
             try
             {
                 Debug.Log("Start button : OnStartBonusTransition : ");
-                ((StartButtonUI)_view).SetEnable(StartButtonUI.StartButtonState.StartInactive);
+                ((StartButtonUI)buttonView).SetEnable(StartButtonUI.StartButtonState.StartInactive);
             }
             catch (Exception ex)
             {
@@ -272,20 +272,20 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                 {
                     if (GameModel.GameId != GameIds.Poker)
                     {
-                        ((StartButtonUI)_view).SetEnable(StartButtonUI.StartButtonState.StartActive);
+                        ((StartButtonUI)buttonView).SetEnable(StartButtonUI.StartButtonState.StartActive);
                     }
                     else
                     {
                         if (PokerModel.CardsToHold.Exists(item => item == 255))
                         {
-                            ((StartButtonUI)_view).SetEnable(StartButtonUI.StartButtonState.StartActive);
+                            ((StartButtonUI)buttonView).SetEnable(StartButtonUI.StartButtonState.StartActive);
                         }
                     }
                 }
                 else
                 {
                     Debug.Log("Start button : OnTotalBetChanged : else");
-                    ((StartButtonUI)_view).SetEnable(StartButtonUI.StartButtonState.StartInactive);
+                    ((StartButtonUI)buttonView).SetEnable(StartButtonUI.StartButtonState.StartInactive);
                 }
             }
             catch (Exception ex)
@@ -302,13 +302,13 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                     && enable)
                 {
                     Debug.Log("Start button : OnEnableStart : CreditAndWinModel.CurrentCredit >= CreditAndWinModel.TotalBet && enable");
-                    ((StartButtonUI)_view).SetEnable(StartButtonUI.StartButtonState.StartActive);
+                    ((StartButtonUI)buttonView).SetEnable(StartButtonUI.StartButtonState.StartActive);
                 }
                 else
                 {
                     Debug.Log("Start button : OnEnableStart : else");
 
-                    ((StartButtonUI)_view).SetEnable(StartButtonUI.StartButtonState.StartInactive);
+                    ((StartButtonUI)buttonView).SetEnable(StartButtonUI.StartButtonState.StartInactive);
                 }
             }
             catch (Exception ex)

@@ -36,15 +36,15 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         [Inject]
         public ToCreditButtonUI View
         {
-            set { _view = value; }
+            set { buttonView = value; }
         }
 
         public override void OnRegister()
         {
             try
             {
-                ((ToCreditButtonUI)_view).Initialize();
-                _view.ButtonClickedSignal.AddListener(OnMenuButtonClickedSignal);
+                ((ToCreditButtonUI)buttonView).Initialize();
+                buttonView.ButtonClickedSignal.AddListener(OnMenuButtonClickedSignal);
                 GameStateChangedSignal.AddListener(OnGameStateChanged);
                 StartButtonClickedSignal.AddListener(OnStartButtonClicked);
                 base.OnRegister();
@@ -59,7 +59,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _view.ButtonClickedSignal.RemoveListener(OnMenuButtonClickedSignal);
+                buttonView.ButtonClickedSignal.RemoveListener(OnMenuButtonClickedSignal);
                 GameStateChangedSignal.RemoveListener(OnGameStateChanged);
                 StartButtonClickedSignal.RemoveListener(OnStartButtonClicked);
                 base.OnRemove();
@@ -76,7 +76,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
             {
                 _currentGameState = state.GameStateType;
                 _toCreditBehavior = state.ToCreditBehavior;
-                _view.Enable((_currentGameState == Enums.GameStates.FirstHandAllWin)
+                buttonView.Enable((_currentGameState == Enums.GameStates.FirstHandAllWin)
                     || (_currentGameState == Enums.GameStates.FirstHandWin)
                     || (_currentGameState == Enums.GameStates.SecondHandWin));
             }
@@ -100,7 +100,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                     ShowDoubleUpButtonSignal.Dispatch(false);
 
                     _toCreditBehavior.Dispatch();
-                    _view.Enable(false);
+                    buttonView.Enable(false);
                 }
             }
             catch (Exception ex)
@@ -113,7 +113,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _view.Enable(false);
+                buttonView.Enable(false);
             }
             catch (Exception ex)
             {
