@@ -13,7 +13,6 @@ namespace Assets.Scripts._Views.Mediators.Buttons
     public class ButtonUIMediator : Mediator
     {
         protected ButtonUI buttonView;
-        protected ButtonUI _buttonView { get { return buttonView; } set { buttonView = value; } }
 
         [Inject]
         public ButtonEnableSignal ButtonEnableSignal { get; set; }

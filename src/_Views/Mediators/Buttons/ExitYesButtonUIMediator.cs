@@ -18,7 +18,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
 
         [Inject] public ExitYesButtonUI View
         {
-            set { _buttonView = value; }
+            set { buttonView = value; }
         }
 
         #endregion
@@ -27,8 +27,8 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.Initialize();
-                _buttonView.ButtonClickedSignal.AddListener(OnButtonClicked);
+                buttonView.Initialize();
+                buttonView.ButtonClickedSignal.AddListener(OnButtonClicked);
 
                 base.OnRegister();
             }
@@ -42,7 +42,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.ButtonClickedSignal.RemoveListener(OnButtonClicked);
+                buttonView.ButtonClickedSignal.RemoveListener(OnButtonClicked);
 
                 base.OnRemove();
             }

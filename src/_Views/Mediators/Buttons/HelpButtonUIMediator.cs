@@ -21,7 +21,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
 
         [Inject] public HelpButtonUI View
         {
-            set { _buttonView = value; }
+            set { buttonView = value; }
         }
 
         #endregion
@@ -30,8 +30,8 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.Initialize();
-                _buttonView.ButtonClickedSignal.AddListener(OnMenuButtonClickedSignal);
+                buttonView.Initialize();
+                buttonView.ButtonClickedSignal.AddListener(OnMenuButtonClickedSignal);
                 GameStateChangedSignal.AddListener(OnGameStateChanged);
 
                 base.OnRegister();
@@ -46,7 +46,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.ButtonClickedSignal.RemoveListener(OnMenuButtonClickedSignal);
+                buttonView.ButtonClickedSignal.RemoveListener(OnMenuButtonClickedSignal);
                 GameStateChangedSignal.RemoveListener(OnGameStateChanged);
 
                 base.OnRemove();
@@ -79,7 +79,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                     return;
                 }
 
-                _buttonView.Enable((state.GameStateType == GameStates.CanPlay ||
+                buttonView.Enable((state.GameStateType == GameStates.CanPlay ||
                           state.GameStateType == GameStates.NoPlay ||
                           state.GameStateType == GameStates.ShowRegularWin ||
                           state.GameStateType == GameStates.ShowWinInBonus ||

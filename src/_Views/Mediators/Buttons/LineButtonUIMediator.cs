@@ -34,7 +34,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
 
         [Inject] public LineButtonUI View
         {
-            set { _buttonView = value; }
+            set { buttonView = value; }
         }
 
         #endregion
@@ -43,8 +43,8 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.Initialize();
-                _buttonView.ButtonClickedSignal.AddListener(OnButtonClicked);
+                buttonView.Initialize();
+                buttonView.ButtonClickedSignal.AddListener(OnButtonClicked);
 
                 GameStateChangedSignal.AddListener(OnGameStateChanged);
                 StartBonusSignal.AddListener(OnStartBonus);
@@ -62,7 +62,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.ButtonClickedSignal.RemoveListener(OnButtonClicked);
+                buttonView.ButtonClickedSignal.RemoveListener(OnButtonClicked);
                 GameStateChangedSignal.RemoveListener(OnGameStateChanged);
                 StartBonusSignal.RemoveListener(OnStartBonus);
                 AutoPlaySignal.RemoveListener(OnAutoPlay);
@@ -88,8 +88,8 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                     return;
                 }
 
-                _buttonView.Enable((state.GameStateType == GameStates.CanPlay && !GameModel.MaxLines));
-                ((LineButtonUI)_buttonView).EnableMaskForButtons(state.GameStateType == GameStates.CanPlay);
+                buttonView.Enable((state.GameStateType == GameStates.CanPlay && !GameModel.MaxLines));
+                ((LineButtonUI)buttonView).EnableMaskForButtons(state.GameStateType == GameStates.CanPlay);
             }
             catch (Exception ex)
             {
@@ -103,15 +103,15 @@ namespace Assets.Scripts._Views.Mediators.Buttons
             {
                 if (isAutoPlay)
                 {
-                    _buttonView.Enable(false);
-                    ((LineButtonUI)_buttonView).EnableMaskForButtons(false);
+                    buttonView.Enable(false);
+                    ((LineButtonUI)buttonView).EnableMaskForButtons(false);
                 }
 
                 if (!isAutoPlay && GameModel.CurrentGameState == GameStates.CanPlay
                     && !GameModel.IsInBonus && !CreditAndWinModel.IsBonus)
                 {
-                    _buttonView.Enable(!GameModel.MaxLines);
-                    ((LineButtonUI)_buttonView).EnableMaskForButtons(true);
+                    buttonView.Enable(!GameModel.MaxLines);
+                    ((LineButtonUI)buttonView).EnableMaskForButtons(true);
                 }
             }
             catch (Exception ex)
@@ -124,8 +124,8 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.Enable(false);
-                ((LineButtonUI)_buttonView).EnableMaskForButtons(false);
+                buttonView.Enable(false);
+                ((LineButtonUI)buttonView).EnableMaskForButtons(false);
             }
             catch (Exception ex)
             {

@@ -35,7 +35,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
 
         [Inject] public MaxbetButtonUI View
         {
-            set { _buttonView = value; }
+            set { buttonView = value; }
         }
 
         #endregion
@@ -44,8 +44,8 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.Initialize();
-                _buttonView.ButtonClickedSignal.AddListener(OnButtonClicked);
+                buttonView.Initialize();
+                buttonView.ButtonClickedSignal.AddListener(OnButtonClicked);
 
                 GameStateChangedSignal.AddListener(OnGameStateChanged);
                 StartBonusSignal.AddListener(OnStartBonus);
@@ -63,7 +63,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.ButtonClickedSignal.RemoveListener(OnButtonClicked);
+                buttonView.ButtonClickedSignal.RemoveListener(OnButtonClicked);
                 GameStateChangedSignal.RemoveListener(OnGameStateChanged);
                 StartBonusSignal.RemoveListener(OnStartBonus);
                 AutoPlaySignal.RemoveListener(OnAutoPlay);
@@ -89,7 +89,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                     return;
                 }
 
-                _buttonView.Enable((state.GameStateType == GameStates.CanPlay ||
+                buttonView.Enable((state.GameStateType == GameStates.CanPlay ||
                           state.GameStateType == GameStates.FirstHandNoWin ||
                           state.GameStateType == GameStates.SecondHandNoWin));
 
@@ -106,7 +106,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
             {
                 if (isAutoPlay)
                 {
-                    _buttonView.Enable(false);
+                    buttonView.Enable(false);
                 }
 
                 if (!isAutoPlay) {
@@ -115,7 +115,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                     || GameModel.CurrentGameState == GameStates.SecondHandNoWin) {
                         if (!GameModel.IsInBonus && !CreditAndWinModel.IsBonus)
                         {
-                            _buttonView.Enable(true);
+                            buttonView.Enable(true);
                         }
                     }
                 }
@@ -130,7 +130,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.Enable(false);
+                buttonView.Enable(false);
             }
             catch (Exception ex)
             {

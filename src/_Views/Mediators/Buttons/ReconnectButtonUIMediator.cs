@@ -15,7 +15,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
 
         [Inject] public ReconnectButtonUI View
         {
-            set { _buttonView = value; }
+            set { buttonView = value; }
         }
 
         #endregion
@@ -24,8 +24,8 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.Initialize();
-                _buttonView.ButtonClickedSignal.AddListener(OnButtonClicked);
+                buttonView.Initialize();
+                buttonView.ButtonClickedSignal.AddListener(OnButtonClicked);
 
                 base.OnRegister();
             }
@@ -39,7 +39,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.ButtonClickedSignal.RemoveListener(OnButtonClicked);
+                buttonView.ButtonClickedSignal.RemoveListener(OnButtonClicked);
 
                 base.OnRemove();
             }

@@ -22,7 +22,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
 
         [Inject] public RedBlackButtonUI View
         {
-            set { _buttonView = value; }
+            set { buttonView = value; }
         }
 
         #endregion
@@ -31,8 +31,8 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.Initialize();
-                _buttonView.ButtonClickedSignal.AddListener(OnButtonClicked);
+                buttonView.Initialize();
+                buttonView.ButtonClickedSignal.AddListener(OnButtonClicked);
                 EnableDoubleUpButtonsSignal.AddListener(OnEnableDoubleUpButtons);
 
                 base.OnRegister();
@@ -47,7 +47,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.ButtonClickedSignal.RemoveListener(OnButtonClicked);
+                buttonView.ButtonClickedSignal.RemoveListener(OnButtonClicked);
                 EnableDoubleUpButtonsSignal.RemoveListener(OnEnableDoubleUpButtons);
 
                 base.OnRemove();
@@ -62,7 +62,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.Enable(enable);
+                buttonView.Enable(enable);
             }
             catch (Exception ex)
             {
@@ -82,7 +82,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
 
                 RedBlackModel.RedBlackButtonsClicked = true;
 
-                RedBlackSelectedSignal.Dispatch(((RedBlackButtonUI)_buttonView).RedOrBlack);
+                RedBlackSelectedSignal.Dispatch(((RedBlackButtonUI)buttonView).RedOrBlack);
 
                 EnableDoubleUpButtonsSignal.Dispatch(false);
             }

@@ -27,7 +27,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
 
         [Inject] public SettingsButtonUI View
         {
-            set { _buttonView = value; }
+            set { buttonView = value; }
         }
 
         #endregion
@@ -36,8 +36,8 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.Initialize();
-                _buttonView.ButtonClickedSignal.AddListener(OnButtonClicked);
+                buttonView.Initialize();
+                buttonView.ButtonClickedSignal.AddListener(OnButtonClicked);
 
                 GameStateChangedSignal.AddListener(OnGameStateChanged);
 
@@ -53,7 +53,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.ButtonClickedSignal.RemoveListener(OnButtonClicked);
+                buttonView.ButtonClickedSignal.RemoveListener(OnButtonClicked);
 
                 GameStateChangedSignal.RemoveListener(OnGameStateChanged);
 
@@ -87,7 +87,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                     return;
                 }
 
-                _buttonView.Enable((state.GameStateType == GameStates.CanPlay ||
+                buttonView.Enable((state.GameStateType == GameStates.CanPlay ||
                     state.GameStateType == GameStates.NoPlay ||
                     state.GameStateType == GameStates.ShowRegularWin ||
                     state.GameStateType == GameStates.ShowWinInBonus ||

@@ -24,7 +24,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         
         [Inject] public ShopButtonUI View
         {
-            set { _buttonView = value; }
+            set { buttonView = value; }
         }
 
         #endregion
@@ -33,8 +33,8 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.Initialize();
-                _buttonView.ButtonClickedSignal.AddListener(OnShopButtonClickedSignal);
+                buttonView.Initialize();
+                buttonView.ButtonClickedSignal.AddListener(OnShopButtonClickedSignal);
 
                 GameStateChangedSignal.AddListener(OnGameStateChanged);
                 
@@ -50,7 +50,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                _buttonView.ButtonClickedSignal.RemoveListener(OnShopButtonClickedSignal);
+                buttonView.ButtonClickedSignal.RemoveListener(OnShopButtonClickedSignal);
 
                 GameStateChangedSignal.RemoveListener(OnGameStateChanged);
                 
@@ -84,7 +84,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
                     return;
                 }
 
-                _buttonView.Enable((state.GameStateType == GameStates.CanPlay ||
+                buttonView.Enable((state.GameStateType == GameStates.CanPlay ||
                            state.GameStateType == GameStates.NoPlay ||
                            state.GameStateType == GameStates.ShowRegularWin ||
                            state.GameStateType == GameStates.ShowWinInBonus ||
