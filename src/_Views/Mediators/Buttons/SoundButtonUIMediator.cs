@@ -34,7 +34,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                ((SoundButtonUI)buttonView).Initialize();
+                buttonView.Initialize();
                 buttonView.ButtonClickedSignal.AddListener(OnButtonClicked);
                 GameStateChangedSignal.AddListener(OnGameStateChanged);
                 SoundLevelChanged.AddListener(OnSoundLevelChanged);

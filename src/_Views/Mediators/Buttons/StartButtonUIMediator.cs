@@ -62,7 +62,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                ((StartButtonUI)buttonView).Initialize();
+                buttonView.Initialize();
                 buttonView.ButtonClickedSignal.AddListener(OnMenuButtonClickedSignal);
                 GameStateChangedSignal.AddListener(OnGameStateChanged);
                 StartBonusTransitionSignal.AddListener(OnStartBonusTransition);

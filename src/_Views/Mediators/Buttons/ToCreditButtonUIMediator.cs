@@ -43,7 +43,7 @@ namespace Assets.Scripts._Views.Mediators.Buttons
         {
             try
             {
-                ((ToCreditButtonUI)buttonView).Initialize();
+                buttonView.Initialize();
                 buttonView.ButtonClickedSignal.AddListener(OnMenuButtonClickedSignal);
                 GameStateChangedSignal.AddListener(OnGameStateChanged);
                 StartButtonClickedSignal.AddListener(OnStartButtonClicked);
