@@ -88,14 +88,14 @@ namespace Assets.Scripts._Views.UIs.Core
       _win = win;
       _limit = limit;
       _cards = GetComponentsInChildren<Card>();
-      var ci = Textures[_cardSigns[0]].Textures[_cardIndexes[0]];
+      var firstCardTexture = Textures[_cardSigns[0]].Textures[_cardIndexes[0]];
       for (var i = 0; i < _cards.Length; i++)
       {
         var card = _cards[i];
         card.CardClickedSignal = new CardClickedSignal();
         card.CardClickedSignal.AddListener(OnCardClicked);
         card.Initialize();
-        card.SetTexture(i == 0 ? ci : BackfaceTexture);
+        card.SetTexture(i == 0 ? firstCardTexture : BackfaceTexture);
       }
     }
 
