@@ -17,7 +17,7 @@ namespace Assets.Scripts._Views.UIs.Core
 
         private bool _isStarting;
         private GameObject[,] _symbolMatrix;
-        private RuntimeAnimatorController[,] _previousMaterials;
+        private RuntimeAnimatorController[,] _previousAnimators;
         private bool _isPickingStarted;
 
         private int _pickedReel1;
@@ -141,12 +141,12 @@ namespace Assets.Scripts._Views.UIs.Core
         public void Setup(GameObject[,] symbolMatrix, List<int> winnings)
         {
             _isStarting = true;
-            _previousMaterials = new RuntimeAnimatorController[Rows, Cols];
+            _previousAnimators = new RuntimeAnimatorController[Rows, Cols];
             for (int i = 0; i < Rows; i++)
             {
                 for (int j = 0; j < Cols; j++)
                 {
-                    _previousMaterials[i, j] = symbolMatrix[i, j].FindChild("Symbol").GetComponent<Animator>().runtimeAnimatorController;
+                    _previousAnimators[i, j] = symbolMatrix[i, j].FindChild("Symbol").GetComponent<Animator>().runtimeAnimatorController;
                 }
             }
 
@@ -197,7 +197,7 @@ namespace Assets.Scripts._Views.UIs.Core
                     symbolFrame.transform.position = new Vector3(symbolFrame.transform.position.x, symbolFrame.transform.position.y, _reels.GetComponent<ReelUI>().StartFramePositionZ);
 
 
-                    symbol.GetComponent<Animator>().runtimeAnimatorController = _previousMaterials[i, j];
+                    symbol.GetComponent<Animator>().runtimeAnimatorController = _previousAnimators[i, j];
 
                     symbol.GetComponentInChildren<Animator>().CrossFade("idle", 0);
                 }
