@@ -333,7 +333,7 @@ namespace Assets.Scripts._Views.UIs.Core
             yield return new WaitForSeconds(1.5f);
 
             Vector3 newPosition = new Vector3(_symbolMatrix[1, _pickedReel1 - 1].transform.position.x - positionXoffset, _symbolMatrix[1, _pickedReel1 - 1].transform.position.y - positionYoffset, positionZ);
-            GameObject coinPrefab = Instantiate(coin, newPosition, transform.rotation) as GameObject;
+            GameObject coinPrefab = Instantiate(coin, newPosition, transform.rotation);
             coinPrefab.GetComponentInChildren<CoinsScript>().IsStarted = true;
             coinPrefab.GetComponentInChildren<CoinsScript>().PositionY = _symbolMatrix[1, _pickedReel1 - 1].transform.position.y - positionYoffset;
 
@@ -341,21 +341,21 @@ namespace Assets.Scripts._Views.UIs.Core
 
             var newPosition1 = new Vector3(_symbolMatrix[1, _pickedReel1 - 1].transform.position.x - positionXoffset,
                 _symbolMatrix[1, _pickedReel1 - 1].transform.position.y - positionYoffset, positionZ);
-            var coinPrefab1 = Instantiate(coin, newPosition1, transform.rotation) as GameObject;
+            var coinPrefab1 = Instantiate(coin, newPosition1, transform.rotation);
             coinPrefab1.GetComponentInChildren<CoinsScript>().IsStarted = true;
             coinPrefab1.GetComponentInChildren<CoinsScript>().PositionY = _symbolMatrix[1, _pickedReel1 - 1].transform.position.y - positionYoffset;
           
             yield return new WaitForSeconds(0.1f);
 
             var newPosition2 = new Vector3(_symbolMatrix[1, _pickedReel1 - 1].transform.position.x - positionXoffset, _symbolMatrix[1, _pickedReel1 - 1].transform.position.y - positionYoffset, positionZ);
-            var coinPrefab2 = Instantiate(coin, newPosition2, transform.rotation) as GameObject;
+            var coinPrefab2 = Instantiate(coin, newPosition2, transform.rotation);
             coinPrefab2.GetComponentInChildren<CoinsScript>().IsStarted = true;
             coinPrefab2.GetComponentInChildren<CoinsScript>().PositionY = _symbolMatrix[1, _pickedReel1 - 1].transform.position.y - positionYoffset;
 
             yield return new WaitForSeconds(0.1f);
 
             var newPosition3 = new Vector3(_symbolMatrix[1, _pickedReel1 - 1].transform.position.x - positionXoffset, _symbolMatrix[1, _pickedReel1 - 1].transform.position.y - positionYoffset, positionZ);
-            var coinPrefab3 = Instantiate(coin, newPosition3, transform.rotation) as GameObject;
+            var coinPrefab3 = Instantiate(coin, newPosition3, transform.rotation);
             coinPrefab3.GetComponentInChildren<CoinsScript>().IsStarted = true;
             coinPrefab3.GetComponentInChildren<CoinsScript>().PositionY = _symbolMatrix[1, _pickedReel1 - 1].transform.position.y - positionYoffset;
         }
@@ -369,7 +369,7 @@ namespace Assets.Scripts._Views.UIs.Core
             yield return new WaitForSeconds(1.5f);
 
             Vector3 newPosition = new Vector3(_symbolMatrix[1, _pickedReel2 - 1].transform.position.x - positionXoffset, _symbolMatrix[1, _pickedReel2 - 1].transform.position.y - positionYoffset, positionZ);
-            GameObject coinPrefab = Instantiate(coin, newPosition, transform.rotation) as GameObject;
+            GameObject coinPrefab = Instantiate(coin, newPosition, transform.rotation);
             coinPrefab.GetComponentInChildren<CoinsScript>().IsStarted = true;
             coinPrefab.GetComponentInChildren<CoinsScript>().PositionY = _symbolMatrix[1, _pickedReel2 - 1].transform.position.y - positionYoffset;
 
@@ -377,7 +377,7 @@ namespace Assets.Scripts._Views.UIs.Core
 
             var newPosition1 = new Vector3(_symbolMatrix[1, _pickedReel2 - 1].transform.position.x - positionXoffset,
                 _symbolMatrix[1, _pickedReel2 - 1].transform.position.y - positionYoffset, positionZ);
-            var coinPrefab1 = Instantiate(coin, newPosition1, transform.rotation) as GameObject;
+            var coinPrefab1 = Instantiate(coin, newPosition1, transform.rotation);
             coinPrefab1.GetComponentInChildren<CoinsScript>().IsStarted = true;
             coinPrefab1.GetComponentInChildren<CoinsScript>().PositionY = _symbolMatrix[1, _pickedReel2 - 1].transform.position.y - positionYoffset;
 
@@ -385,7 +385,7 @@ namespace Assets.Scripts._Views.UIs.Core
 
             var newPosition2 = new Vector3(_symbolMatrix[1, _pickedReel2 - 1].transform.position.x - positionXoffset,
                 _symbolMatrix[1, _pickedReel2 - 1].transform.position.y - positionYoffset, positionZ);
-            var coinPrefab2 = Instantiate(coin, newPosition2, transform.rotation) as GameObject;
+            var coinPrefab2 = Instantiate(coin, newPosition2, transform.rotation);
             coinPrefab2.GetComponentInChildren<CoinsScript>().IsStarted = true;
             coinPrefab2.GetComponentInChildren<CoinsScript>().PositionY = _symbolMatrix[1, _pickedReel2 - 1].transform.position.y - positionYoffset;
 
@@ -393,7 +393,7 @@ namespace Assets.Scripts._Views.UIs.Core
 
             var newPosition3 = new Vector3(_symbolMatrix[1, _pickedReel2 - 1].transform.position.x - positionXoffset,
                 _symbolMatrix[1, _pickedReel2 - 1].transform.position.y - positionYoffset, positionZ);
-            var coinPrefab3 = Instantiate(coin, newPosition3, transform.rotation) as GameObject;
+            var coinPrefab3 = Instantiate(coin, newPosition3, transform.rotation);
             coinPrefab3.GetComponentInChildren<CoinsScript>().IsStarted = true;
             coinPrefab3.GetComponentInChildren<CoinsScript>().PositionY = _symbolMatrix[1, _pickedReel2 - 1].transform.position.y - positionYoffset;
 
@@ -401,7 +401,7 @@ namespace Assets.Scripts._Views.UIs.Core
 
             var newPosition4 = new Vector3(_symbolMatrix[1, _pickedReel2 - 1].transform.position.x - positionXoffset,
                 _symbolMatrix[1, _pickedReel2 - 1].transform.position.y - positionYoffset, positionZ);
-            var coinPrefab4 = Instantiate(coin, newPosition4, transform.rotation) as GameObject;
+            var coinPrefab4 = Instantiate(coin, newPosition4, transform.rotation);
             coinPrefab4.GetComponentInChildren<CoinsScript>().IsStarted = true;
             coinPrefab4.GetComponentInChildren<CoinsScript>().PositionY = _symbolMatrix[1, _pickedReel2 - 1].transform.position.y - positionYoffset;
         }

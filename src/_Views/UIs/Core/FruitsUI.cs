@@ -31,13 +31,13 @@ namespace Assets.Scripts._Views.UIs.Core
             {
                 Vector3 start = symbolMatrix[row, column].transform.position - new Vector3(0, 0, 0.5f);
 
-                GameObject pegasus = Instantiate(Pegasus, start, Quaternion.identity) as GameObject;
+                GameObject pegasus = Instantiate(Pegasus, start, Quaternion.identity);
                 pegasus.GetComponent<Pegasus>().MoveToPosition(true, start, new Vector3(symbolMatrix[row, column - 1].transform.position.x, start.y, start.z));
                 _pegasusList.Add(pegasus);
 
                 _pegasusList.Add(Instantiate(Pegasus, start, Quaternion.identity));
 
-                GameObject pegasus2 = Instantiate(Pegasus, start, Quaternion.identity) as GameObject;
+                GameObject pegasus2 = Instantiate(Pegasus, start, Quaternion.identity);
                 pegasus2.GetComponent<Pegasus>().MoveToPosition(true, start, new Vector3(symbolMatrix[row, column + 1].transform.position.x, start.y, start.z));
                 _pegasusList.Add(pegasus2);
             }

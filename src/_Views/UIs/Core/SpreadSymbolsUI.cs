@@ -86,7 +86,7 @@ namespace Assets.Scripts._Views.UIs.Core
                     if (row == sourceRow)
                         continue;
 
-                    GameObject copy = Instantiate(source, start, Quaternion.identity) as GameObject;
+                    GameObject copy = Instantiate(source, start, Quaternion.identity);
                     SpreadSymbol spreadSymbol = copy.AddComponent<SpreadSymbol>();
                     if (_speedUp)
                         spreadSymbol.SpeedUp();
