@@ -43,7 +43,6 @@ namespace Assets.Scripts._Views.UIs.Core
 
         protected override void Start()
         {
-            var cameraComponent = GetComponent<Camera>();
             if (Height == 0)
                 Height = 3;
 
