@@ -58,15 +58,15 @@ namespace Assets.Scripts._Controllers.Commands
                 if (jackpotInfoGO != null)
                 {
                     Transform newsLabelGO = jackpotInfoGO.transform;
-                    if ((int)jackpotType == 3)
+                    if (jackpotType == 3)
                     {
                         newsLabelGO = jackpotInfoGO.transform.FindChild("Platinum").FindChild("NewsLabel");
                     }
-                    else if ((int)jackpotType == 2)
+                    else if (jackpotType == 2)
                     {
                         newsLabelGO = jackpotInfoGO.transform.FindChild("Silver").FindChild("NewsLabel");
                     }
-                    else if ((int)jackpotType == 1)
+                    else if (jackpotType == 1)
                     {
                         newsLabelGO = jackpotInfoGO.transform.FindChild("Gold").FindChild("NewsLabel");
                     }
@@ -74,8 +74,8 @@ namespace Assets.Scripts._Controllers.Commands
                     newsLabelGO.GetComponent<JackPotNewsAnimation>().RemoveAllMessage();
                     newsLabelGO.GetComponent<JackPotNewsAnimation>().AddMessage(jackpotText);
                 }
-                JackpotUpdatedSignal.Dispatch((int)jackpotType, (int)value);
-                if ((int)jackpotType == 1 && value == 0)
+                JackpotUpdatedSignal.Dispatch(jackpotType, (int)value);
+                if (jackpotType == 1 && value == 0)
                 {
                     if (jackpotInfoGO != null)
                     {
@@ -83,7 +83,7 @@ namespace Assets.Scripts._Controllers.Commands
                         jackpotInfoGO.transform.FindChild("Silver").GetComponent<JackpotFall>().StartFall(0);
                     }
                 }
-                else if ((int)jackpotType == 1 && value != 0)
+                else if (jackpotType == 1 && value != 0)
                 {
                     if (jackpotInfoGO != null)
                     {
