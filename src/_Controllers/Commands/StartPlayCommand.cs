@@ -381,8 +381,8 @@ namespace Assets.Scripts._Controllers.Commands
                 if (jackpotWin != (int)JackpotTypeEnum.None)
                 {
                     CreditAndWinModel.ShownCredit = CreditAndWinModel.CurrentCredit;
-                    CreditAndWinModel.ShownCredit += (long)jackpotValue;
-                    correctedWin += (long)jackpotValue;
+                    CreditAndWinModel.ShownCredit += jackpotValue;
+                    correctedWin += jackpotValue;
                 }
 
                 GameModel.WinCounterValue = correctedWin;

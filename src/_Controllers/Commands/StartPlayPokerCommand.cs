@@ -186,8 +186,8 @@ namespace Assets.Scripts._Controllers.Commands
                 if (jackpotWin != (int)JackpotTypeEnum.None)
                 {
                     GameModel.IsJackpotStarted = true;
-                    CreditAndWinModel.ShownCredit = CreditAndWinModel.CurrentCredit + (long)jackpotValue;
-                    correctedWin += (long)jackpotValue;
+                    CreditAndWinModel.ShownCredit = CreditAndWinModel.CurrentCredit + jackpotValue;
+                    correctedWin += jackpotValue;
                 }
 
                 UpdateWinCounterSignal.Dispatch(correctedWin);
