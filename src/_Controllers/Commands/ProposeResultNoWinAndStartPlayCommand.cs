@@ -62,7 +62,7 @@ namespace Assets.Scripts._Controllers.Commands
             var totalGameWin = money.TotalGameWin;
             CreditAndWinModel.LocalJackpot = (int)jackpotValue;
             GameModel.Jackpot = (JackpotTypeEnum)jackpotWin;
-            if (jackpotWin != 255)
+            if (jackpotWin != (int)JackpotTypeEnum.NO_JACKPOT)
             {
                 GameModel.IsJackpotStarted = true;
                 CreditAndWinModel.ShownCredit = CreditAndWinModel.CurrentCredit;
