@@ -45,7 +45,7 @@ namespace Assets.Scripts._Controllers.Commands
         {
             try
             {
-                if (GameModel.GameId == 18)
+                if (GameModel.GameId == GameIds.Alpinist)
                 {
                     CleanupSignal.Dispatch();
                 }

@@ -551,7 +551,7 @@ namespace Assets.Scripts._Controllers.Commands
                     }
                 }
 
-                if (CreditAndWinModel.IsGratis && GameModel.GameId == 18
+                if (CreditAndWinModel.IsGratis && GameModel.GameId == GameIds.Alpinist
                     && CreditAndWinModel.GratisTurns > 2 && CreditAndWinModel.GratisTurns < 6)
                 {
                     GameModel.NextGameState = GameStates.ShowWinBeforeSpread;
