@@ -187,7 +187,7 @@ namespace Assets.Scripts._Controllers.Commands
 
 
                 CreditAndWinModel.ScatterWin = TCPHelper.InvertBytesForInt(data, 36, 4);
-                if (GameModel.GameId == 10)
+                if (GameModel.GameId == GameIds.Tripple7Hot)
                 {
                     if (GameModel.Hot777Coins.ContainsKey(new Hot777Coins(CreditAndWinModel.Bet, CreditAndWinModel.Line)))
                     {
