@@ -193,23 +193,23 @@ namespace Assets.Scripts._Controllers.Commands
                 }
                 CreditAndWinModel.DenominationsPerGame = new Dictionary<int, int[]> { { gameId, denominations } };
 
-                var numberofPotentialBets = 26 + data[25]*4;
+                var betIndex = 26 + data[25]*4;
 
-                denominations = new int[data[numberofPotentialBets]];
-                for (int i = 0; i < data[numberofPotentialBets]; i++)
+                denominations = new int[data[betIndex]];
+                for (int i = 0; i < data[betIndex]; i++)
                 {
-                    denominations[i] = TCPHelper.InvertBytesForInt(data, numberofPotentialBets + 1 + i * 4, 4);
+                    denominations[i] = TCPHelper.InvertBytesForInt(data, betIndex + 1 + i * 4, 4);
                 }
                 CreditAndWinModel.BetsPerGame = new Dictionary<int, int[]> { { gameId, denominations } };
 
-                var numberOfBetsForDenom = numberofPotentialBets + 1 + data[numberofPotentialBets] * 4;
+                var betForDenomIndex = betIndex + 1 + data[betIndex] * 4;
 
-                denominations = new int[data[numberOfBetsForDenom]];
+                denominations = new int[data[betForDenomIndex]];
 
                 for (int i = 0; i < denominations.Length; i++)
                 {
-                    var data1 = data[numberOfBetsForDenom + 1 + i];
-                    denominations[i] = int.Parse(data1.ToString(CultureInfo.InvariantCulture));
+                    var bet = data[betForDenomIndex + 1 + i];
+                    denominations[i] = int.Parse(bet.ToString(CultureInfo.InvariantCulture));
                 }
                 CreditAndWinModel.BetsForDenomination = new Dictionary<int, int[]> { { gameId, denominations } };
                 
