@@ -33,13 +33,13 @@ namespace Assets.Scripts._Controllers.Commands
                 CreditAndWinModel.PotentialBetIndex = 0;
                 CreditAndWinModel.Bet = CreditAndWinModel.BetsPerGame[GameModel.GameId][0];
 
-				int minLine = 0;
+				int lineIndex = 0;
 				if (GameModel.MaxLines)
 				{
-					minLine = GameModel.LineValues[GameModel.NumberOfLines].Length - 1;
+					lineIndex = GameModel.LineValues[GameModel.NumberOfLines].Length - 1;
 				}
 				
-				CreditAndWinModel.Line = GameModel.LineValues[GameModel.NumberOfLines][minLine];
+				CreditAndWinModel.Line = GameModel.LineValues[GameModel.NumberOfLines][lineIndex];
 				
 				var uiBet = (int)(CreditAndWinModel.Bet * (CreditAndWinModel.PotentialDenominations[CreditAndWinModel.SelectedDenominationIndex] / 100f));
                 CreditAndWinModel.TotalBet = uiBet * CreditAndWinModel.Line;
