@@ -187,7 +187,7 @@ namespace Assets.Scripts._Controllers.Commands
 
 
                 CreditAndWinModel.ScatterWin = TCPHelper.InvertBytesForInt(data, 36, 4);
-                if (GameModel.GameId == 10)
+                if (GameModel.GameId == GameIds.Tripple7Hot)
                 {
                     if (GameModel.Hot777Coins.ContainsKey(new Hot777Coins(CreditAndWinModel.Bet, CreditAndWinModel.Line)))
                     {
@@ -381,8 +381,8 @@ namespace Assets.Scripts._Controllers.Commands
                 if (jackpotWin != (int)JackpotTypeEnum.None)
                 {
                     CreditAndWinModel.ShownCredit = CreditAndWinModel.CurrentCredit;
-                    CreditAndWinModel.ShownCredit += (long)jackpotValue;
-                    correctedWin += (long)jackpotValue;
+                    CreditAndWinModel.ShownCredit += jackpotValue;
+                    correctedWin += jackpotValue;
                 }
 
                 GameModel.WinCounterValue = correctedWin;
@@ -551,7 +551,7 @@ namespace Assets.Scripts._Controllers.Commands
                     }
                 }
 
-                if (CreditAndWinModel.IsGratis && GameModel.GameId == 18
+                if (CreditAndWinModel.IsGratis && GameModel.GameId == GameIds.Alpinist
                     && CreditAndWinModel.GratisTurns > 2 && CreditAndWinModel.GratisTurns < 6)
                 {
                     GameModel.NextGameState = GameStates.ShowWinBeforeSpread;
