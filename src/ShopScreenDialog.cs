@@ -340,7 +340,7 @@ public class ShopScreenDialog : MonoBehaviour
 
     public void ArrangeDialog()
     {
-        int naywhi = 1;
+        int shownButtons = 1;
         for (int i = 0; i < BuyButtons.Length; i++)
         {
             BuyButtons[i].SetActive(false);
@@ -348,7 +348,7 @@ public class ShopScreenDialog : MonoBehaviour
         if(!PlayerPrefs.HasKey("FacebookLiked") && Communication.kom.ImaFace == true)
         {
             FacebookLikeButton.SetActive(true);
-            naywhi++;
+            shownButtons++;
         }
         else
         {
@@ -358,7 +358,7 @@ public class ShopScreenDialog : MonoBehaviour
         if(!PlayerPrefs.HasKey("TwitterFollowed") && Communication.kom.ImaTwitter == true)
         {
             TwitterFollowButton.SetActive(true);
-            naywhi++;
+            shownButtons++;
         }
         else
         {
@@ -368,7 +368,7 @@ public class ShopScreenDialog : MonoBehaviour
         if(!PlayerPrefs.HasKey("VKFollowed") && Communication.kom.ImaVK == true)
         {
             VKFollowButton.SetActive(true);
-            naywhi++;
+            shownButtons++;
         }
         else
         {
@@ -378,7 +378,7 @@ public class ShopScreenDialog : MonoBehaviour
         if(!PlayerPrefs.HasKey("LineFollowed") && Communication.kom.ImaLine == true)
         {
             LineFollowButton.SetActive(true);
-            naywhi++;
+            shownButtons++;
         }
         else
         {

@@ -386,7 +386,7 @@ public class ShopScreenMainScene : MonoBehaviour
 
     public void ArrangeDialog()
     {
-        int naywhi = 1;
+        int shownButtons = 1;
         for (int i = 0; i < BuyButtons.Length; i++)
         {
             BuyButtons[i].SetActive(false);
@@ -394,7 +394,7 @@ public class ShopScreenMainScene : MonoBehaviour
         if(!PlayerPrefs.HasKey("FacebookLiked") && Communication.kom.ImaFace == true)
         {
             FacebookLikeButton.SetActive(true);
-            naywhi++;
+            shownButtons++;
             Debug.Log("aktivira face dugme");
         }
         else
@@ -405,7 +405,7 @@ public class ShopScreenMainScene : MonoBehaviour
         if(!PlayerPrefs.HasKey("TwitterFollowed") && Communication.kom.ImaTwitter == true)
         {
             TwitterFollowButton.SetActive(true);
-            naywhi++;
+            shownButtons++;
             Debug.Log("aktivira twitter dugme");
         }
         else
@@ -416,7 +416,7 @@ public class ShopScreenMainScene : MonoBehaviour
         if(!PlayerPrefs.HasKey("VKFollowed") && Communication.kom.ImaVK == true)
         {
             VKFollowButton.SetActive(true);
-            naywhi++;
+            shownButtons++;
             Debug.Log("aktivira vk dugme");
         }
         else
@@ -427,7 +427,7 @@ public class ShopScreenMainScene : MonoBehaviour
         if(!PlayerPrefs.HasKey("LineFollowed") && Communication.kom.ImaLine == true)
         {
             LineFollowButton.SetActive(true);
-            naywhi++;
+            shownButtons++;
             Debug.Log("aktivira line dugme");
         }
         else
