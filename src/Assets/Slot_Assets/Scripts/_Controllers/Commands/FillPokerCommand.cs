@@ -55,9 +55,9 @@ namespace Assets.Slot_Assets.Scripts._Controllers.Commands
                     PokerModel.CardSigns[i] =
                         int.Parse(Data[37 + (2*i)].ToString(CultureInfo.InvariantCulture));
                 }
-                var arr3 = new byte[5];
-                Array.Copy(Data, 46, arr3, 0, 5);
-                PokerModel.CardsSuggestedToHold = new[] { arr3[0] == 1, arr3[1] == 1, arr3[2] == 1, arr3[3] == 1, arr3[4] == 1 };
+                var holdOrWinningCards = new byte[5];
+                Array.Copy(Data, 46, holdOrWinningCards, 0, 5);
+                PokerModel.CardsSuggestedToHold = new[] { holdOrWinningCards[0] == 1, holdOrWinningCards[1] == 1, holdOrWinningCards[2] == 1, holdOrWinningCards[3] == 1, holdOrWinningCards[4] == 1 };
 
                 var numberofpokerwin = DataConverters.ArrayToUInt32(Data, 51);
                 var pokerwintype = Data[55];
