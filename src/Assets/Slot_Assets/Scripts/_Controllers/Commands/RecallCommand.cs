@@ -198,7 +198,7 @@ namespace Assets.Slot_Assets.Scripts._Controllers.Commands
                 RedBlackModel.CardHistoyNumbers = new int[cardHistoryCount];
                 RedBlackModel.CardHistoySigns = new int[cardHistoryCount];
 
-                for (var i = 0; i < 3; i++)
+                for (var i = 0; i < cardHistoryCount; i++)
                 {
                     RedBlackModel.CardHistoyNumbers[i] = int.Parse(Data[40 + 2 * i].ToString(CultureInfo.InvariantCulture));
                     RedBlackModel.CardHistoySigns[i] = int.Parse(Data[41 + 2 * i].ToString(CultureInfo.InvariantCulture));
