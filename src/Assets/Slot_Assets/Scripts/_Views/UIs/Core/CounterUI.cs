@@ -161,13 +161,13 @@ namespace Assets.Slot_Assets.Scripts._Views.UIs.Core
         }
         else if (i == _fixedValueDigits.Length)
         {
-          _numbers[i].transform.position = new Vector3(_startPositionX + i * NumberSize - 0.079500005f, 
+          _numbers[i].transform.position = new Vector3(_startPositionX + i * NumberSize - (NumberSize - DotSize) / 2, 
                                                        _startPositionY, 
                                                        _numbers[i].transform.position.z);
         }
         else
         {
-          _numbers[i].transform.position = new Vector3(_startPositionX + i * NumberSize - 0.15900001f, 
+          _numbers[i].transform.position = new Vector3(_startPositionX + i * NumberSize - (NumberSize - DotSize), 
                                                        _startPositionY, _numbers[i].transform.position.z);
           
           _numbers[i].GetComponent<CounterNumber>().Index = i - 1;
@@ -302,13 +302,13 @@ namespace Assets.Slot_Assets.Scripts._Views.UIs.Core
         }
         else if (i == _fixedValueDigits.Length)
         {
-          _numbers[i].transform.position = new Vector3(_startPositionX + i * NumberSize - 0.079500005f,
+          _numbers[i].transform.position = new Vector3(_startPositionX + i * NumberSize - (NumberSize - DotSize) / 2,
                                                        _startPositionY,
                                                        _numbers[i].transform.position.z);
         }
         else
         {
-          _numbers[i].transform.position = new Vector3(_startPositionX + i * NumberSize - 0.15900001f,
+          _numbers[i].transform.position = new Vector3(_startPositionX + i * NumberSize - (NumberSize - DotSize),
                                                        _startPositionY,
                                                        _numbers[i].transform.position.z);
 
