@@ -253,8 +253,7 @@ public class Communication : MonoBehaviour
 
     public void FacebookLike()
     {
-        string novi = "";
-        PozoviEclipse("FacebookLike", novi);
+        PozoviEclipse("FacebookLike", "");
     }
 
     public void FacebookLiked(string s)
@@ -271,8 +270,7 @@ public class Communication : MonoBehaviour
 
     public void TwitterFollow()
     {
-        string novi = "";
-        PozoviEclipse("TwitterFollow", novi);
+        PozoviEclipse("TwitterFollow", "");
     }
 
     public void TwitterFollowed(string s)
@@ -289,8 +287,7 @@ public class Communication : MonoBehaviour
 
     public void VKFollow()
     {
-        string novi = "";
-        PozoviEclipse("VKFollow", novi);
+        PozoviEclipse("VKFollow", "");
     }
 
     public void VKFollowed(string s)
@@ -307,8 +304,7 @@ public class Communication : MonoBehaviour
 
     public void LineFollow()
     {
-        string novi = "";
-        PozoviEclipse("LineFollow", novi);
+        PozoviEclipse("LineFollow", "");
     }
 
     public void LineFollowed(string s)
