@@ -598,8 +598,7 @@ public class Communication : MonoBehaviour
 
         if (testNotif)
         {
-            DateTime tt = System.DateTime.Now.AddSeconds(10);
-            forNotif = tt;
+            forNotif = System.DateTime.Now.AddSeconds(10);
         }
 
         PozoviEclipseInt("ZakaziNotifikaciju", (int)forNotif.Subtract(System.DateTime.Now).TotalSeconds);
