@@ -34,8 +34,7 @@ namespace Assets.Scripts.Helpers
 
         public static long MakeWholeBet(long bet, long selectedDenomination)
         {
-            long wholeBet = (long)ConvertUICredit2InternalCredit(ConvertInternalCredit2UICredit(bet, selectedDenomination), selectedDenomination);
-            return wholeBet;
+            return (long)ConvertUICredit2InternalCredit(ConvertInternalCredit2UICredit(bet, selectedDenomination), selectedDenomination);
         }
 
         public static long ConvertInternalCredits2Cents(long internalCredits)
