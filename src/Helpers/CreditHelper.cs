@@ -29,7 +29,7 @@ namespace Assets.Scripts.Helpers
 
         public static long ConvertMoney2InternalCredit(decimal moneyAmount)
         {
-            return (long)(moneyAmount * 100);
+            return (long)(moneyAmount * INTERNAL_CREDIT_DENOMINATION);
         }
 
         public static long MakeWholeBet(long bet, long selectedDenomination)
