@@ -13,8 +13,7 @@ namespace Assets.Scripts.Helpers
                 array[index] = data[startIndex + count - 1 - index];
             }
 
-            int result = System.BitConverter.ToInt32(array, 0);
-            return result;
+            return System.BitConverter.ToInt32(array, 0);
         }
 
         public static void GetLowerAndHigherBytePortion(byte data, ref byte higherPortion,
