@@ -74,8 +74,7 @@ namespace Assets.Scripts.TCP
         private static byte[] GetIntBytes(byte[] buffer, int position, int size)
         {
             //Get Integer bytes
-            var copyBuffer = ArraySubRange(buffer, position, size);
-            return copyBuffer;
+            return ArraySubRange(buffer, position, size);
         }
 
         private static byte[] GetIntegerBytesAndConvert4To8Bytes(byte[] buffer, int position, int size)
