@@ -129,7 +129,7 @@ namespace Assets.Scripts.TCP
                 UnityEngine.Debug.Log("Disconnect");
                 RiseResetResendTimer(false, 0f);
 
-                WebSocket.Close(unchecked((UInt16)(1000)), string.Empty);
+                WebSocket.Close(1000, string.Empty);
 
                 EndSending();
             }
