@@ -20,8 +20,7 @@ namespace Assets.Scripts.Mechanics
                 var timeSinceStarted = Time.time - _timeStartedCounting;
                 _currentLerpPosition = timeSinceStarted / TimeTakenDuringLerp;
 
-                var centerPosition = Vector3.Lerp(_startPostion, _endPostion, _currentLerpPosition);
-                transform.position = centerPosition;
+                transform.position = Vector3.Lerp(_startPostion, _endPostion, _currentLerpPosition);
             }
         }
 

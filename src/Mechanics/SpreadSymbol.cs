@@ -24,8 +24,7 @@ namespace Assets.Scripts.Mechanics
                 var timeSinceStarted = Time.time - _timeStartedCounting;
                 _currentLerpPosition = timeSinceStarted / _timeTakenDuringLerp;
 
-                var centerPosition = Vector3.Lerp(_startPostion, _endPostion, _currentLerpPosition);
-                transform.position = centerPosition;
+                transform.position = Vector3.Lerp(_startPostion, _endPostion, _currentLerpPosition);
             }
         }
 
