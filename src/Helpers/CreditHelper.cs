@@ -29,13 +29,12 @@ namespace Assets.Scripts.Helpers
 
         public static long ConvertMoney2InternalCredit(decimal moneyAmount)
         {
-            return (long)(moneyAmount * 100);
+            return (long)(moneyAmount * INTERNAL_CREDIT_DENOMINATION);
         }
 
         public static long MakeWholeBet(long bet, long selectedDenomination)
         {
-            long wholeBet = (long)ConvertUICredit2InternalCredit(ConvertInternalCredit2UICredit(bet, selectedDenomination), selectedDenomination);
-            return wholeBet;
+            return (long)ConvertUICredit2InternalCredit(ConvertInternalCredit2UICredit(bet, selectedDenomination), selectedDenomination);
         }
 
         public static long ConvertInternalCredits2Cents(long internalCredits)
