@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Slot.Tests.Jobs
 {
-    // J15: each game's own feature, as a person plays it.
+    // Each game's own feature, as a person plays it.
     [Collection("Engine")]
     public class FeatureTests
     {
@@ -25,7 +25,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J15_WildWestPick()
+        public void WildWestPick()
         {
             using (var play = new Play("WildWest", "feature_wildwest.txt"))
             {
@@ -41,7 +41,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J15_AlpinistBarrels()
+        public void AlpinistBarrels()
         {
             using (var play = new Play("Alpinist", "feature_alpinist.txt"))
             {
@@ -61,7 +61,7 @@ namespace Slot.Tests.Jobs
 
         // Free games 5 and 4: the helicopter fills reel 2, then reel 3; reel 2 stays held; the bonus ends on the last result.
         [Fact]
-        public void J15_AlpinistHelicopter()
+        public void AlpinistHelicopter()
         {
             using (var play = new Play("Alpinist", "feature_helicopter.txt"))
             {
@@ -78,7 +78,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J15_RingsMagicSpread()
+        public void RingsMagicSpread()
         {
             using (var play = new Play("RingsMagic", "feature_rings.txt"))
             {
@@ -92,7 +92,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J15_HotStarsPhoenix()
+        public void HotStarsPhoenix()
         {
             using (var play = new Play("HotStars", "feature_hotstars.txt"))
             {
@@ -107,7 +107,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J15_FruitsAndStarsPegasus()
+        public void FruitsAndStarsPegasus()
         {
             using (var play = new Play("FruitsAndStars", "feature_fruits.txt"))
             {
@@ -119,7 +119,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J15_MagicJockerMultiplier()
+        public void MagicJockerMultiplier()
         {
             using (var play = new Play("MagicJocker", "feature_jocker.txt"))
             {
@@ -134,7 +134,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J15_Tripple7HotCoins()
+        public void Tripple7HotCoins()
         {
             using (var play = new Play("Tripple7Hot", "feature_777.txt"))
             {
@@ -152,7 +152,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J15_RollinDicesRoller()
+        public void RollinDicesRoller()
         {
             using (var play = new Play("RollinDices", "feature_dices.txt"))
             {
@@ -167,7 +167,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J15_PyramidMosaic()
+        public void PyramidMosaic()
         {
             using (var play = new Play("Pyramid", "feature_pyramid.txt"))
             {
@@ -180,7 +180,7 @@ namespace Slot.Tests.Jobs
         // A scatter win waits for its pick, which shows the win, and is collected; a bonus with a line win goes into the
         // free games without GameEnd (0x19) to the server.
         [Fact]
-        public void J15_NevadaHotScatterPickAndBonusWithoutGameEnd()
+        public void NevadaHotScatterPickAndBonusWithoutGameEnd()
         {
             using (var play = new Play("NevadaHot", "feature_nevada.txt"))
             {

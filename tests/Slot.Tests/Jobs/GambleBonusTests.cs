@@ -18,7 +18,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J11_RedBlackWonThenCollected()
+        public void RedBlackWonThenCollected()
         {
             using (var play = new Play("RegularGame", "gamble.txt"))
             {
@@ -38,7 +38,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J13_ScatterPickShowsTheServersMultiplier()
+        public void ScatterPickShowsTheServersMultiplier()
         {
             using (var play = new Play("RegularGame", "gamble_scatter.txt"))
             {
@@ -57,7 +57,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J14_FreeSpinsPayTheirTotal()
+        public void FreeSpinsPayTheirTotal()
         {
             using (var play = new Play("RegularGame", "gamble_bonus.txt"))
             {
@@ -77,7 +77,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J16_JackpotValuesAndWin()
+        public void JackpotValuesAndWin()
         {
             using (var play = new Play("RegularGame", "gamble_jackpot.txt"))
             {
@@ -98,7 +98,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J28_RecallResumesAnOpenRedBlackRound()
+        public void RecallResumesAnOpenRedBlackRound()
         {
             using (var play = new Play("RegularGame", "gamble_recall.txt", 0))
             {

@@ -11,7 +11,7 @@ namespace Slot.Tests.Jobs
         static string Taps(Play play) { return play.Screen().FirstOrDefault(l => l.StartsWith("tappable: ")) ?? ""; }
 
         [Fact]
-        public void J01_InitializeThenPlayLoadsTheGame()
+        public void InitializeThenPlayLoadsTheGame()
         {
             using (var play = new Play("RegularGame", "mobile.txt", 0))
             {
@@ -28,7 +28,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J21_ShopOffersFreeCoinsAndOnlyTheStoreCompletesAPurchase()
+        public void ShopOffersFreeCoinsAndOnlyTheStoreCompletesAPurchase()
         {
             using (var play = new Play("RegularGame", "mobile.txt", 0))
             {
@@ -59,7 +59,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J22_VideoAdRewardIsPaidInThroughTheCreditService()
+        public void VideoAdRewardIsPaidInThroughTheCreditService()
         {
             using (var play = new Play("RegularGame", "mobile.txt"))
             {
@@ -80,7 +80,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J23_FollowOnFacebookPaysFiftyCoinsOnce()
+        public void FollowOnFacebookPaysFiftyCoinsOnce()
         {
             using (var play = new Play("RegularGame", "mobile.txt"))
             {
@@ -98,7 +98,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J24_ExitAsksThenReturnsToTheFirstScene()
+        public void ExitAsksThenReturnsToTheFirstScene()
         {
             using (var play = new Play("RegularGame", "mobile.txt"))
             {
@@ -117,7 +117,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J29_FirstSceneShopAndSettings()
+        public void FirstSceneShopAndSettings()
         {
             using (var play = new Play("RegularGame", "mobile.txt", 0))
             {
@@ -150,7 +150,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J30_ReminderIsScheduledOnPauseOnlyWhenNotificationsAreOn()
+        public void ReminderIsScheduledOnPauseOnlyWhenNotificationsAreOn()
         {
             using (var play = new Play("RegularGame", "mobile.txt", 0))
             {

@@ -29,7 +29,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J02_EnterGame()
+        public void EnterGame()
         {
             using (var play = new Play("RegularGame", "play.txt"))
             {
@@ -47,7 +47,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J03_SpinLoseQuickStopThenWin()
+        public void SpinLoseQuickStopThenWin()
         {
             using (var play = new Play("RegularGame", "play.txt"))
             {
@@ -69,7 +69,7 @@ namespace Slot.Tests.Jobs
 
         // The server refuses a spin the client thought affordable (credit taken elsewhere): reels stop, credit refreshed.
         [Fact]
-        public void J03_ServerRefusesBet()
+        public void ServerRefusesBet()
         {
             using (var play = new Play("RegularGame", "play.txt"))
             {
@@ -84,7 +84,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J04_CollectWinAndSkipCount()
+        public void CollectWinAndSkipCount()
         {
             using (var play = new Play("RegularGame", "play_win.txt"))
             {
@@ -109,7 +109,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J05_ChangeBet()
+        public void ChangeBet()
         {
             using (var play = new Play("RegularGame", "play.txt"))
             {
@@ -127,7 +127,7 @@ namespace Slot.Tests.Jobs
 
         // A total bet above the credit greys Start out until the bet fits again.
         [Fact]
-        public void J05_BetAboveCreditGreysStart()
+        public void BetAboveCreditGreysStart()
         {
             using (var play = new Play("RegularGame", "play_auto.txt"))
             {
@@ -140,7 +140,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J06_ChangeLines()
+        public void ChangeLines()
         {
             using (var play = new Play("RegularGame", "play.txt"))
             {
@@ -161,7 +161,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J07_MaxBet()
+        public void MaxBet()
         {
             using (var play = new Play("RegularGame", "play.txt"))
             {
@@ -175,7 +175,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J08_ChangeDenomination()
+        public void ChangeDenomination()
         {
             using (var play = new Play("RegularGame", "play.txt"))
             {
@@ -198,7 +198,7 @@ namespace Slot.Tests.Jobs
         // The toggle takes taps until the first state change disables it: a tap while the game loads, once its start
         // values are set (the last start-up request sent), shows the money; the toggle, left on, switches back to credits.
         [Fact]
-        public void J09_CreditMoneySwitchWhileLoading()
+        public void CreditMoneySwitchWhileLoading()
         {
             using (var play = new Play("RegularGame", "play.txt", 0))
             {
@@ -217,7 +217,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J10_AutoPlay()
+        public void AutoPlay()
         {
             using (var play = new Play("RegularGame", "play.txt"))
             {
@@ -235,7 +235,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J10_AutoPlayStopsWhenCreditRunsOut()
+        public void AutoPlayStopsWhenCreditRunsOut()
         {
             using (var play = new Play("RegularGame", "play_auto.txt"))
             {

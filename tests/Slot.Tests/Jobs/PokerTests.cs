@@ -7,7 +7,7 @@ namespace Slot.Tests.Jobs
     public class PokerTests
     {
         [Fact]
-        public void J17_DealHoldDrawToCredit()
+        public void DealHoldDrawToCredit()
         {
             using (var play = new Play("Poker", "poker.txt"))
             {
@@ -31,7 +31,7 @@ namespace Slot.Tests.Jobs
 
         // Start in the first hand's win gives the win up and draws; Start after a lost draw ends the game and deals again.
         [Fact]
-        public void J17_StartInWinAndLostHands()
+        public void StartInWinAndLostHands()
         {
             using (var play = new Play("Poker", "poker_start.txt"))
             {
@@ -48,9 +48,9 @@ namespace Slot.Tests.Jobs
             }
         }
 
-        // J28: the player left before the draw; the hand comes back with its held cards and the next Start draws it.
+        // The player left before the draw; the hand comes back with its held cards and the next Start draws it.
         [Fact]
-        public void J28_RecallResumesAPokerHandBeforeTheDraw()
+        public void RecallResumesAPokerHandBeforeTheDraw()
         {
             using (var play = new Play("Poker", "poker_recall.txt", 0))
             {

@@ -51,7 +51,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J18_HelpPagesShowPaysForTheBet()
+        public void HelpPagesShowPaysForTheBet()
         {
             using (var play = new Play("RegularGame", "screen.txt"))
             {
@@ -74,7 +74,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J19_SettingsPanelSwitchesSoundAndOpensStorePages()
+        public void SettingsPanelSwitchesSoundAndOpensStorePages()
         {
             using (var play = new Play("RegularGame", "screen.txt"))
             {
@@ -90,7 +90,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J20_SoundKeyAndButtonToggleTheVolume()
+        public void SoundKeyAndButtonToggleTheVolume()
         {
             using (var play = new Play("RegularGame", "screen.txt"))
             {
@@ -106,7 +106,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J25_ServerLostPopupReconnectAndRetry()
+        public void ServerLostPopupReconnectAndRetry()
         {
             using (var play = new Play("RegularGame", "screen.txt"))
             {
@@ -133,7 +133,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J26_KeepAliveEvery14Seconds()
+        public void KeepAliveEvery14Seconds()
         {
             using (var play = new Play("RegularGame", "screen.txt"))
             {
@@ -147,7 +147,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public async Task J27_KeyRAndBoughtCoinsRefreshTheCredit()
+        public async Task KeyRAndBoughtCoinsRefreshTheCredit()
         {
             using (var play = new Play("RegularGame", "screen.txt"))
             using (var http = new HttpClient())
@@ -165,7 +165,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J31_TestKeysSendForcedOutcomesTestContextRegistersItsPlayersAndPlays()
+        public void TestKeysSendForcedOutcomesTestContextRegistersItsPlayersAndPlays()
         {
             using (var play = new Play("RegularGame", "screen.txt"))
             {
@@ -191,7 +191,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J32_HostCountersAndErrorLog()
+        public void HostCountersAndErrorLog()
         {
             using (var play = new Play("RegularGame", "screen.txt"))
             {
@@ -210,7 +210,7 @@ namespace Slot.Tests.Jobs
         }
 
         [Fact]
-        public void J33_MenuButtonOpensTheGameItNames()
+        public void MenuButtonOpensTheGameItNames()
         {
             using (var play = new Play("RegularGame", "play_win.txt"))
             {
