@@ -49,14 +49,14 @@ namespace Slot.Tests
             channel.OnGameMetricsReceived += (money, replayBet, basicBet, freeSpins, data) => credits.Add(money.CreditMeter);
 
             _server.BadSumNext = true;
-            channel.SendGetGameMetrics((byte)GameIds.RegularGame);
+            channel.SendGetGameMetrics(GameIds.RegularGame);
             RunUntil(() => credits.Count > 0);
             RunUntil(() => true, 20);
             Assert.Equal(new long[] { 1234 }, credits);
             Assert.Equal(1, _server.Resends);
 
             _server.NAckNext = true;
-            channel.SendGetGameMetrics((byte)GameIds.RegularGame);
+            channel.SendGetGameMetrics(GameIds.RegularGame);
             RunUntil(() => credits.Count > 1);
             Assert.Equal(2, _server.Resends);
         }
