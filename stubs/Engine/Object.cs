@@ -27,7 +27,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return original is GameObject g ? (T)(Object)Clone(g, g.transform.position, g.transform.rotation) : (T)((Object)original).MemberwiseClone();
+            return original is GameObject g ? (T)(Object)Clone(g, g.transform.position, g.transform.rotation) : (T)original.MemberwiseClone();
         }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
