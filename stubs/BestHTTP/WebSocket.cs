@@ -23,6 +23,7 @@ namespace BestHTTP.WebSocket
         private Uri _uri;
         private ClientWebSocket _ws;
         private readonly object _sending = new object();
+        private int _resets;   // the engine state the socket was opened in (EngineHost.Resets)
 
         public bool IsOpen { get { var ws = _ws; return ws != null && ws.State == WebSocketState.Open; } }
 
@@ -31,10 +32,12 @@ namespace BestHTTP.WebSocket
             _uri = uri;
         }
 
-        // Starts a new connection (a pending one is dropped); events of a dropped socket are not delivered.
+        // Starts a new connection (a pending one is dropped); events of a dropped socket, or of one opened before the host
+        // reset the engine (a new process), are not delivered.
         public void Open()
         {
             _ws?.Abort();
+            _resets = EngineHost.Resets;
             var ws = _ws = new ClientWebSocket();
             Task.Run(() => Run(ws, _uri));
         }
@@ -75,7 +78,7 @@ namespace BestHTTP.WebSocket
 
         private void Post(ClientWebSocket ws, Action action)
         {
-            EngineHost.Post(() => { if (ws == _ws) action(); });
+            EngineHost.Post(() => { if (ws == _ws && _resets == EngineHost.Resets) action(); });
         }
 
         // One send at a time, whichever thread calls (ClientWebSocket takes no concurrent sends).

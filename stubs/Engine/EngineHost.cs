@@ -22,6 +22,7 @@ namespace UnityEngine
         internal static int frame, sceneIndex;
         internal static int? pendingScene;
         internal static bool inStep;
+        public static int Resets;   // how many times the engine state was reset; what a socket of an earlier state posts is dropped
 
         public static void Post(Action action) { posted.Enqueue(action); }
         public static void KeyDown(KeyCode key) { Input.Press(key); }
@@ -71,6 +72,7 @@ namespace UnityEngine
             Time.t = Time.real = 0; Time.deltaTime = 0; Time.timeScale = 1;
             Input.Clear();
             frame = sceneIndex = 0; pendingScene = null; Tapped = null; SceneName = "";
+            Resets++;
         }
 
         internal static void LoadScene(int index)
